@@ -1,0 +1,28 @@
+using System;
+
+namespace LorreLin
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            Console.WriteLine("Configuring system for the EBUS SDK Certificate.");
+
+            try
+            {
+                var environmentVariableTarget = EnvironmentVariableTarget.Machine;
+
+                Environment.SetEnvironmentVariable("PUREGEV_ROOT", @"C:\Program Files (x86)\Pleora Technologies Inc\eBUS SDK", environmentVariableTarget);
+
+                Console.WriteLine("Success!");
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Error!");
+                Console.WriteLine((e.InnerException ?? e).ToString());
+            }
+
+            System.Threading.Thread.Sleep(3000);
+        }
+    }
+}
