@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
 using Velvilia.WaveFrontAPI;
+using Frame = Velvilia.WaveFrontAPI.Frame;
 
 namespace Velvilia.AlignmentWizard.Converters
 {

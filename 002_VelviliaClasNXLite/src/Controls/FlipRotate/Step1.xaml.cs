@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using Velvilia.WaveFrontAPI;
+using Frame = Velvilia.WaveFrontAPI.Frame;
 using Velvilia.WaveFrontAPI.Enums;
 using Velvilia.WaveFrontAPI.Interfaces;
 using Velvilia.WavefrontToolkit.Classes;

@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Velvilia.ClasNXLite.Enums;
 using Velvilia.WaveFrontAPI;
+using Frame = Velvilia.WaveFrontAPI.Frame;
 
 namespace Velvilia.ClasNXLite.Controls.FlipRotate
 {

@@ -6,6 +6,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Velvilia.WaveFrontAPI;
+using Frame = Velvilia.WaveFrontAPI.Frame;
 using System.Windows.Input;
 
 namespace Velvilia.ClasNXLite.Controls.FlipRotate
