@@ -2,15 +2,7 @@
  * Because it derives from WavefrontAPIException, any handler catching that base type also catches
  * this one, and both constructors simply forward to the base.
  */
-using Reprise.NET;
 using System;
-using Velvilia.DataCore;
-using Velvilia.ClasNXLite.Persistence;
-using Velvilia.ClasNXLite.ProcessingComponents;
-using Velvilia.ImageCore;
-using Velvilia.ClasNXLite.ReferenceFileCreationWizard;
-using Velvilia.ClasNXLite.AlignmentWizard;
-using Velvilia.ClasNXLite.Results;
 
 namespace Velvilia.ClasNXLite.ApiInterface
 {

@@ -191,7 +191,7 @@ namespace Velvilia.ClasNXLite.Models
         {
             if (WavefrontClient.Instance.UseFakeService) return;
 
-            WaveFrontAPI service = WavefrontClient.Instance.Service;
+            WaveFrontAPI.WaveFrontAPI service = WavefrontClient.Instance.Service;
             string saveFileNameWithoutExtension = SaveDirectory + "\\" + fileName;
             if (SaveImage)
                 CheckForSuccessAndThrowError(service.FileSave(SaveOperation.Image, saveFileNameWithoutExtension + FileIOResources.ImageFileExtension));
@@ -254,7 +254,7 @@ namespace Velvilia.ClasNXLite.Models
             if (WavefrontClient.Instance.UseFakeService)
                 throw new WavefrontAPIException(FileIOResources.BadServiceException);
 
-            WaveFrontAPI service = WavefrontClient.Instance.Service;
+            WaveFrontAPI.WaveFrontAPI service = WavefrontClient.Instance.Service;
             string saveFileName = Path.Combine(SaveDirectory, fileName);
             if (SaveAsImage)
                 CheckForSuccessAndThrowError(service.FileSave(SaveOperation.Image, saveFileName + FileIOResources.ImageFileExtension));

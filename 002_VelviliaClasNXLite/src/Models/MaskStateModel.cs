@@ -2,10 +2,8 @@ using System;
 using System.Windows.Media.Imaging;
 
 using Velvilia.ClasNXLite.Enums;
-using Velvilia.ClasNXLite.TestAutomation.AutoTestModels;
+using Velvilia.ClasNXLite.Utility;
 using Velvilia.WavefrontToolkit.Utility;
-using Velvilia.WavefrontToolkit.Models;
-using Velvilia.WavefrontToolkit.Controls.WavefrontImage.Transformations;
 using System.ComponentModel;
 using Velvilia.WaveFrontAPI;
 using System.Collections.ObjectModel;
@@ -432,7 +430,7 @@ namespace Velvilia.ClasNXLite.Models
         {
             if (!_InTxn)
             {
-                _Snapshot = new Snapshot<MaskStateModel>(this);
+                _Snapshot = new SnapShot<MaskStateModel>(this);
                 _InTxn = true;
             }
         }
@@ -457,7 +455,7 @@ namespace Velvilia.ClasNXLite.Models
         }
 
         bool _InTxn;
-        Snapshot<MaskStateModel> _Snapshot;
+        SnapShot<MaskStateModel> _Snapshot;
 
     }
 

@@ -1,7 +1,6 @@
 using Velvilia.ClasNXLite.ApiInterface;
 using Velvilia.ClasNXLite.Exceptions;
 using Velvilia.ClasNXLite.Resources;
-using Velvilia.ClasNXLite.Serializer;
 using Velvilia.WaveFrontAPI;
 using Velvilia.WavefrontToolkit.Utility;
 using System;
