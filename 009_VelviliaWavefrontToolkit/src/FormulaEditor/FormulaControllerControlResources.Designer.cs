@@ -17,7 +17,7 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Velvilia.WavefrontToolkit.Resources.FormulaControllerControlResources", typeof(FormulaControllerControlResources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Velvilia.WavefrontToolkit.FormulaEditor.FormulaControllerControlResources", typeof(FormulaControllerControlResources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Velvilia.Panning;
-using Velvilia.Containers;
 using System.Windows.Media.Imaging;
 
 #endregion

@@ -1,5 +1,5 @@
 /*
- * Holds a LUT and an interpolation mode, and keeps a private Brush property set to the table's
+ * Holds a LUT and an interpolation mode, and keeps a Brush property (shown by the XAML) set to the table's
  * gradient brush for Linear or to its stepped brush for Step. Changing either Lut or
  * InterpolationMode calls SetBrush, so the brush always follows the latest pair of values. Min and
  * Max are only stored; this class has no change handling for them.
@@ -30,8 +30,8 @@ namespace Velvilia.WavefrontToolkit.Graphing
         }
         public LUT Lut { get { return (LUT)GetValue(LutProperty); } set { SetValue(LutProperty, value); } }
 
-        private static readonly DependencyProperty BrushProperty = DependencyProperty.Register("Brush", typeof(Brush), typeof(LutControl));
-        private Brush Brush { get { return (Brush)GetValue(BrushProperty); } set { SetValue(BrushProperty, value); } }
+        public static readonly DependencyProperty BrushProperty = DependencyProperty.Register("Brush", typeof(Brush), typeof(LutControl));
+        public Brush Brush { get { return (Brush)GetValue(BrushProperty); } set { SetValue(BrushProperty, value); } }
 
         /// <summary>
         /// A null table clears the brush; the exception is reached only for an
