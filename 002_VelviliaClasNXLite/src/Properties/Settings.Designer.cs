@@ -37,7 +37,7 @@ namespace Velvilia.ClasNXLite.Properties {
 
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Standard")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Centroid Averaging")]
         public string DefaultAveragePlugin {
             get {
                 return ((string)(this["DefaultAveragePlugin"]));
@@ -97,7 +97,7 @@ namespace Velvilia.ClasNXLite.Properties {
 
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Standard")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Mean Tip/Tilt")]
         public string DefaultTipTiltPlugin {
             get {
                 return ((string)(this["DefaultTipTiltPlugin"]));
