@@ -197,7 +197,7 @@ namespace Velvilia.WavefrontToolkit.FormulaHandling
                 string numberStr = new string(formulaSubstring.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray());
                 if (numberStr != string.Empty)
                 {
-                    if (!double.TryParse(numberStr, out double value))
+                    if (!double.TryParse(numberStr, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double value))
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.NumberFormatError + " [" + numberStr + "]");
                     }
@@ -231,7 +231,7 @@ namespace Velvilia.WavefrontToolkit.FormulaHandling
             {
                 if (retVal[i] == Token.Subtraction)
                 {
-                    if (i == 0 || retVal[i - 1] == Token.OpeningParen || retVal[i - 1] is OperatorToken)
+                    if (i == 0 || retVal[i - 1] == Token.OpeningParen || retVal[i - 1] is ArgumentSeparatorToken || retVal[i - 1] is OperatorToken)
                     {
                         retVal[i] = Token.NegationOperator;
                     }
