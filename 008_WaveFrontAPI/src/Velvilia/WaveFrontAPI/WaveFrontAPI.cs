@@ -63,6 +63,13 @@ namespace Velvilia.WaveFrontAPI
         CollimatedAveragedReference = 1,
         MechanicalReference = 2,
         PointSourceReference = 3,
+        // The reference wizard's names: how the windows are found, and where the reference comes from.
+        Energy = 4,
+        Centroid = 5,
+        AutoCreateFactoryReference = 6,
+        ManuallyCreateFactoryReference = 7,
+        FromZygoFile = 8,
+        UpgradeFromLegacyReference = 9,
     }
 
     public enum SaveOperation : int
