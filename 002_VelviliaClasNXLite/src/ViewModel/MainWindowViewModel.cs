@@ -277,6 +277,243 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         #endregion
 
+        #region Windows: Save As, Save options, Masks, Transform, Expert reference
+
+        private ICommand _SaveAsCommand;
+        private ICommand _SaveAsExecuteCommand;
+        private ICommand _SaveAsClosedCommand;
+        private ICommand _SaveOptionsCommand;
+        private ICommand _ApplySaveOptionsCommand;
+        private ICommand _SaveOptionsClosedCommand;
+        private ICommand _BrowseSaveDirectoryCommand;
+        private ICommand _MasksCommand;
+        private ICommand _TransformCommand;
+        private ICommand _ExpertReferenceCommand;
+
+        public ICommand SaveAsCommand
+        {
+            get
+            {
+                if (_SaveAsCommand == null)
+                {
+                    _SaveAsCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            IOState.BeginEdit();
+                            new Windows.File.FileSaveAs { Owner = Application.Current.MainWindow, DataContext = this, WindowSaveAsClosedCommand = SaveAsClosedCommand }.ShowDialog();
+                        }
+                    };
+                }
+                return _SaveAsCommand;
+            }
+        }
+
+        /// <summary>
+        /// Save button of the Save As window (parameter: the window): writes the ticked files, then closes.
+        /// </summary>
+        public ICommand SaveAsExecuteCommand
+        {
+            get
+            {
+                if (_SaveAsExecuteCommand == null)
+                {
+                    _SaveAsExecuteCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            if (IOState.SaveAs())
+                            {
+                                IOState.EndEdit();
+                                ((Window)x).Close();
+                            }
+                        }
+                    };
+                }
+                return _SaveAsExecuteCommand;
+            }
+        }
+
+        public ICommand SaveAsClosedCommand
+        {
+            get
+            {
+                if (_SaveAsClosedCommand == null)
+                {
+                    _SaveAsClosedCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            IOState.CancelEdit();
+                        }
+                    };
+                }
+                return _SaveAsClosedCommand;
+            }
+        }
+
+        public ICommand SaveOptionsCommand
+        {
+            get
+            {
+                if (_SaveOptionsCommand == null)
+                {
+                    _SaveOptionsCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            IOState.BeginEdit();
+                            new Windows.File.FileSaveOptions { Owner = Application.Current.MainWindow, DataContext = this, WindowClosedCommand = SaveOptionsClosedCommand }.ShowDialog();
+                        }
+                    };
+                }
+                return _SaveOptionsCommand;
+            }
+        }
+
+        /// <summary>
+        /// Apply button of the Save options window (parameter: the window): keeps the edits, saves the IO settings, closes.
+        /// </summary>
+        public ICommand ApplySaveOptionsCommand
+        {
+            get
+            {
+                if (_ApplySaveOptionsCommand == null)
+                {
+                    _ApplySaveOptionsCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            IOState.EndEdit();
+                            IOState.SaveSettings(IOStateFileLocation);
+                            ((Window)x).Close();
+                        }
+                    };
+                }
+                return _ApplySaveOptionsCommand;
+            }
+        }
+
+        public ICommand SaveOptionsClosedCommand
+        {
+            get
+            {
+                if (_SaveOptionsClosedCommand == null)
+                {
+                    _SaveOptionsClosedCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            IOState.CancelEdit();
+                        }
+                    };
+                }
+                return _SaveOptionsClosedCommand;
+            }
+        }
+
+        public ICommand BrowseSaveDirectoryCommand
+        {
+            get
+            {
+                if (_BrowseSaveDirectoryCommand == null)
+                {
+                    _BrowseSaveDirectoryCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
+                            dialog.SelectedPath = IOState.SaveDirectory;
+                            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                            {
+                                IOState.SaveDirectory = dialog.SelectedPath;
+                            }
+                        }
+                    };
+                }
+                return _BrowseSaveDirectoryCommand;
+            }
+        }
+
+        public ICommand MasksCommand
+        {
+            get
+            {
+                if (_MasksCommand == null)
+                {
+                    _MasksCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            MaskViewModel vm = new MaskViewModel(UIState.MaskType, CurrentData == null ? Enums.MaskPreviewEnum.LiveImage : Enums.MaskPreviewEnum.LoadedImage);
+                            new Windows.Masks.MaskEditor(vm) { Owner = Application.Current.MainWindow }.ShowDialog();
+                            UIState.MaskType = vm.MaskModel.BasicType;
+                        }
+                    };
+                }
+                return _MasksCommand;
+            }
+        }
+
+        public ICommand TransformCommand
+        {
+            get
+            {
+                if (_TransformCommand == null)
+                {
+                    _TransformCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            ImageTransformViewModel vm = new ImageTransformViewModel();
+                            if (new Windows.FlipRotate.ImageTransformWizard(vm) { Owner = Application.Current.MainWindow }.ShowDialog() == true)
+                            {
+                                Settings.SelectedTransform = vm.TransformModel.SelectedTransform;
+                            }
+                        }
+                    };
+                }
+                return _TransformCommand;
+            }
+        }
+
+        public ICommand ExpertReferenceCommand
+        {
+            get
+            {
+                if (_ExpertReferenceCommand == null)
+                {
+                    _ExpertReferenceCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            ExpertReferenceCreatorViewModel vm = new ExpertReferenceCreatorViewModel(WavefrontClient.Instance.Service);
+                            new ExpertReferenceCreator(vm) { Owner = Application.Current.MainWindow }.ShowDialog();
+                            if (vm.NewReferenceReady)
+                            {
+                                // Load the new reference as the WFS panel's Load reference does.
+                                try
+                                {
+                                    WavefrontClient.Instance.LoadReference(Path.GetFullPath(vm.NewReferenceFilePath));
+                                    Settings.ReferenceFileLocation = Path.GetFullPath(vm.NewReferenceFilePath);
+                                    Settings.ReferenceFileName = Path.GetFileName(vm.NewReferenceFilePath);
+                                    Settings.ReferenceFilePath = Path.GetDirectoryName(Settings.ReferenceFileLocation);
+                                    WFSViewModel.UpdateWFS();
+                                }
+                                catch (WavefrontAPIException e)
+                                {
+                                    MessageReporting.ShowModalMessageBox(e.Message);
+                                }
+                            }
+                        }
+                    };
+                }
+                return _ExpertReferenceCommand;
+            }
+        }
+
+        #endregion
+
         #region Measurement
 
         private async void Acquire()

@@ -71,7 +71,7 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         #endregion
 
-        private void UpdateWFS()
+        internal void UpdateWFS()
         {
             //update the wavefront sensor models
             WavefrontSensor wfs = WavefrontClient.Instance.GetWavefrontSensor();
