@@ -1,6 +1,5 @@
 using System.Windows;
 using Velvilia.ClasNXLite.ViewModel;
-using Velvilia.WavefrontToolkit.Device;
 using Velvilia.WavefrontToolkit.Utility;
 using System.ComponentModel;
 

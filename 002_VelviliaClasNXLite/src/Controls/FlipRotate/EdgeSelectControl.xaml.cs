@@ -6,7 +6,6 @@ using Velvilia.WaveFrontAPI;
 using Frame = Velvilia.WaveFrontAPI.Frame;
 using Velvilia.WaveFrontAPI.Enums;
 using Velvilia.WaveFrontAPI.Interfaces;
-using Velvilia.WavefrontToolkit.Classes;
 using System.Windows.Controls.Primitives;
 using Velvilia.ClasNXLite.Enums;
 

@@ -6,7 +6,6 @@ using System.Windows.Interop;
 using Velvilia.WaveFrontAPI;
 using Velvilia.WaveFrontAPI.Enums;
 using Velvilia.WaveFrontAPI.Interfaces;
-using Velvilia.WavefrontToolkit.Classes;
 
 namespace Velvilia.ClasNXLite.Windows.File
 {
