@@ -1,3 +1,4 @@
+using System.IO;
 using Velvilia.ClasNXLite.ApiInterface;
 using Velvilia.WaveFrontAPI;
 using Xunit;
@@ -10,6 +11,9 @@ namespace Velvilia.Tests
         public void MeasurementRunsStepByStepAsMeasurementProcessCallsIt()
         {
             var client = WavefrontClient.Instance;
+            string referencePath = Path.Combine(Path.GetTempPath(), "WavefrontClientTests.ref");
+            client.Service.FileSave(SaveOperation.Reference, referencePath);
+            client.LoadReference(referencePath);
             string camera = client.GetCameraPlugins()[0];
             client.SetCameraPlugin(camera);
             string format = client.GetCameraFormats()[0];
