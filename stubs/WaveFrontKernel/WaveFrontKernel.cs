@@ -56,6 +56,7 @@ namespace Velvilia.WaveFrontKernel
 
         private readonly Queue<Frame> _Buffer = new Queue<Frame>();
         private readonly List<Frame> _History = new List<Frame>();
+        private const int HistoryLength = 64; // frames kept for SelectFrame, as a camera's ring buffer
         private Frame _RawFrame;
         private ushort[] _Processed;
         private ProcessedFrame _ProcessedInfo;
@@ -187,6 +188,7 @@ namespace Velvilia.WaveFrontKernel
         {
             if (_Buffer.Count == 0) return StatusCode.GetNextFrame_FoundNoFrames;
             _RawFrame = _Buffer.Dequeue();
+            if (_History.Count == HistoryLength) _History.RemoveAt(0);
             _History.Add(_RawFrame);
             _Processed = null;
             return StatusCode.Success;
