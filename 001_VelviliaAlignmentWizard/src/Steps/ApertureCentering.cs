@@ -10,7 +10,6 @@ using System.Windows.Media;
 using System.Windows.Controls;
 using Velvilia.WaveFrontAPI;
 using Velvilia.WavefrontToolkit;
-using Velvilia.WavefrontToolkit.Commands;
 using Velvilia.WavefrontToolkit.Controls;
 using Frame = Velvilia.WaveFrontAPI.Frame;
 
