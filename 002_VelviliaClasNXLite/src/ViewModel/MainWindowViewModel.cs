@@ -696,7 +696,7 @@ namespace Velvilia.ClasNXLite.ViewModel
             GraphData.CreateIrradianceGraphData(CurrentData);
             GraphData.CreateZonalGraphData(CurrentData);
             GraphData.CreateDeviationData(CurrentData, UIState.ScaleFactor);
-            CreateModalGraphData(CurrentData);
+            CreateModalGraphData(GraphData, CurrentData);
 
             UIState.MinValue = CurrentData.MinPixel;
             UIState.MaxValue = CurrentData.MaxPixel;
@@ -708,13 +708,13 @@ namespace Velvilia.ClasNXLite.ViewModel
         /// Draws the modal wavefront R * sum c_j Z_j((x - xc) / R, (y - yc) / R) at each active lenslet
         /// inside the analysis circle (image space, metres), and its peak to valley in microns.
         /// </summary>
-        private void CreateModalGraphData(WavefrontDataModel currentData)
+        public static void CreateModalGraphData(GraphDataModel graphData, WavefrontDataModel currentData)
         {
             ModalCircle circle = currentData.AnalysisCircle;
             if (currentData.Coefficients == null || circle == null || circle.Radius <= 0)
             {
-                GraphData.ModalWavefront = new GraphData(new[,] { { 0.0 } }, 0.0, 1.0, 0.0, 1.0);
-                GraphData.ModalPeakToValley = null;
+                graphData.ModalWavefront = new GraphData(new[,] { { 0.0 } }, 0.0, 1.0, 0.0, 1.0);
+                graphData.ModalPeakToValley = null;
                 return;
             }
 
@@ -761,8 +761,8 @@ namespace Velvilia.ClasNXLite.ViewModel
             double maxX = Math.Round(currentData.ImageSpaceWidth / 2.0, 2);
             double minY = Math.Round(-currentData.ImageSpaceHeight / 2.0, 2);
             double maxY = Math.Round(currentData.ImageSpaceHeight / 2.0, 2);
-            GraphData.ModalWavefront = new GraphData(height, minX, maxX, minY, maxY);
-            GraphData.ModalPeakToValley = maxZ >= minZ ? (double?)Math.Round(Formulas.MetersToMicrons(maxZ - minZ), 3) : null;
+            graphData.ModalWavefront = new GraphData(height, minX, maxX, minY, maxY);
+            graphData.ModalPeakToValley = maxZ >= minZ ? (double?)Math.Round(Formulas.MetersToMicrons(maxZ - minZ), 3) : null;
         }
 
         /// <summary>
