@@ -514,6 +514,36 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         #endregion
 
+        #region Alignment wizard
+
+        private ICommand _AlignmentCommand;
+
+        /// <summary>
+        /// Opens the alignment wizard on the client's API. The wizard acquires and measures on its own, so the live
+        /// frames stop while it is open and start again when it closes.
+        /// </summary>
+        public ICommand AlignmentCommand
+        {
+            get
+            {
+                if (_AlignmentCommand == null)
+                {
+                    _AlignmentCommand = new DelegateCommand
+                    {
+                        CommandAction = x =>
+                        {
+                            WavefrontClient.Instance.StopRawFrameThread(true);
+                            new Velvilia.AlignmentWizard.MainWindow(WavefrontClient.Instance.Service) { Owner = Application.Current.MainWindow }.ShowDialog();
+                            RestartRawFrameThread();
+                        }
+                    };
+                }
+                return _AlignmentCommand;
+            }
+        }
+
+        #endregion
+
         #region Measurement
 
         private async void Acquire()
