@@ -655,17 +655,17 @@ namespace Velvilia.AlignmentWizard
         /// <param name="aois"></param>
         private void UpdateFiveCents(List<AOI> aois, Frame frame)
         {                    
-            int xind = 100;
-            int yind = 100;
+            int xind = (int)Math.Sqrt(aois.Count);
+            int yind = xind;
             int uLeft = aois.Count / yind * 2 + 3;
-            int lRight = aois.Count / yind * 2 + 3;
-            int center = aois.Count / 2;
+            int lRight = aois.Count - 1 - uLeft;
+            int center = yind / 2 * xind + xind / 2;
             int uRight = uLeft + xind - 6;
-            int lLeft = lRight + xind - 6;
-            FinMo.LowerLeft = aois[lRight];
+            int lLeft = lRight - xind + 6;
+            FinMo.LowerLeft = aois[lLeft];
             FinMo.UpperLeft = aois[uLeft];
             FinMo.Center = aois[center];
-            FinMo.LowerRight = aois[lLeft];
+            FinMo.LowerRight = aois[lRight];
             FinMo.UpperRight = aois[uRight];
             FinMo.PVOPD = AliMo.PeakValleyX;
             FinMo.RawFrame = frame;
