@@ -699,9 +699,15 @@ namespace Velvilia.ClasNXLite.ViewModel
             ApplyOperation applyOperation = extension == FileIOResources.ImageFileExtension ? ApplyOperation.RawFrame
                 : extension == FileIOResources.CentroidFileExtension ? ApplyOperation.ApplyCentroids
                 : ApplyOperation.ApplyDVA;
+            WavefrontClient.Instance.StopRawFrameThread(true);
+            // an image becomes frame 0 of the frames kept, the one the image analysis filters
+            if (extension == FileIOResources.ImageFileExtension)
+                WavefrontClient.Instance.ClearUnprocessedBuffer();
             CommandStatus status = WavefrontClient.Instance.Service.FileApply(applyOperation);
             if (status.Status != StatusCode.Success)
                 throw new WavefrontAPIException(status.StatusString);
+            if (extension == FileIOResources.ImageFileExtension)
+                WavefrontClient.Instance.UseNextFrame();
 
             if (extension == FileIOResources.ImageFileExtension)
                 return _Process.AnalyzeImageFileTask(fileName, refPath, Settings, UIState, 0, cancelSource);
