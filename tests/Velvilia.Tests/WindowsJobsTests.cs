@@ -17,7 +17,6 @@ using Xunit;
 
 namespace Velvilia.Tests
 {
-    [Collection("WavefrontClient")]
     public class WindowsJobsTests
     {
         private static void SaveAsData(IOStateModel io)
