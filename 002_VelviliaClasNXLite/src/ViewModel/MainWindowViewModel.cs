@@ -281,10 +281,9 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         private ICommand _SaveAsCommand;
         private ICommand _SaveAsExecuteCommand;
-        private ICommand _SaveAsClosedCommand;
+        private ICommand _IOEditClosedCommand;
         private ICommand _SaveOptionsCommand;
         private ICommand _ApplySaveOptionsCommand;
-        private ICommand _SaveOptionsClosedCommand;
         private ICommand _BrowseSaveDirectoryCommand;
         private ICommand _MasksCommand;
         private ICommand _TransformCommand;
@@ -301,7 +300,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                         CommandAction = x =>
                         {
                             IOState.BeginEdit();
-                            new Windows.File.FileSaveAs { Owner = Application.Current.MainWindow, DataContext = this, WindowSaveAsClosedCommand = SaveAsClosedCommand }.ShowDialog();
+                            new Windows.File.FileSaveAs { Owner = Application.Current.MainWindow, DataContext = this, WindowSaveAsClosedCommand = IOEditClosedCommand }.ShowDialog();
                         }
                     };
                 }
@@ -334,13 +333,16 @@ namespace Velvilia.ClasNXLite.ViewModel
             }
         }
 
-        public ICommand SaveAsClosedCommand
+        /// <summary>
+        /// Closing of the Save As or Save options window: drops the IO settings' edits that were not kept.
+        /// </summary>
+        public ICommand IOEditClosedCommand
         {
             get
             {
-                if (_SaveAsClosedCommand == null)
+                if (_IOEditClosedCommand == null)
                 {
-                    _SaveAsClosedCommand = new DelegateCommand
+                    _IOEditClosedCommand = new DelegateCommand
                     {
                         CommandAction = x =>
                         {
@@ -348,7 +350,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                         }
                     };
                 }
-                return _SaveAsClosedCommand;
+                return _IOEditClosedCommand;
             }
         }
 
@@ -363,7 +365,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                         CommandAction = x =>
                         {
                             IOState.BeginEdit();
-                            new Windows.File.FileSaveOptions { Owner = Application.Current.MainWindow, DataContext = this, WindowClosedCommand = SaveOptionsClosedCommand }.ShowDialog();
+                            new Windows.File.FileSaveOptions { Owner = Application.Current.MainWindow, DataContext = this, WindowClosedCommand = IOEditClosedCommand }.ShowDialog();
                         }
                     };
                 }
@@ -391,24 +393,6 @@ namespace Velvilia.ClasNXLite.ViewModel
                     };
                 }
                 return _ApplySaveOptionsCommand;
-            }
-        }
-
-        public ICommand SaveOptionsClosedCommand
-        {
-            get
-            {
-                if (_SaveOptionsClosedCommand == null)
-                {
-                    _SaveOptionsClosedCommand = new DelegateCommand
-                    {
-                        CommandAction = x =>
-                        {
-                            IOState.CancelEdit();
-                        }
-                    };
-                }
-                return _SaveOptionsClosedCommand;
             }
         }
 
