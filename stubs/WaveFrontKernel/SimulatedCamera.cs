@@ -19,7 +19,7 @@ namespace Velvilia.WaveFrontKernel
         public const double FocalLength = 5.0e-3;   // m
         public const double SpotSigma = 1.6;        // pixels
         public const double CountsPerMs = 400.0;    // spot peak per ms of exposure
-        public const int NoiseLevel = 24;           // background counts
+        public const int NoiseLevel = 16;           // background counts, below 002's default noise threshold (20)
 
         public double Exposure = 5.0;               // ms
         public double TiltX = 5.0e-4, TiltY = -3.0e-4; // rad
@@ -49,6 +49,7 @@ namespace Velvilia.WaveFrontKernel
             double peak = CountsPerMs * Exposure;
             int reach = (int)Math.Ceiling(4 * SpotSigma);
             for (int j = 0; j < LensletsY; j++)
+            {
                 for (int i = 0; i < LensletsX; i++)
                 {
                     double cx, cy;
@@ -60,12 +61,15 @@ namespace Velvilia.WaveFrontKernel
                     cx += FocalLength * (TiltX + 2 * Defocus * x) / PixelSize;
                     cy -= FocalLength * (TiltY + 2 * Defocus * y) / PixelSize;
                     for (int py = Math.Max(0, (int)cy - reach); py <= Math.Min(Height - 1, (int)cy + reach); py++)
+                    {
                         for (int px = Math.Max(0, (int)cx - reach); px <= Math.Min(Width - 1, (int)cx + reach); px++)
                         {
                             double dx = px - cx, dy = py - cy;
                             image[py * Width + px] += peak * Math.Exp(-(dx * dx + dy * dy) / (2 * SpotSigma * SpotSigma));
                         }
+                    }
                 }
+            }
 
             var pixels = new ushort[image.Length];
             double max = (1 << BitDepth) - 1;

@@ -142,6 +142,7 @@ namespace Velvilia.WaveFrontKernel
                     _AOIs = file.AOIs.Select(CopyAOI).ToList();
                     _Found = _AOIs.Select(a => a.Active).ToArray();
                     _AnglesDone = kind == SaveOperation.SaveDVA;
+                    ClearWavefronts();
                     return StatusCode.Success;
                 case ApplyOperation.ApplyCoefficients:
                 case ApplyOperation.ApplyModalWavefront:

@@ -28,7 +28,7 @@ namespace Velvilia.WaveFrontKernel
         private List<Region> _Regions = new List<Region>();
         private int _NextMaskId;
 
-        // ---------------------------------------------------------------- reference creation
+        #region Reference creation
 
         private StatusCode CanCreate(int step, out bool percent)
         {
@@ -65,9 +65,17 @@ namespace Velvilia.WaveFrontKernel
                 {
                     int p = stack.Pop(), x = p % width, y = p / width;
                     double e = frame.Pixels[p] - settings.MinIrradiance;
-                    energy += e; sx += e * x; sy += e * y;
+                    energy += e;
+                    sx += e * x;
+                    sy += e * y;
                     foreach (int q in new[] { x > 0 ? p - 1 : -1, x < width - 1 ? p + 1 : -1, y > 0 ? p - width : -1, y < height - 1 ? p + width : -1 })
-                        if (q >= 0 && !seen[q] && frame.Pixels[q] > settings.MinIrradiance) { seen[q] = true; stack.Push(q); }
+                    {
+                        if (q >= 0 && !seen[q] && frame.Pixels[q] > settings.MinIrradiance)
+                        {
+                            seen[q] = true;
+                            stack.Push(q);
+                        }
+                    }
                 }
                 if (energy >= settings.MinEnergy)
                     windows.Add(new Window { X = sx / energy, Y = sy / energy });
@@ -115,7 +123,9 @@ namespace Velvilia.WaveFrontKernel
                         Math.Max(0, (int)Math.Round(w.Y - _AvgHeight / 2)), Math.Min(width, (int)Math.Round(w.X + _AvgWidth / 2)),
                         Math.Min(height, (int)Math.Round(w.Y + _AvgHeight / 2)), settings.CentroidThreshold, percent, out cx, out cy, out intensity))
                     {
-                        sums[k, 0] += cx; sums[k, 1] += cy; sums[k, 2]++;
+                        sums[k, 0] += cx;
+                        sums[k, 1] += cy;
+                        sums[k, 2]++;
                     }
                 }
             }
@@ -147,7 +157,13 @@ namespace Velvilia.WaveFrontKernel
                 windows = windows.Where(w => w.X - _AvgWidth / 2 >= -0.5 && w.X + _AvgWidth / 2 <= width - 0.5
                     && w.Y - _AvgHeight / 2 >= -0.5 && w.Y + _AvgHeight / 2 <= height - 0.5).ToList();
             if (settings.RecenterAOIs)
-                windows.ForEach(w => { w.X = w.CentroidX; w.Y = w.CentroidY; });
+            {
+                foreach (var w in windows)
+                {
+                    w.X = w.CentroidX;
+                    w.Y = w.CentroidY;
+                }
+            }
             if (windows.Count == 0) return StatusCode.ReferencePluginFailure;
 
             double originX, originY;
@@ -168,12 +184,16 @@ namespace Velvilia.WaveFrontKernel
             // one window per grid cell (the nearest to the cell); the empty cells get a window on the grid, no spot
             var cells = new Window[_GridX * _GridY];
             for (int j = 0; j < _GridY; j++)
+            {
                 for (int i = 0; i < _GridX; i++)
+                {
                     cells[j * _GridX + i] = new Window
                     {
                         X = originX + i * _AvgWidth, Y = originY + j * _AvgHeight,
                         CentroidX = originX + i * _AvgWidth, CentroidY = originY + j * _AvgHeight
                     };
+                }
+            }
             var taken = new double[cells.Length];
             foreach (var w in windows)
             {
@@ -212,7 +232,9 @@ namespace Velvilia.WaveFrontKernel
             return StatusCode.Success;
         }
 
-        // ---------------------------------------------------------------- masks and regions
+        #endregion
+
+        #region Masks and regions
 
         public StatusCode GetMaskTypes(out List<Tuple<int, string>> types)
         {
@@ -224,7 +246,7 @@ namespace Velvilia.WaveFrontKernel
         {
             if (!Has(PluginCategory.MaskController)) return StatusCode.NoPluginSelected;
             var size = mask == null ? null : mask.GetAdditionalParameters();
-            if (size == null || (mask.Type != 0 && mask.Type != 1) || size.Count < 2 || !(size[0] > 0 && size[1] > 0))
+            if (size == null || (mask.Type != 0 && mask.Type != 1) || size.Count < 2 || !(size[0] >= 0 && size[1] >= 0))
                 return StatusCode.MaskGeneratorPluginFailure;
             mask.MaskID = _NextMaskId++;
             mask.TypeName = mask.Type == 0 ? "Ellipse" : "Rectangle";
@@ -284,16 +306,20 @@ namespace Velvilia.WaveFrontKernel
             {
                 int smallest = -1;
                 for (int m = 0; m < _Masks.Count; m++)
+                {
                     if (Contains(_Masks[m], space[lenslet]) && (smallest < 0 || Area(_Masks[m]) < Area(_Masks[smallest])))
                         smallest = m;
+                }
                 regions[smallest + 1].Contained.Add(lenslet);
             }
             _Regions = regions;
         }
 
+        // a mask of zero size covers no lenslet
         private static bool Contains(MaskData mask, ImageSpace s)
         {
             var size = mask.GetAdditionalParameters();
+            if (size[0] == 0 || size[1] == 0) return false;
             double dx = s.CenterX - mask.CenterX, dy = s.CenterY - mask.CenterY;
             if (mask.Type == 0)
                 return (dx / size[0]) * (dx / size[0]) + (dy / size[1]) * (dy / size[1]) <= 1;
@@ -311,9 +337,13 @@ namespace Velvilia.WaveFrontKernel
         {
             var included = new bool[_Reference.AOICollection.Count];
             foreach (var region in _Regions.Where(r => r.Association))
+            {
                 foreach (int k in region.Contained.Where(k => k < included.Length))
                     included[k] = true;
+            }
             return included;
         }
+
+        #endregion
     }
 }

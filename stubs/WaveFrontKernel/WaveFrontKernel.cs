@@ -68,7 +68,7 @@ namespace Velvilia.WaveFrontKernel
 
         private Reference _Reference;
         private List<AOI> _AOIs;      // results of the current frame, parallel to the reference's AOIs
-        private bool[] _Found;        // spot found (and kept by the second moments) per AOI
+        private bool[] _Found;        // spot found per AOI
         private bool _AnglesDone;
         private uint _Order = 4;
         private ModalCircle _Circle = new ModalCircle { AutoCenter = true, AutoRadius = true };
@@ -82,6 +82,7 @@ namespace Velvilia.WaveFrontKernel
             var grid = new List<AOI>();
             int half = (int)Math.Round(SimulatedCamera.PitchPixels / 2);
             for (int j = 0; j < SimulatedCamera.LensletsY; j++)
+            {
                 for (int i = 0; i < SimulatedCamera.LensletsX; i++)
                 {
                     double x, y;
@@ -92,10 +93,11 @@ namespace Velvilia.WaveFrontKernel
                         HalfWidthY = (uint)half, Active = true, Centroid = new Centroid { CenterX = x, CenterY = y }
                     });
                 }
+            }
             ApplyReference(new Reference { AOICollection = grid });
         }
 
-        // ---------------------------------------------------------------- plugins
+        #region Plugins
 
         public StatusCode GetPlugins(PluginCategory category, out List<string> names)
         {
@@ -133,7 +135,9 @@ namespace Velvilia.WaveFrontKernel
 
         private bool Has(PluginCategory category) { return _Active.ContainsKey(category); }
 
-        // ---------------------------------------------------------------- camera and frame buffer
+        #endregion
+
+        #region Camera and frame buffer
 
         public StatusCode GetCameraProperties(out CameraProperties properties)
         {
@@ -191,6 +195,7 @@ namespace Velvilia.WaveFrontKernel
             if (_History.Count == HistoryLength) _History.RemoveAt(0);
             _History.Add(_RawFrame);
             _Processed = null;
+            ClearWavefronts();
             return StatusCode.Success;
         }
 
@@ -209,10 +214,13 @@ namespace Velvilia.WaveFrontKernel
             if (frameNumber >= _History.Count) return StatusCode.GetNextFrame_FoundNoFrames;
             _RawFrame = _History[frameNumber];
             _Processed = null;
+            ClearWavefronts();
             return StatusCode.Success;
         }
 
-        // ---------------------------------------------------------------- frame averaging (of the centroids)
+        #endregion
+
+        #region Frame averaging (of the centroids)
 
         public StatusCode EnableFrameAveraging(uint count, double weight)
         {
@@ -242,7 +250,9 @@ namespace Velvilia.WaveFrontKernel
             return StatusCode.Success;
         }
 
-        // ---------------------------------------------------------------- processing
+        #endregion
+
+        #region Processing
 
         public StatusCode FilterNoise(uint threshold)
         {
@@ -281,6 +291,7 @@ namespace Velvilia.WaveFrontKernel
                 Average(aois);
             _AOIs = aois;
             _AnglesDone = false;
+            ClearWavefronts();
             _ProcessedInfo.CentroidThreshold = threshold;
             _LastCentroidThreshold = threshold;
             return StatusCode.Success;
@@ -292,14 +303,18 @@ namespace Velvilia.WaveFrontKernel
         {
             if (_AvgN == null || _AvgN.Length != aois.Count)
             {
-                _AvgX = new double[aois.Count]; _AvgY = new double[aois.Count]; _AvgN = new double[aois.Count];
+                _AvgX = new double[aois.Count];
+                _AvgY = new double[aois.Count];
+                _AvgN = new double[aois.Count];
             }
             double brightest = aois.Max(a => a.Intensity);
             for (int k = 0; k < aois.Count; k++)
             {
                 if (_Found[k] && aois[k].Intensity >= _AvgWeight * brightest)
                 {
-                    _AvgX[k] += aois[k].Centroid.CenterX; _AvgY[k] += aois[k].Centroid.CenterY; _AvgN[k]++;
+                    _AvgX[k] += aois[k].Centroid.CenterX;
+                    _AvgY[k] += aois[k].Centroid.CenterY;
+                    _AvgN[k]++;
                 }
                 _Found[k] = _AvgN[k] > 0;
                 aois[k].Active = _Found[k];
@@ -322,10 +337,8 @@ namespace Velvilia.WaveFrontKernel
                     Math.Max(0, (int)a.CenterY - (int)a.HalfWidthY), Math.Min(width, (int)(a.CenterX + a.HalfWidthX)),
                     Math.Min(height, (int)(a.CenterY + a.HalfWidthY)), a.Centroid.CenterX, a.Centroid.CenterY, out xx, out yy, out xy);
                 a.SecondMoment = new SecondMoment { MomentX = xx, MomentY = yy, MomentXY = xy };
-                // a low-quality spot is one spread wider than the threshold (pixels)
-                if (filterLowQuality && Math.Sqrt(xx + yy) > threshold)
-                    a.Active = _Found[k] = false;
             }
+            // filterLowQuality and threshold concern the dynamic-range calculation, which the stand-in does not make
             return StatusCode.Success;
         }
 
@@ -475,7 +488,9 @@ namespace Velvilia.WaveFrontKernel
             return StatusCode.Success;
         }
 
-        // ---------------------------------------------------------------- reference and sensor
+        #endregion
+
+        #region Reference and sensor
 
         public StatusCode GetReference(out Reference reference)
         {
@@ -518,10 +533,20 @@ namespace Velvilia.WaveFrontKernel
                 _AOIs = null;
                 _AnglesDone = false;
             }
+            ClearWavefronts();
             UpdateRegions();
         }
 
-        // ---------------------------------------------------------------- copies handed out
+        // Each measurement reports only the wavefronts it computed.
+        private void ClearWavefronts()
+        {
+            _Modal = new ModalInfo();
+            _Zonal = new ZonalInfo();
+        }
+
+        #endregion
+
+        #region Copies handed out
 
         private static T Copy<T>(T source) where T : new()
         {
@@ -539,5 +564,7 @@ namespace Velvilia.WaveFrontKernel
             copy.SecondMoment = Copy(a.SecondMoment);
             return copy;
         }
+
+        #endregion
     }
 }

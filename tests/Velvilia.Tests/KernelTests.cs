@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Velvilia.ClasNXLite.Models;
 using Velvilia.WaveFrontAPI;
 using Xunit;
 using API = Velvilia.WaveFrontAPI.WaveFrontAPI;
@@ -56,12 +57,12 @@ namespace Velvilia.Tests
             return e.Item2.Status.Status;
         }
 
-        private WavefrontData Measure(bool modal = true)
+        private WavefrontData Measure(bool modal = true, uint noiseThreshold = 50, double centroidThreshold = 12.5)
         {
             Assert.Equal(StatusCode.Success, Run("Acquire", () => _Api.Acquire(1)));
             Assert.Equal(StatusCode.Success, _Api.UseNextFrame().Status);
-            Assert.Equal(StatusCode.Success, Run("FilterNoise", () => _Api.FilterNoise(50)));
-            Assert.Equal(StatusCode.Success, Run("Centroids", () => _Api.ComputeCentroids(12.5)));
+            Assert.Equal(StatusCode.Success, Run("FilterNoise", () => _Api.FilterNoise(noiseThreshold)));
+            Assert.Equal(StatusCode.Success, Run("Centroids", () => _Api.ComputeCentroids(centroidThreshold)));
             Assert.Equal(StatusCode.Success, Run("DeviationAngles", () => _Api.ComputeDeviationAngles()));
             if (modal)
                 Assert.Equal(StatusCode.Success, Run("Wavefront", () => _Api.ComputeModalWavefront()));
@@ -81,13 +82,34 @@ namespace Velvilia.Tests
             var modal = Measure().ModalWavefront;
             System.Threading.Thread.Sleep(200);
             Assert.Empty(_Events);
+            AssertFitsTheCamerasWavefront(modal);
 
-            // W = tx x + ty y + d r^2 = R (c2 Z2 + c1 Z1 + c4 Z4) + const over the circle (OSA order, normalized terms)
+            // a measurement without the modal step reports no modal result
+            Assert.Empty(Measure(false).ModalWavefront.Coefficients);
+        }
+
+        [Fact]
+        public void MeasurementWithTheProgramsDefaultSettings_FitsTheCamerasTiltAndDefocus()
+        {
+            SetUp();
+            var settings = new WavefrontSettingsModel();
+            _Api.SetCamExposure(settings.IntegrationTime);
+            _Api.SetCoefficientOrder(settings.ModalOrder);
+
+            var data = Measure(true, (uint)settings.NoiseThreshold, settings.CentroidThreshold);
+            Assert.InRange(data.AOICollection.Count(a => a.Active), 1, data.AOICollection.Count - 1); // the lit lenslets only
+            AssertFitsTheCamerasWavefront(data.ModalWavefront);
+        }
+
+        // W = tx x + ty y + d r^2 = R (c2 Z2 + c1 Z1 + c4 Z4) + const over the circle (OSA order, normalized terms)
+        private void AssertFitsTheCamerasWavefront(ModalInfo modal)
+        {
             var c = modal.AnalysisCircle;
+            var camera = _Kernel.Camera;
             Assert.Equal(15, modal.Coefficients.Count);
-            AssertNear((3e-4 + 2 * 0.6 * c.CenterX) / 2, modal.Coefficients[2]);
-            AssertNear((-2e-4 + 2 * 0.6 * c.CenterY) / 2, modal.Coefficients[1]);
-            AssertNear(0.6 * c.Radius / (2 * Math.Sqrt(3)), modal.Coefficients[4]);
+            AssertNear((camera.TiltX + 2 * camera.Defocus * c.CenterX) / 2, modal.Coefficients[2]);
+            AssertNear((camera.TiltY + 2 * camera.Defocus * c.CenterY) / 2, modal.Coefficients[1]);
+            AssertNear(camera.Defocus * c.Radius / (2 * Math.Sqrt(3)), modal.Coefficients[4]);
         }
 
         private static void AssertNear(double expected, double actual)
