@@ -165,6 +165,8 @@ namespace Velvilia.WaveFrontKernel
         public StatusCode Acquire(uint count)
         {
             if (!Has(PluginCategory.Camera)) return StatusCode.NoPluginSelected;
+            // a new acquisition replaces the frames that were not taken into use (a live view only peeks at them)
+            _Buffer.Clear();
             for (uint n = 0; n < count; n++)
                 _Buffer.Enqueue(GrabFrame());
             return StatusCode.Success;

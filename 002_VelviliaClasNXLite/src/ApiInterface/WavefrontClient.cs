@@ -71,13 +71,17 @@ namespace Velvilia.ClasNXLite.ApiInterface
 
         /// <summary>
         /// Loads the reference that the loaded data file names, from the given folder (or the folder of the given file).
+        /// A file that names no reference (measured with the reference in force from the start) keeps the reference in force.
         /// </summary>
         public bool LoadReferenceForFile(string referenceDirOrPath)
         {
             lock (_CommandLock)
             {
                 var name = Service.GetFileInfo(InfoOperation.GetAssociatedRefName);
-                if (name.Item1.Status != StatusCode.Success || string.IsNullOrEmpty(name.Item2) || string.IsNullOrEmpty(referenceDirOrPath))
+                _ReferencePathForFile = null;
+                if (name.Item1.Status == StatusCode.Success && string.IsNullOrEmpty(name.Item2))
+                    return true;
+                if (name.Item1.Status != StatusCode.Success || string.IsNullOrEmpty(referenceDirOrPath))
                     return false;
                 string folder = Directory.Exists(referenceDirOrPath) ? referenceDirOrPath : Path.GetDirectoryName(referenceDirOrPath);
                 string path = Path.Combine(folder, Path.GetFileName(name.Item2));
@@ -90,6 +94,8 @@ namespace Velvilia.ClasNXLite.ApiInterface
 
         public void ApplyReferenceForFile()
         {
+            if (_ReferencePathForFile == null)
+                return;
             lock (_CommandLock)
             {
                 Check(Service.FileApply(ApplyOperation.Reference));
@@ -197,10 +203,10 @@ namespace Velvilia.ClasNXLite.ApiInterface
                 {
                     lock (_CommandLock)
                     {
+                        // shown, not taken into use: the measurement's frames stay the current and the kept ones
                         Run(() => Service.Acquire(1), h => Service.AcquireFinished += h, h => Service.AcquireFinished -= h);
                         var frame = Service.PeekNextFrame();
                         Check(frame.Item1);
-                        Check(Service.UseNextFrame());
                         _CurrentRawFrame = frame.Item2;
                     }
                     Thread.Sleep(RawFrameIntervalMilliseconds);
@@ -347,11 +353,12 @@ namespace Velvilia.ClasNXLite.ApiInterface
         }
 
         /// <summary>
-        /// The latest measurement; while another command runs, the last one fetched.
+        /// The latest measurement. The timers take the last one fetched while another command runs; a measurement
+        /// (wait) waits for the one it has just computed.
         /// </summary>
-        public WavefrontData GetCurrentMeasurement()
+        public WavefrontData GetCurrentMeasurement(bool wait = false)
         {
-            if (Monitor.TryEnter(_CommandLock))
+            if (Monitor.TryEnter(_CommandLock, wait ? Timeout.Infinite : 0))
             {
                 try
                 {

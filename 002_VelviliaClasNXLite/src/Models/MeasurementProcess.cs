@@ -33,14 +33,7 @@ namespace Velvilia.ClasNXLite.Models
                      WavefrontDataModel data = null;
 
                      // apply averaging import
-                     if (settings.UseFrameAveraging)
-                     {
-                         WavefrontClient.Instance.SetAveragingCount(settings.AveragingPlugin,
-                             (uint)settings.AveragingNumber, settings.AveragingWeight);
-                         WavefrontClient.Instance.RestartAveraging();
-                     }
-                     else
-                         WavefrontClient.Instance.DisableAveraging();
+                     SetFrameAveraging(settings);
 
                      bool averagingComplete = false;
                      cancelToken.Token.ThrowIfCancellationRequested();
@@ -64,6 +57,21 @@ namespace Velvilia.ClasNXLite.Models
 
                      return data;
                  }, cancelToken.Token);
+        }
+
+        /// <summary>
+        /// Frame averaging as the settings give it, started anew.
+        /// </summary>
+        public void SetFrameAveraging(WavefrontSettingsModel settings)
+        {
+            if (settings.UseFrameAveraging)
+            {
+                WavefrontClient.Instance.SetAveragingCount(settings.AveragingPlugin,
+                    (uint)settings.AveragingNumber, settings.AveragingWeight);
+                WavefrontClient.Instance.RestartAveraging();
+            }
+            else
+                WavefrontClient.Instance.DisableAveraging();
         }
 
         public Task<WavefrontDataModel> GetMeasurementTask(WavefrontSettingsModel settings, UIStateModel UIState, IOStateModel ioState, CancellationTokenSource cancelToken)
@@ -231,7 +239,7 @@ namespace Velvilia.ClasNXLite.Models
 
             data = new WavefrontDataModel();
             //acquire data
-            WavefrontData result = WavefrontClient.Instance.GetCurrentMeasurement();
+            WavefrontData result = WavefrontClient.Instance.GetCurrentMeasurement(true);
             uiState.StatusText = ApplicationResources.MeasurementIdleText;
 
             //apply data to the datastore

@@ -68,6 +68,8 @@ namespace Velvilia.ClasNXLite.ViewModel
             {
                 IOState = new IOStateModel();
             }
+            // autosave writes to the default data folder, which a new machine does not have yet
+            Directory.CreateDirectory(FileIOResources.DefaultSaveDirectory);
 
             UIState = new UIStateModel();
             GraphData = new GraphDataModel();
@@ -692,6 +694,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                 throw new WavefrontAPIException(status.StatusString);
             if (extension == FileIOResources.ImageFileExtension)
                 WavefrontClient.Instance.UseNextFrame();
+            _Process.SetFrameAveraging(Settings);
 
             if (extension == FileIOResources.ImageFileExtension)
                 return _Process.AnalyzeImageFileTask(fileName, refPath, Settings, UIState, 0, cancelSource);
