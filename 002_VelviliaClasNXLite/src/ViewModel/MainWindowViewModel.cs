@@ -41,6 +41,7 @@ namespace Velvilia.ClasNXLite.ViewModel
         private MeasurementProcess _Process;
         private CancellationTokenSource _CancelSource;
         private bool _Exiting;
+        private System.Windows.Threading.DispatcherTimer _RawFrameTimer;
 
         private ICommand _AcquireCommand;
         private ICommand _RecalculateCommand;
@@ -73,6 +74,12 @@ namespace Velvilia.ClasNXLite.ViewModel
             GraphData = new GraphDataModel();
             _Process = new MeasurementProcess();
             WFSViewModel = new WavefrontSensorViewModel(Settings, UIState);
+
+            // the camera image shows the live frame, polled as the mask editor and the transform wizard do
+            _RawFrameTimer = new System.Windows.Threading.DispatcherTimer();
+            _RawFrameTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
+            _RawFrameTimer.Tick += (sender, e) => UIState.RawFrame = WavefrontClient.Instance.GetCurrentRawFrame();
+            _RawFrameTimer.Start();
         }
 
         #region Properties
