@@ -116,6 +116,14 @@ namespace Velvilia.ClasNXLite.ApiInterface
                 _WavefrontSensor = wfs.Item2;
         }
 
+        /// <summary>
+        /// Another user of the kernel (the expert reference creator) replaced the reference: the next LoadReference loads its file again.
+        /// </summary>
+        public void ForgetReference()
+        {
+            _ReferencePath = null;
+        }
+
         #endregion
 
         #region Camera

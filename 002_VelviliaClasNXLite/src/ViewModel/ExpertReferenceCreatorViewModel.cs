@@ -147,6 +147,13 @@ namespace Velvilia.ClasNXLite.ViewModel
             if (this._CurrentlyDoingIO)
             { return; }
 
+            // The file dialog needs the UI thread; only the file and API work runs in the task.
+            var dlg = new Microsoft.Win32.OpenFileDialog();
+            dlg.Title = ExpertReferenceFileCreatorResources.OpenDialogText;
+            dlg.Filter = ExpertReferenceFileCreatorResources.OpenDialogFilter;
+            dlg.DereferenceLinks = true;
+            bool fileChosen = dlg.ShowDialog().Value;
+
             await Task.Run(() =>
                 {
 
@@ -154,12 +161,8 @@ namespace Velvilia.ClasNXLite.ViewModel
                     this.ExpertRefCreationModel.DrawableReference = null;
                     this._ReferenceWaitingToBeSaved = false;
                     this.ExpertRefCreationModel.CurrentStep = ExpertReferenceFileCreatorResources.LoadingReferenceText;
-                    var dlg = new Microsoft.Win32.OpenFileDialog();
-                    dlg.Title = ExpertReferenceFileCreatorResources.OpenDialogText;
-                    dlg.Filter = ExpertReferenceFileCreatorResources.OpenDialogFilter;
-                    dlg.DereferenceLinks = true;
 
-                    if (dlg.ShowDialog().Value)
+                    if (fileChosen)
                     {
                         if (dlg.FileName == string.Empty)
                         {

@@ -478,8 +478,17 @@ namespace Velvilia.ClasNXLite.ViewModel
                     {
                         CommandAction = x =>
                         {
+                            if (UIState.MeasurementInProgress || UIState.RecalculateInProgress)
+                            {
+                                MessageReporting.ShowModalMessageBox(ApplicationResources.NeedToStopAcquiringText);
+                                return;
+                            }
+                            // the creator acquires on its own, so the live frames stop while it is open
+                            WavefrontClient.Instance.StopRawFrameThread(true);
                             ExpertReferenceCreatorViewModel vm = new ExpertReferenceCreatorViewModel(WavefrontClient.Instance.Service);
                             new ExpertReferenceCreator(vm) { Owner = Application.Current.MainWindow }.ShowDialog();
+                            // it leaves its own reference in the kernel: the next measurement loads the settings' reference again
+                            WavefrontClient.Instance.ForgetReference();
                             if (vm.NewReferenceReady)
                             {
                                 // Load the new reference as the WFS panel's Load reference does.
@@ -496,6 +505,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                                     MessageReporting.ShowModalMessageBox(e.Message);
                                 }
                             }
+                            RestartRawFrameThread();
                         }
                     };
                 }
@@ -523,6 +533,11 @@ namespace Velvilia.ClasNXLite.ViewModel
                     {
                         CommandAction = x =>
                         {
+                            if (UIState.MeasurementInProgress || UIState.RecalculateInProgress)
+                            {
+                                MessageReporting.ShowModalMessageBox(ApplicationResources.NeedToStopAcquiringText);
+                                return;
+                            }
                             WavefrontClient.Instance.StopRawFrameThread(true);
                             new Velvilia.AlignmentWizard.MainWindow(WavefrontClient.Instance.Service) { Owner = Application.Current.MainWindow }.ShowDialog();
                             RestartRawFrameThread();
