@@ -655,8 +655,10 @@ namespace Velvilia.AlignmentWizard
         /// <param name="aois"></param>
         private void UpdateFiveCents(List<AOI> aois, Frame frame)
         {                    
-            int xind = (int)Math.Sqrt(aois.Count);
-            int yind = xind;
+            // the grid is the sensor's lenslet grid, which need not be square
+            WavefrontSensor sensor = _WFAPI.GetWavefrontSensor().Item2;
+            int xind = (int)sensor.NumLensletsX;
+            int yind = (int)sensor.NumLensletsY;
             int uLeft = aois.Count / yind * 2 + 3;
             int lRight = aois.Count - 1 - uLeft;
             int center = yind / 2 * xind + xind / 2;
