@@ -316,7 +316,7 @@ namespace Velvilia.ClasNXLite.ViewModel
         }
 
         /// <summary>
-        /// Save button of the Save As window (parameter: the window): writes the ticked files, then closes.
+        /// Save button of the Save As window: writes the ticked files, then closes the window.
         /// </summary>
         public ICommand SaveAsExecuteCommand
         {
@@ -331,7 +331,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                             if (IOState.SaveAs())
                             {
                                 IOState.EndEdit();
-                                ((Window)x).Close();
+                                SystemCommands.CloseWindowCommand.Execute(true, null);
                             }
                         }
                     };
@@ -381,7 +381,7 @@ namespace Velvilia.ClasNXLite.ViewModel
         }
 
         /// <summary>
-        /// Apply button of the Save options window (parameter: the window): keeps the edits, saves the IO settings, closes.
+        /// Apply button of the Save options window: keeps the edits, saves the IO settings, closes the window.
         /// </summary>
         public ICommand ApplySaveOptionsCommand
         {
@@ -395,7 +395,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                         {
                             IOState.EndEdit();
                             IOState.SaveSettings(IOStateFileLocation);
-                            ((Window)x).Close();
+                            SystemCommands.CloseWindowCommand.Execute(true, null);
                         }
                     };
                 }

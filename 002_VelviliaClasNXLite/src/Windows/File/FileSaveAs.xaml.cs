@@ -32,6 +32,11 @@ namespace Velvilia.ClasNXLite.Windows.File
 
         #region EventHandler
 
+        private void CloseWindow(object target, ExecutedRoutedEventArgs e)
+        {
+            Close();
+        }
+
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             this.WindowSaveAsClosedCommand.Execute(null);
