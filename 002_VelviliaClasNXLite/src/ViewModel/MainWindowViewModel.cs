@@ -41,6 +41,7 @@ namespace Velvilia.ClasNXLite.ViewModel
         private MeasurementProcess _Process;
         private CancellationTokenSource _CancelSource;
         private bool _Exiting;
+        private System.Windows.Threading.DispatcherTimer _RawFrameTimer;
 
         private ICommand _AcquireCommand;
         private ICommand _RecalculateCommand;
@@ -75,6 +76,12 @@ namespace Velvilia.ClasNXLite.ViewModel
             GraphData = new GraphDataModel();
             _Process = new MeasurementProcess();
             WFSViewModel = new WavefrontSensorViewModel(Settings, UIState);
+
+            // the camera image shows the live frame, polled as the mask editor and the transform wizard do
+            _RawFrameTimer = new System.Windows.Threading.DispatcherTimer();
+            _RawFrameTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
+            _RawFrameTimer.Tick += (sender, e) => UIState.RawFrame = WavefrontClient.Instance.GetCurrentRawFrame();
+            _RawFrameTimer.Start();
         }
 
         #region Properties
@@ -311,7 +318,7 @@ namespace Velvilia.ClasNXLite.ViewModel
         }
 
         /// <summary>
-        /// Save button of the Save As window (parameter: the window): writes the ticked files, then closes.
+        /// Save button of the Save As window: writes the ticked files, then closes the window.
         /// </summary>
         public ICommand SaveAsExecuteCommand
         {
@@ -326,7 +333,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                             if (IOState.SaveAs())
                             {
                                 IOState.EndEdit();
-                                ((Window)x).Close();
+                                SystemCommands.CloseWindowCommand.Execute(true, null);
                             }
                         }
                     };
@@ -376,7 +383,7 @@ namespace Velvilia.ClasNXLite.ViewModel
         }
 
         /// <summary>
-        /// Apply button of the Save options window (parameter: the window): keeps the edits, saves the IO settings, closes.
+        /// Apply button of the Save options window: keeps the edits, saves the IO settings, closes the window.
         /// </summary>
         public ICommand ApplySaveOptionsCommand
         {
@@ -390,7 +397,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                         {
                             IOState.EndEdit();
                             IOState.SaveSettings(IOStateFileLocation);
-                            ((Window)x).Close();
+                            SystemCommands.CloseWindowCommand.Execute(true, null);
                         }
                     };
                 }
@@ -473,8 +480,17 @@ namespace Velvilia.ClasNXLite.ViewModel
                     {
                         CommandAction = x =>
                         {
+                            if (UIState.MeasurementInProgress || UIState.RecalculateInProgress)
+                            {
+                                MessageReporting.ShowModalMessageBox(ApplicationResources.NeedToStopAcquiringText);
+                                return;
+                            }
+                            // the creator acquires on its own, so the live frames stop while it is open
+                            WavefrontClient.Instance.StopRawFrameThread(true);
                             ExpertReferenceCreatorViewModel vm = new ExpertReferenceCreatorViewModel(WavefrontClient.Instance.Service);
                             new ExpertReferenceCreator(vm) { Owner = Application.Current.MainWindow }.ShowDialog();
+                            // it leaves its own reference in the kernel: the next measurement loads the settings' reference again
+                            WavefrontClient.Instance.ForgetReference();
                             if (vm.NewReferenceReady)
                             {
                                 // Load the new reference as the WFS panel's Load reference does.
@@ -491,6 +507,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                                     MessageReporting.ShowModalMessageBox(e.Message);
                                 }
                             }
+                            RestartRawFrameThread();
                         }
                     };
                 }
@@ -518,6 +535,11 @@ namespace Velvilia.ClasNXLite.ViewModel
                     {
                         CommandAction = x =>
                         {
+                            if (UIState.MeasurementInProgress || UIState.RecalculateInProgress)
+                            {
+                                MessageReporting.ShowModalMessageBox(ApplicationResources.NeedToStopAcquiringText);
+                                return;
+                            }
                             WavefrontClient.Instance.StopRawFrameThread(true);
                             new Velvilia.AlignmentWizard.MainWindow(WavefrontClient.Instance.Service) { Owner = Application.Current.MainWindow }.ShowDialog();
                             RestartRawFrameThread();
