@@ -10,13 +10,9 @@ namespace Velvilia.Tests
 {
     public class WavefrontClientTests
     {
-        [Fact]
-        public void MeasurementRunsStepByStepAsMeasurementProcessCallsIt()
+        // A measurement's first steps as MeasurementProcess calls them, on the first camera; returns the camera and its format.
+        private static string[] MeasureCentroids(WavefrontClient client)
         {
-            var client = WavefrontClient.Instance;
-            string referencePath = Path.Combine(Path.GetTempPath(), "WavefrontClientTests.ref");
-            client.Service.FileSave(SaveOperation.Reference, referencePath);
-            client.LoadReference(referencePath);
             string camera = client.GetCameraPlugins()[0];
             client.SetCameraPlugin(camera);
             string format = client.GetCameraFormats()[0];
@@ -27,6 +23,17 @@ namespace Velvilia.Tests
             client.UseNextFrame();
             client.FilterNoise("Absolute", 50);
             client.ComputeCentroids("Percent Threshold", 12.5);
+            return new[] { camera, format };
+        }
+
+        [Fact]
+        public void MeasurementRunsStepByStepAsMeasurementProcessCallsIt()
+        {
+            var client = WavefrontClient.Instance;
+            string referencePath = Path.Combine(Path.GetTempPath(), "WavefrontClientTests.ref");
+            client.Service.FileSave(SaveOperation.Reference, referencePath);
+            client.LoadReference(referencePath);
+            MeasureCentroids(client);
             client.ComputeDeviationAngles("Standard");
             client.ComputeModalWavefront("Zernike", 4, 0, 0, 0, 0, true, true);
             Assert.True(client.CheckAveragingComplete());
@@ -43,18 +50,10 @@ namespace Velvilia.Tests
         public void LiveFramesLeaveTheMeasurementsFrames()
         {
             var client = WavefrontClient.Instance;
-            string camera = client.GetCameraPlugins()[0];
-            client.SetCameraPlugin(camera);
-            string format = client.GetCameraFormats()[0];
-            client.DisableAveraging();
-            client.ClearUnprocessedBuffer();
-            client.AcquireImages(camera, format, 1, 10);
-            client.UseNextFrame();
-            client.FilterNoise("Absolute", 50);
-            client.ComputeCentroids("Percent Threshold", 12.5);
+            string[] camera = MeasureCentroids(client);
             WavefrontData measured = client.GetCurrentMeasurement(true);
 
-            client.StartRawFrameThread(camera, format, 10);
+            client.StartRawFrameThread(camera[0], camera[1], 10);
             Assert.True(SpinWait.SpinUntil(() => client.GetCurrentRawFrame() != null
                 && client.GetCurrentRawFrame().TimeStamp.FrameNumber > measured.RawFrames[0].TimeStamp.FrameNumber + 3, 10000));
             client.StopRawFrameThread();
