@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using Velvilia.WavefrontToolkit.FormulaEditor;
 using Velvilia.WavefrontToolkit.FormulaHandling;
+using Velvilia.WavefrontToolkit.Graphing;
 using Velvilia.WavefrontToolkit.Utility;
 using Xunit;
 
@@ -76,6 +77,28 @@ namespace Velvilia.Tests
             {
                 Thread.CurrentThread.CurrentCulture = saved;
             }
+        }
+
+        [Fact]
+        public void FormulaWithoutVariablesEvaluatesWithNoVariableTable()
+        {
+            double? result = new FormulaHandler("1+2").Evaluate(null, out string error);
+            Assert.Null(error);
+            Assert.Equal(3.0, result);
+        }
+
+        [Fact]
+        public void FlatDataNormalizesToTheBottomOfTheScale()
+        {
+            Assert.Equal(0.0, new GraphData(new[,] { { 1e-6, 1e-6 }, { 1e-6, double.NaN } }, 0, 1, 0, 1).NormalizedValue(0, 1));
+            Assert.Equal(0.0, new Vector2GraphData(new[] { new Vector2(0, 0, 1, 1) }).NormalizedLength(0));
+        }
+
+        [Fact]
+        public void ZernikeByOrderAndFrequencyIsTheTermOfThatIndex()
+        {
+            // defocus: radial order 2, azimuthal frequency 0
+            Assert.Equal(Formulas.CalculateZernikePolynomial(4, 0.3, 0.4), Formulas.CalculateZernikePolynomial(0, 2, 0.3, 0.4), 12);
         }
 
         [Fact]

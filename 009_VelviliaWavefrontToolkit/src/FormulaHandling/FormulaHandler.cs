@@ -131,7 +131,7 @@ namespace Velvilia.WavefrontToolkit.FormulaHandling
             errorMessage = null;
 
             // If validation hasn't passed already, attempt to validate now.
-            if (!_HasValidationPassed && !Validate(new List<VariableToken>(variables.Keys), out errorMessage))
+            if (!_HasValidationPassed && !Validate(variables == null ? null : new List<VariableToken>(variables.Keys), out errorMessage))
             {
                 return null;
             }

@@ -177,7 +177,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
 					Color c = UndefinedColor;
 					if (double.IsNaN(v))
 					{
-						c = Colors.Purple;
+						c = UndefinedColor;
 					}
 					else
 					{
@@ -188,7 +188,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
 						}
 						else
 						{
-							c = Colors.Purple;
+							c = UndefinedColor;
 						}
 					}
 					pixels[y * pitch + x * 3 + 2] = c.R;

@@ -18,11 +18,11 @@ namespace Velvilia.WavefrontToolkit.Graphing
 
         /// <summary>
         /// Maps a sample onto 0 to 1 between MinValue and MaxValue; with a minimum of -2 and a
-        /// maximum of 6, a value of 0 gives 0.25.
+        /// maximum of 6, a value of 0 gives 0.25. When every sample has the same value, it gives 0.
         /// </summary>
         public double NormalizedValue(int x, int y)
         {
-            return (_Data[x, y] - MinValue) / RangeValue;
+            return RangeValue == 0 ? 0 : (_Data[x, y] - MinValue) / RangeValue;
         }
 
         #region Property Definitions

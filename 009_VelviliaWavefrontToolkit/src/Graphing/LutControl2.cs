@@ -125,6 +125,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 foreach (Viewbox textBlock in _ScaleTextBlocks)
                     Children.Remove(textBlock);
+                _ScaleTextBlocks = null;
             }
 
             if (null == Lut)

@@ -29,7 +29,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
         }
         public double NormalizedLength(int idx)
         {
-            return (_Data[idx].Length - MinLength)/RangeLength;
+            return RangeLength == 0 ? 0 : (_Data[idx].Length - MinLength)/RangeLength;
         }
         public long TotalSamples { get; private set; }
         public double MinX { get; private set; }

@@ -148,7 +148,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
         /// on each datum within the data texture. Think of it as a magnifying glass
         /// </summary>
         public static readonly DependencyProperty AutoSizeScaleFactorProperty = DependencyProperty.Register(
-            "AutoSizeScaleFactor", typeof (double), typeof (WavefrontMap), new FrameworkPropertyMetadata(){DefaultValue = 5.0});
+            "AutoSizeScaleFactor", typeof (double), typeof (WavefrontMap), new FrameworkPropertyMetadata(){DefaultValue = 5.0, AffectsMeasure = true});
         public double AutoSizeScaleFactor
         {
             get { return (double) GetValue(AutoSizeScaleFactorProperty); }

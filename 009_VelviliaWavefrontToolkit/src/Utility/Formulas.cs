@@ -60,7 +60,7 @@ namespace Velvilia.WavefrontToolkit.Utility {
         }
 
         public static double CalculateZernikePolynomial(int m, int n, double X, double Y) {
-            return (CalculateZernikePolynomial(GetZernikeIndexOpthalmic(m, n), X, Y));
+            return (CalculateZernikePolynomial(GetZernikeIndexOpthalmic(n, m), X, Y));
         }
     }
 }

@@ -98,8 +98,9 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
         protected override Size MeasureOverride(Size availableSize)
         {
             _Content.Measure(availableSize);
-            _RightParenBox.Measure(availableSize);
-            _LeftParenBox.Measure(availableSize);
+            // The brackets are measured unconstrained: a Fill Viewbox given a finite size asks for all of it.
+            _RightParenBox.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+            _LeftParenBox.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
 
             _SizeContent = _Content.DesiredSize;
             _SizeLeftParen = _LeftParenBox.DesiredSize;

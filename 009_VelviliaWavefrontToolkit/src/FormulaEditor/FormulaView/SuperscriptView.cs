@@ -87,9 +87,10 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            // The base drops by a quarter of the exponent's height; in the 20 and 10 example, the
-            // base spans y 2.5 to 22.5 and the exponent spans y 0 to 10, to the right of the base.
-            Rect ebaseRect = new Rect(new Point(0, _SizeSuperscript.Height * 0.25), _SizeBase);
+            // The base drops by the half of the exponent's height that measure reserved; in the 20
+            // and 10 example, the base spans y 5 to 25 and the exponent spans y 0 to 10, to the
+            // right of the base.
+            Rect ebaseRect = new Rect(new Point(0, _SizeSuperscript.Height * 0.5), _SizeBase);
             Rect superscriptrect = new Rect(new Point(_SizeBase.Width, 0), _SizeSuperscript);
 
             _BaseView.Arrange(ebaseRect);
