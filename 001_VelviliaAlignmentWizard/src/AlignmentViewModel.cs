@@ -48,6 +48,7 @@ namespace Velvilia.AlignmentWizard
         private bool _Waiting;
         private bool _MeasurementComplete;
         private bool _dvaFailed;
+        private bool _Measuring;
         private double _LastCentroidThreshold;
         private double _LastNoiseThreshold;
         private int _Steps;
@@ -430,7 +431,7 @@ namespace Velvilia.AlignmentWizard
         /// <param name="e"></param>
         private void dispatcherTimer_Tick(object sender, EventArgs e)
         {
-            if (_Running)
+            if (_Running && !_Measuring)
             {
                 MeasureAsync();
             }
@@ -439,7 +440,9 @@ namespace Velvilia.AlignmentWizard
 
         private async void MeasureAsync()
         {
+            _Measuring = true;
             await Task.Run(() => AcquireMeasurement());
+            _Measuring = false;
         }
         
 
@@ -503,7 +506,8 @@ namespace Velvilia.AlignmentWizard
                 {
                     UpdateLightLevels(result.Item2);
                     UpdateAptCents(result.Item2);
-                    UpdateFiveCents(_Reference.AOICollection, result.Item2);
+                    if (_Reference != null && _Reference.AOICollection.Count > 0)
+                        UpdateFiveCents(_Reference.AOICollection, result.Item2);
                 }
                 _WFAPI.UseNextFrame();
                 _WFAPI.FilterNoise((uint)_LastNoiseThreshold);
@@ -798,7 +802,10 @@ namespace Velvilia.AlignmentWizard
 
         private void CalculatePVOPD(WavefrontData wData)
         {
-            AliMo.PeakValleyX = Math.Round((wData.ModalWavefront.Wavefront.Max() - wData.ModalWavefront.Wavefront.Min()) * 1000000.0, DECIMAL_PLACES);
+            if (wData.ModalWavefront.Wavefront.Count > 0)
+            {
+                AliMo.PeakValleyX = Math.Round((wData.ModalWavefront.Wavefront.Max() - wData.ModalWavefront.Wavefront.Min()) * 1000000.0, DECIMAL_PLACES);
+            }
         }
 
         private void CalculateSpotRadius(WavefrontData wData)
@@ -821,9 +828,9 @@ namespace Velvilia.AlignmentWizard
                     {
                         diffX = _Reference.ImageSpace[darr].CenterX - CurrAnalysisCircle.CenterX;
                         diffY = _Reference.ImageSpace[darr].CenterY - CurrAnalysisCircle.CenterY;
-                        secondMoment_x += diffX * diffX;
-                        secondMoment_y += diffY * diffY;
-                        secondMoment_xy += diffX * diffY;
+                        secondMoment_x += _AOIs[darr].Intensity * diffX * diffX;
+                        secondMoment_y += _AOIs[darr].Intensity * diffY * diffY;
+                        secondMoment_xy += _AOIs[darr].Intensity * diffX * diffY;
                     }
                 } 
                 double d1 = secondMoment_x / SecondMoments;
@@ -871,8 +878,8 @@ namespace Velvilia.AlignmentWizard
 
         public void UpdateNewDataPoint()
         {
-            _WFAPI.FilterNoise(50);
             _Waiting = true;
+            _WFAPI.FilterNoise(50);
             WaitForOperationComplete();
         }
 
@@ -1018,7 +1025,7 @@ namespace Velvilia.AlignmentWizard
             AliMo.RangeYMin = miny;
         }
 
-        public void ComputeLensletRotation(int Nbox, AOI[] xy, Centroid[] pks, double lRot, int rtype)
+        public void ComputeLensletRotation(int Nbox, AOI[] xy, Centroid[] pks, ref double lRot, int rtype)
         {
             int i;
             uint j;
@@ -1237,7 +1244,7 @@ namespace Velvilia.AlignmentWizard
         private void FindCentroid(Frame frame)
         {
             double avgX, avgY;
-            uint tIntensity;
+            ulong tIntensity;
             double halfScanLines, halfPixelsInScanlines;
             uint xIndex, yIndex;
             
@@ -1256,8 +1263,8 @@ namespace Velvilia.AlignmentWizard
             {
                 ushort pixel = frame.Pixels[i];
 
-                avgX += ((xIndex - halfScanLines) * pixel);
-                avgY += ((yIndex - halfPixelsInScanlines) * pixel);
+                avgX += ((xIndex - halfPixelsInScanlines) * pixel);
+                avgY += ((yIndex - halfScanLines) * pixel);
                 tIntensity += pixel;
                 xIndex++;
 
@@ -1268,14 +1275,14 @@ namespace Velvilia.AlignmentWizard
                 }
             }
 
-            AptMo.CursorX = halfScanLines + (avgX / tIntensity);
-            AptMo.CursorY = halfPixelsInScanlines + (avgY / tIntensity);
+            AptMo.CursorX = halfPixelsInScanlines + (avgX / tIntensity);
+            AptMo.CursorY = halfScanLines + (avgY / tIntensity);
 
             // determine whether the found x, y position is within 10% tolerance of the center
-            double xtol = halfScanLines * 0.1;
-            double ytol = halfPixelsInScanlines * 0.1;
+            double xtol = halfPixelsInScanlines * 0.1;
+            double ytol = halfScanLines * 0.1;
 
-            if ((Math.Abs(AptMo.CursorX - halfScanLines) < xtol) && (Math.Abs(AptMo.CursorY - halfPixelsInScanlines) < ytol))
+            if ((Math.Abs(AptMo.CursorX - halfPixelsInScanlines) < xtol) && (Math.Abs(AptMo.CursorY - halfScanLines) < ytol))
             {
                 AptMo.CursorColor = Brushes.Lime;
             }

@@ -47,6 +47,8 @@ namespace Velvilia.AlignmentWizard.Converters
             for (int y = yStart; y <= yEnd; y++)
             {
                 int y_pos = y * (int)frame.PixelsPerScanline;
+                // each row starts where it lies in the AOI, so a clamped edge leaves its part black
+                i = (y - ((int)aoi.CenterY - (int)aoi.HalfWidthY)) * width + xStart - ((int)aoi.CenterX - (int)aoi.HalfWidthX);
                 for (int x = xStart; x <= xEnd; x++)
                 {
                     subFrame[i] = (byte)(frame.Pixels[y_pos + x] / maxWavefrontValue * 255);

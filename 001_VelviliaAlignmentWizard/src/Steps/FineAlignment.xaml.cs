@@ -420,8 +420,14 @@ namespace Velvilia.AlignmentWizard.Steps
             // collapses to a point at the beam centre.
             g.DrawLine(fittedPen, (float)fCenterX, (float)fCenterY, (float)fpX, (float)fpY);
             // Each call replaces the Image's source; the bitmap, graphics and pens from this call
-            // are not reused.
+            // are released once the image is made from them.
             Overlay.Source = BitmapToBitMapSource(oBmp);
+            notCenteredPen.Dispose();
+            centeredPen.Dispose();
+            gridPen.Dispose();
+            fittedPen.Dispose();
+            g.Dispose();
+            oBmp.Dispose();
 
         }
 

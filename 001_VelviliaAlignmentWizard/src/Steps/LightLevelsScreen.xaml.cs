@@ -14,7 +14,7 @@ namespace Velvilia.AlignmentWizard.Steps
     public partial class LightLevelsScreen : UserControl
     {
         public static readonly DependencyProperty StartDataProperty = DependencyProperty.Register("StartData",
-            typeof(System.Windows.Input.ICommand), typeof(MainWindow));
+            typeof(System.Windows.Input.ICommand), typeof(LightLevelsScreen));
 
         /// <summary>
         /// Stores and returns the assigned ICommand; nothing in this class executes it.
