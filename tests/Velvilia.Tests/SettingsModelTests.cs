@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Velvilia.ClasNXLite.ApiInterface;
 using Velvilia.ClasNXLite.Exceptions;
 using Velvilia.ClasNXLite.Models;
+using Velvilia.ClasNXLite.Utility;
 using Xunit;
 
 namespace Velvilia.Tests
@@ -52,6 +55,41 @@ namespace Velvilia.Tests
             Assert.Equal("/data/run 1", loaded.SaveDirectory);
             Assert.Equal("shot", loaded.FileName);
             Assert.False(loaded.SaveImage);
+        }
+
+        [Fact]
+        public void IntegrationTime_ReachesTheCameraAsItIsSet()
+        {
+            var client = WavefrontClient.Instance;
+            client.SetCameraPlugin(client.GetCameraPlugins()[0]);
+
+            new WavefrontSettingsModel().IntegrationTime = 7.25;
+
+            Assert.Equal(7.25, client.Service.GetCamConfig().Item2.Exposure);
+        }
+
+        private class NotedState : IOStateModel
+        {
+            public string Note { get; set; }
+        }
+
+        [Fact]
+        public void SnapShot_RestoresASubclassAndSkipsIndexers()
+        {
+            var state = new NotedState { FileName = "shot", Note = "first" };
+            var snapshot = new SnapShot<IOStateModel>(state);
+            state.FileName = "other";
+            state.Note = "second";
+            snapshot.Restore();
+            Assert.Equal("shot", state.FileName);
+            Assert.Equal("first", state.Note);
+
+            var list = new List<int> { 1, 2 };
+            var listSnapshot = new SnapShot<List<int>>(list);
+            int capacity = list.Capacity;
+            list.Capacity = 10;
+            listSnapshot.Restore();
+            Assert.Equal(capacity, list.Capacity);
         }
 
         [Fact]

@@ -329,6 +329,7 @@ namespace Velvilia.ClasNXLite.Models
                 const double tmpMaxY = 1.0;
                 var tmpHeight = new[,] {{0.0}};
                 ZonalWavefront = new GraphData(tmpHeight, tmpMinX, tmpMaxX, tmpMinY, tmpMaxY);
+                ZonalPeakToValley = null;
                 return;
             }
 
@@ -378,7 +379,7 @@ namespace Velvilia.ClasNXLite.Models
             double maxY = Math.Round(Formulas.MetersToMillimeters(physicalSizeY / 2.0), 2);
 
             ZonalWavefront = new GraphData(height, minX, maxX, minY, maxY);
-            ZonalPeakToValley = Math.Round(Formulas.MetersToMicrons(maxZ - minZ), 3);
+            ZonalPeakToValley = maxZ >= minZ ? (double?)Math.Round(Formulas.MetersToMicrons(maxZ - minZ), 3) : null;
         }
         #endregion
     }

@@ -385,7 +385,7 @@ namespace Velvilia.ClasNXLite.Models
             DirectorySecurity security = info.GetAccessControl();
 
             IdentityReference world = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-            security.AddAccessRule(new FileSystemAccessRule(world, FileSystemRights.FullControl,
+            security.AddAccessRule(new FileSystemAccessRule(world, FileSystemRights.Read,
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                 PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
 

@@ -420,7 +420,8 @@ namespace Velvilia.ClasNXLite.Models
                     {
                         HotspotXs[i-1] = Formulas.MetersToMillimeters(this.MaskCollection[i].CenterX);
                         HotspotYs[i-1] = Formulas.MetersToMillimeters(this.MaskCollection[i].CenterY);
-                        HotspotRadOrLens[i-1] = Formulas.MetersToMillimeters(this.MaskCollection[i].GetAdditionalParameters()[0]);
+                        // through HotspotRadOrLen1..5, which keep HotspotRadOrLens and notify
+                        GetType().GetProperty("HotspotRadOrLen" + i).SetValue(this, Formulas.MetersToMillimeters(this.MaskCollection[i].GetAdditionalParameters()[0]));
                     }
                 }
             }

@@ -278,10 +278,12 @@ namespace Velvilia.ClasNXLite.Models
 
                     if (refResult == System.Windows.Forms.DialogResult.Cancel)
                     {
+                        openRefDialog.Dispose();
                         return new Tuple<bool, string>(false, string.Empty);
                     }
 
                     refPath = openRefDialog.SelectedPath;
+                    openRefDialog.Dispose();
                 }
             } while (!refFound);
             WavefrontClient.Instance.ApplyReferenceForFile();

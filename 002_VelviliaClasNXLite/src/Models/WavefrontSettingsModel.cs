@@ -215,7 +215,7 @@ namespace Velvilia.ClasNXLite.Models
             set
             {
                 ClasNXLite.ApiInterface.WavefrontClient.Instance.StopRawFrameThread(false);
-                ClasNXLite.ApiInterface.WavefrontClient.Instance.SetIntegrationTime(IntegrationTime);
+                ClasNXLite.ApiInterface.WavefrontClient.Instance.SetIntegrationTime(value);
                 NotifyIfModified(ref _IntegrationTime, value);
                 try
                 {
@@ -721,7 +721,7 @@ namespace Velvilia.ClasNXLite.Models
         #region Functions
 
         /// <summary>
-        /// Saves the settings to the given file and grants everyone full access to it
+        /// Saves the settings to the given file and grants everyone read access to it
         /// </summary>
         /// <param name="fileLocation">Path to the save file</param>
         public void SaveSettings(string fileLocation)
@@ -744,7 +744,7 @@ namespace Velvilia.ClasNXLite.Models
             File.GetAccessControl(fileLocation);
 
             dirSec.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                                                            FileSystemRights.FullControl,InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
+                                                            FileSystemRights.Read,InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                                                             PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
             
             dInfo.SetAccessControl(dirSec);

@@ -15,11 +15,11 @@ namespace Velvilia.ClasNXLite.Utility
 
         private void CreateSnapShot()
         {
-            _Copy = Activator.CreateInstance<T>();
+            _Copy = (T)Activator.CreateInstance(_Original.GetType());
 
             foreach (var prop in _Original.GetType().GetProperties())
             {
-                if (prop.CanRead && prop.CanWrite)
+                if (prop.CanRead && prop.CanWrite && prop.GetIndexParameters().Length == 0)
                 {
                     object val = prop.GetValue(_Original, null);
                     _Copy.GetType().GetProperty(prop.Name).SetValue(_Copy, val, null);
@@ -31,7 +31,7 @@ namespace Velvilia.ClasNXLite.Utility
         {
             foreach (var prop in _Copy.GetType().GetProperties())
             {
-                if (prop.CanRead && prop.CanWrite)
+                if (prop.CanRead && prop.CanWrite && prop.GetIndexParameters().Length == 0)
                 {
                     object val = prop.GetValue(_Copy, null);
                     _Original.GetType().GetProperty(prop.Name).SetValue(_Original, val, null);

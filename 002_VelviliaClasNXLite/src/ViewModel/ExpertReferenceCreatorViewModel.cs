@@ -106,6 +106,12 @@ namespace Velvilia.ClasNXLite.ViewModel
                                                  this.ExpertRefCreationModel.CurrentStep = 
                                                      ExpertReferenceFileCreatorResources.ReadyText;
                                              }
+                                             else if (t.IsFaulted)
+                                             {
+                                                 this.ExpertRefCreationModel.StatusString = t.Exception.InnerException.Message;
+                                                 this.ExpertRefCreationModel.CurrentStep = 
+                                                     ExpertReferenceFileCreatorResources.ReadyText;
+                                             }
 
                                              this.UnsubscribeAPIEvents();
                                              this.ExpertRefCreationModel.CreateReferenceButtonText = 
@@ -132,10 +138,13 @@ namespace Velvilia.ClasNXLite.ViewModel
             dlg.Filter = ExpertReferenceFileCreatorResources.SaveFilter;
             if (dlg.ShowDialog().Value)
             {
-                this._WFAPI.FileSave(WFAPI.SaveOperation.Reference, dlg.FileName);
-                this.NewReferenceReady = true;
-                this.NewReferenceFilePath = dlg.FileName;
-                this._ReferenceWaitingToBeSaved = false;
+                var saveStatus = this._WFAPI.FileSave(WFAPI.SaveOperation.Reference, dlg.FileName);
+                if (this.CheckAPISuccessful(saveStatus))
+                {
+                    this.NewReferenceReady = true;
+                    this.NewReferenceFilePath = dlg.FileName;
+                    this._ReferenceWaitingToBeSaved = false;
+                }
             }
 
             dlg = null;
@@ -234,9 +243,9 @@ namespace Velvilia.ClasNXLite.ViewModel
                     this._CreationCancelToken.Token.ThrowIfCancellationRequested();
 
                     // First we acquire a frame.
+                    this._Waiting = true;
                     returnStatus = this._WFAPI.Acquire(1);
                     if (!this.CheckAPISuccessful(returnStatus)) { return; }
-                    this._Waiting = true;
                     this.WaitForAPIOperationComplete();
                     if (!this.CheckAPISuccessful(this._APIStatus)) { return; }
 
@@ -261,7 +270,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                     //Now we do the actual creation of the reference.
                     this.ExpertRefCreationModel.DrawableReference = null;
                     this.ExpertRefCreationModel.ReferenceReadyToSave = false;
-                    this.PrepareBackendToCreateReference();
+                    if (!this.PrepareBackendToCreateReference()) { return; }
                     var tempSettings = GenerateReferenceSettings();
 
 
@@ -379,20 +388,21 @@ namespace Velvilia.ClasNXLite.ViewModel
             this.CheckAPISuccessful(this._APIStatus);
         }
 
-        private void PrepareBackendToCreateReference()
+        private bool PrepareBackendToCreateReference()
         {
             if (this.ExpertRefCreationModel.IsPercentCentroidThreshold)
             {
                 var returnStatus = _WFAPI.SetReferencePlugin(ExpertReferenceFileCreatorResources.PercentThresholdReferencePlugin);
-                this.CheckAPISuccessful(returnStatus);
+                if (!this.CheckAPISuccessful(returnStatus)) { return false; }
             }
             else
             {
                 var returnStatus = _WFAPI.SetReferencePlugin(ExpertReferenceFileCreatorResources.AbsoluteThresholdReferencePlugin);
-                this.CheckAPISuccessful(returnStatus);
+                if (!this.CheckAPISuccessful(returnStatus)) { return false; }
             }
 
             this._WFAPI.ClearAllFrames();
+            return true;
         }
 
         private void WaitForAPIOperationComplete()

@@ -177,5 +177,10 @@ namespace Velvilia.ClasNXLite.ViewModel
         {
 
         }
+
+        public void Cleanup()
+        {
+            _RawFrameTimer.Stop();
+        }
     }
 }

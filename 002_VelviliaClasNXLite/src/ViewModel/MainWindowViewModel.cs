@@ -463,6 +463,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                             {
                                 Settings.SelectedTransform = vm.TransformModel.SelectedTransform;
                             }
+                            vm.Cleanup();
                         }
                     };
                 }

@@ -194,14 +194,21 @@ namespace Velvilia.ClasNXLite.ViewModel
                         CommandAction = x =>
                         {
                             MaskModel.ClearingMask = true;
-                            MaskModel.CenterX = 0.0d;
-                            MaskModel.CenterY = 0.0d;
-                            MaskModel.RadiusOrLength = 0.0d;
-                            MaskModel.Thickness = 0.0d;
-                            MaskModel.IsHotspot = false;
-                            MaskModel.NumberHotspots = 1;
-                            WavefrontClient.Instance.ClearAllMasks();
-                            UpdateCollections();
+                            try
+                            {
+                                MaskModel.CenterX = 0.0d;
+                                MaskModel.CenterY = 0.0d;
+                                MaskModel.RadiusOrLength = 0.0d;
+                                MaskModel.Thickness = 0.0d;
+                                MaskModel.IsHotspot = false;
+                                MaskModel.NumberHotspots = 1;
+                                WavefrontClient.Instance.ClearAllMasks();
+                                UpdateCollections();
+                            }
+                            catch (WavefrontAPIException ex)
+                            {
+                                MessageReporting.ShowModalMessageBox(ex.Message);
+                            }
                             MaskModel.ClearingMask = false;
                         }
                     };
@@ -849,6 +856,8 @@ namespace Velvilia.ClasNXLite.ViewModel
                 }
             }
             MaskModel.AppliedMask = BitmapToBitMapSource(bitmap);
+            graphics.Dispose();
+            bitmap.Dispose();
         }
 
         private void DrawAppliedOverlay(int _lensletsX, int _lensletsY, double halfWidth, double halfHeight)
@@ -897,6 +906,8 @@ namespace Velvilia.ClasNXLite.ViewModel
                 }
             }
             MaskModel.AppliedOverlay = BitmapToBitMapSource(bitmap);
+            graphics.Dispose();
+            bitmap.Dispose();
         }
 
         private void DrawOverlay(int _lensletsX, int _lensletsY, double halfWidth, double halfHeight)
@@ -953,6 +964,9 @@ namespace Velvilia.ClasNXLite.ViewModel
                 }
             }
             MaskModel.Overlay = BitmapToBitMapSource(bitmap);
+            selectedPen.Dispose();
+            graphics.Dispose();
+            bitmap.Dispose();
         }
 
         private void DrawUnselectedImage(int _lensletsX, int _lensletsY)
@@ -971,6 +985,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                 }
             }
             MaskModel.Unselected = BitmapToBitMapSource(bitmap);
+            bitmap.Dispose();
         }
 
         private void DrawSelectedImage(int _lensletsX, int _lensletsY)
@@ -997,6 +1012,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                 }
             }
             MaskModel.Selected = BitmapToBitMapSource(bitmap);
+            bitmap.Dispose();
         }
 
         private BitmapSource BitmapToBitMapSource(Bitmap b)

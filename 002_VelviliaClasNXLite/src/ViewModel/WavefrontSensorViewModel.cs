@@ -115,7 +115,10 @@ namespace Velvilia.ClasNXLite.ViewModel
                     }
                     catch (WavefrontAPIException)
                     {
-
+                        UIState.CameraFormats = new ObservableCollection<string>();
+                        UIState.CameraStatus = WFSettingsResources.CameraStatusFailure;
+                        UIState.CameraStatusBackground = Brushes.Red;
+                        UIState.CameraStatusForeground = Brushes.White;
                     }
                 }
             }
@@ -148,6 +151,10 @@ namespace Velvilia.ClasNXLite.ViewModel
                     catch (WavefrontAPIException)
                     {
                         MessageReporting.ShowModalMessageBox(ApplicationResources.FrameThreadStartError);
+                        UIState.CameraStatus = WFSettingsResources.CameraStatusFailure;
+                        UIState.CameraStatusBackground = Brushes.Red;
+                        UIState.CameraStatusForeground = Brushes.White;
+                        return;
                     }
 
                     CameraProperties prop = WavefrontClient.Instance.GetCameraProperties();
