@@ -60,6 +60,7 @@ namespace ConfigureEpix
                     {
                         error = true;
                     }
+                    key.Close();
 
                     // Returning here keeps the administrator-rights message from also being shown
                     // after a write error.

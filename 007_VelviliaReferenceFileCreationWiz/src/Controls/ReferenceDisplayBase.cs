@@ -18,9 +18,9 @@ namespace Velvilia.ReferenceFileCreationWizard.Controls
         public static readonly DependencyProperty ReferenceProperty =
     DependencyProperty.Register("Reference", typeof(DrawableReference), typeof(ReferenceDisplayBase));
 
-        public Reference Reference
+        public DrawableReference Reference
         {
-            get { return (Reference)GetValue(ReferenceProperty); }
+            get { return (DrawableReference)GetValue(ReferenceProperty); }
             set { SetValue(ReferenceProperty, value); }
         }
 
