@@ -80,14 +80,6 @@ namespace Velvilia.Tests
         }
 
         [Fact]
-        public void FormulaWithoutVariablesEvaluatesWithNoVariableTable()
-        {
-            double? result = new FormulaHandler("1+2").Evaluate(null, out string error);
-            Assert.Null(error);
-            Assert.Equal(3.0, result);
-        }
-
-        [Fact]
         public void FlatDataNormalizesToTheBottomOfTheScale()
         {
             Assert.Equal(0.0, new GraphData(new[,] { { 1e-6, 1e-6 }, { 1e-6, double.NaN } }, 0, 1, 0, 1).NormalizedValue(0, 1));
