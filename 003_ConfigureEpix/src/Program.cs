@@ -48,7 +48,7 @@ namespace ConfigureEpix
                     {
                         error = true;
                     }
-                    catch (System.UnauthorizedAccessException)
+                    catch (UnauthorizedAccessException)
                     {
                         error = true;
                     }
