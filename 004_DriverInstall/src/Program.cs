@@ -29,10 +29,9 @@ namespace DriverInstall
 
             // Install epixxcw6 driver
 
-            OperatingSystem os = Environment.OSVersion;
             string folder = "Win10";
 
-            if (os.Version.Major < 10)
+            if (Environment.OSVersion.Version.Major < 10)
             {
                 folder = "Win7";
             }
