@@ -10,9 +10,7 @@ namespace LorreLin
 
             try
             {
-                var environmentVariableTarget = EnvironmentVariableTarget.Machine;
-
-                Environment.SetEnvironmentVariable("PUREGEV_ROOT", @"C:\Program Files (x86)\Pleora Technologies Inc\eBUS SDK", environmentVariableTarget);
+                Environment.SetEnvironmentVariable("PUREGEV_ROOT", @"C:\Program Files (x86)\Pleora Technologies Inc\eBUS SDK", EnvironmentVariableTarget.Machine);
 
                 Console.WriteLine("Success!");
             }
