@@ -372,12 +372,12 @@ internal partial class Module1
 
 	internal unsafe static void* GetAhwAddress(ahw* holder)
 	{
-		return (void*)holder;
+		return holder;
 	}
 
 	internal unsafe static void* GetAlignedStorageAddress(boost.detail.aligned_storage.ahx* storage)
 	{
-		return (void*)storage;
+		return storage;
 	}
 
 	internal unsafe static void LoadUintNoOp(binary_iarchive* ar, uint* t, uint file_version)

@@ -16,19 +16,19 @@ internal partial class Module1
  [return: MarshalAs(UnmanagedType.U1)]
  internal static unsafe bool IsTuOwning(global::boost.archive.detail.CameraConfigurationLoader*  a)
  {
-  return (bool)true;
+  return true;
  }
 
  internal static unsafe global::boost.archive.version_type*  ResetTuVersion(global::boost.archive.detail.CameraConfigurationLoader*  a, global::boost.archive.version_type*  b)
  {
   *(int*)b = 0;
-  return (global::boost.archive.version_type*)b;
+  return b;
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
  internal static unsafe bool IsTuTemporary(global::boost.archive.detail.CameraConfigurationLoader*  a)
  {
-  return (bool)false;
+  return false;
  }
 
  internal static unsafe global::boost.archive.detail.ProxyArchiveHandle*  CreateTwHandle()
@@ -44,19 +44,19 @@ internal partial class Module1
  [return: MarshalAs(UnmanagedType.U1)]
  internal static unsafe bool IsTwOwning(global::boost.archive.detail.ProxyArchiveHandle*  a)
  {
-  return (bool)true;
+  return true;
  }
 
  internal static unsafe global::boost.archive.version_type*  ResetTwVersion(global::boost.archive.detail.ProxyArchiveHandle*  a, global::boost.archive.version_type*  b)
  {
   *(int*)b = 0;
-  return (global::boost.archive.version_type*)b;
+  return b;
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
  internal static unsafe bool IsTwTemporary(global::boost.archive.detail.ProxyArchiveHandle*  a)
  {
-  return (bool)false;
+  return false;
  }
 
  internal static unsafe global::boost.archive.detail.TrackingArchiveHandle*  CreateTyHandle()
@@ -72,64 +72,64 @@ internal partial class Module1
  [return: MarshalAs(UnmanagedType.U1)]
  internal static unsafe bool IsTyOwning(global::boost.archive.detail.TrackingArchiveHandle*  a)
  {
-  return (bool)true;
+  return true;
  }
 
  internal static unsafe global::boost.archive.version_type*  ResetTyVersion(global::boost.archive.detail.TrackingArchiveHandle*  a, global::boost.archive.version_type*  b)
  {
   *(int*)b = 0;
-  return (global::boost.archive.version_type*)b;
+  return b;
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
  internal static unsafe bool IsTyTemporary(global::boost.archive.detail.TrackingArchiveHandle*  a)
  {
-  return (bool)false;
+  return false;
  }
 
  internal static unsafe sbyte*  NullTextA()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextB()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextC()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextD()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextE()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextF()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextG()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextH()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextI()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe void ReleaseStringArchive(global::boost.archive.detail.LoaderSz*  A_0)
@@ -343,7 +343,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.ScalarHandle*  RetainScalarHandle(global::boost.serialization.ScalarHandle*  a)
  {
-  return (global::boost.serialization.ScalarHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseScalarHandle(global::boost.serialization.ScalarHandle*  a)
@@ -352,7 +352,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.ListHandle*  RetainListHandle(global::boost.serialization.ListHandle*  a)
  {
-  return (global::boost.serialization.ListHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseListHandle(global::boost.serialization.ListHandle*  a)
@@ -361,7 +361,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.MapHandle*  RetainMapHandle(global::boost.serialization.MapHandle*  a)
  {
-  return (global::boost.serialization.MapHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseMapHandle(global::boost.serialization.MapHandle*  a)
@@ -370,7 +370,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.SetHandle*  RetainSetHandle(global::boost.serialization.SetHandle*  a)
  {
-  return (global::boost.serialization.SetHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseSetHandle(global::boost.serialization.SetHandle*  a)
@@ -379,7 +379,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.PairHandle*  RetainPairHandle(global::boost.serialization.PairHandle*  a)
  {
-  return (global::boost.serialization.PairHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleasePairHandle(global::boost.serialization.PairHandle*  a)
@@ -388,7 +388,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.OptionalHandle*  RetainOptionalHandle(global::boost.serialization.OptionalHandle*  a)
  {
-  return (global::boost.serialization.OptionalHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseOptionalHandle(global::boost.serialization.OptionalHandle*  a)
@@ -397,7 +397,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.TupleHandle*  RetainTupleHandle(global::boost.serialization.TupleHandle*  a)
  {
-  return (global::boost.serialization.TupleHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseTupleHandle(global::boost.serialization.TupleHandle*  a)
@@ -406,7 +406,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.ArrayHandle*  RetainArrayHandle(global::boost.serialization.ArrayHandle*  a)
  {
-  return (global::boost.serialization.ArrayHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseArrayHandle(global::boost.serialization.ArrayHandle*  a)
@@ -415,7 +415,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.QueueHandle*  RetainQueueHandle(global::boost.serialization.QueueHandle*  a)
  {
-  return (global::boost.serialization.QueueHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseQueueHandle(global::boost.serialization.QueueHandle*  a)
@@ -424,7 +424,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.StackHandle*  RetainStackHandle(global::boost.serialization.StackHandle*  a)
  {
-  return (global::boost.serialization.StackHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseStackHandle(global::boost.serialization.StackHandle*  a)
@@ -433,7 +433,7 @@ internal partial class Module1
 
  internal static unsafe global::boost.serialization.DequeHandle*  RetainDequeHandle(global::boost.serialization.DequeHandle*  a)
  {
-  return (global::boost.serialization.DequeHandle*)a;
+  return a;
  }
 
  internal static unsafe void ReleaseDequeHandle(global::boost.serialization.DequeHandle*  a)
@@ -442,57 +442,57 @@ internal partial class Module1
 
  internal static unsafe sbyte*  NullTextStringHandle(global::boost.serialization.StringHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextReferenceStepHandle(global::boost.serialization.ReferenceStepResultHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextWavefrontHandle(global::boost.serialization.WavefrontDataHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextReferenceHandle(global::boost.serialization.ReferenceHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextFrameHandle(global::boost.serialization.FrameHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextStdStringVectorHandle(global::boost.serialization.StdStringVectorHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextStdDoubleVectorHandle(global::boost.serialization.StdDoubleVectorHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextStdByteVectorHandle(global::boost.serialization.StdByteVectorHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextPointerHandle(global::boost.serialization.PointerHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextCameraPropertiesHandle(global::boost.serialization.CameraPropertiesHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextStreamHandle(global::boost.serialization.StreamHandle*  a)
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe global::boost.archive.binary_iarchive*  AsBinaryInputArchive(global::boost.archive.detail.basic_iarchive*  u)
@@ -602,7 +602,7 @@ internal partial class Module1
 
  internal static unsafe void WriteUInt32(global::boost.archive.ArchiveSlot*  a, uint*  t)
  {
-  phd(a, (void*)t, 4ul);
+  phd(a, t, 4ul);
  }
 
  internal static unsafe void InitializeCot()
@@ -627,7 +627,7 @@ internal partial class Module1
 
  internal static unsafe void WriteDouble(global::boost.archive.ArchiveSlot*  a, double*  t)
  {
-  phd(a, (void*)t, 8ul);
+  phd(a, t, 8ul);
  }
 
  internal static unsafe void SaveReferenceSettings(global::boost.archive.binary_oarchive*  ar, global::Velvilia.WavefrontBackend.ReferenceSettings*  t, uint file_version)
@@ -692,12 +692,12 @@ internal partial class Module1
 
  internal static unsafe sbyte**  PassThroughSbytePointerPointer(sbyte**  _Arg)
  {
-  return (sbyte**)_Arg;
+  return _Arg;
  }
 
  internal static unsafe int**  PassThroughIntPointerPointer(int**  _Arg)
  {
-  return (int**)_Arg;
+  return _Arg;
  }
 
  internal static unsafe void FreeStdString(global::std.HxState*  t)
@@ -705,7 +705,7 @@ internal partial class Module1
   if(t != null)
   {
    mtl(t);
-   delete((void*)t);
+   delete(t);
   }
  }
 
@@ -714,7 +714,7 @@ internal partial class Module1
   if(t != null)
   {
    mmy(t);
-   delete((void*)t);
+   delete(t);
   }
  }
 
@@ -723,7 +723,7 @@ internal partial class Module1
   if(t != null)
   {
    mnc(t);
-   delete((void*)t);
+   delete(t);
   }
  }
 
@@ -732,7 +732,7 @@ internal partial class Module1
   if(t != null)
   {
    mbq((global::std.ObjectHeader*)t);
-   delete((void*)t);
+   delete(t);
   }
  }
 
@@ -741,7 +741,7 @@ internal partial class Module1
   if(t != null)
   {
    mts(t);
-   delete((void*)t);
+   delete(t);
   }
  }
 
@@ -750,7 +750,7 @@ internal partial class Module1
   if(t != null)
   {
    mtz(t);
-   delete((void*)t);
+   delete(t);
   }
  }
 
@@ -759,13 +759,13 @@ internal partial class Module1
   if(t != null)
   {
    mug(t);
-   delete((void*)t);
+   delete(t);
   }
  }
 
  internal static unsafe void FreeCameraConfiguration(global::Velvilia.WavefrontBackend.CameraConfiguration*  t)
  {
-  delete((void*)t);
+  delete(t);
  }
 
  internal static unsafe void FreeCameraProperties(global::Velvilia.WavefrontBackend.CameraProperties*  t)
@@ -781,338 +781,338 @@ internal partial class Module1
   if(t != null)
   {
    mtc(t);
-   delete((void*)t);
+   delete(t);
   }
  }
 
  internal static unsafe global::std.HxState*  NullStringPointerA(sbyte*  A_0)
  {
-  return (global::std.HxState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HxState*  NullStringPointerB(sbyte*  A_0)
  {
-  return (global::std.HxState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HxState*  NullStringPointerC(sbyte*  A_0)
  {
-  return (global::std.HxState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HxState*  NullStringPointerD(sbyte*  A_0)
  {
-  return (global::std.HxState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HxState*  NullStringPointerE(sbyte*  A_0)
  {
-  return (global::std.HxState*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*  NullReferenceStepPointerA(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*  NullReferenceStepPointerB(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*  NullReferenceStepPointerC(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*  NullReferenceStepPointerD(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*  NullReferenceStepPointerE(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.WavefrontData*  NullWavefrontDataPointerA(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.WavefrontData*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.WavefrontData*  NullWavefrontDataPointerB(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.WavefrontData*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.WavefrontData*  NullWavefrontDataPointerC(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.WavefrontData*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.WavefrontData*  NullWavefrontDataPointerD(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.WavefrontData*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.WavefrontData*  NullWavefrontDataPointerE(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.WavefrontData*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Reference*  NullReferencePointerA(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Reference*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Reference*  NullReferencePointerB(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Reference*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Reference*  NullReferencePointerC(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Reference*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Reference*  NullReferencePointerD(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Reference*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Reference*  NullReferencePointerE(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Reference*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Frame*  NullFramePointerA(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Frame*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Frame*  NullFramePointerB(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Frame*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Frame*  NullFramePointerC(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Frame*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Frame*  NullFramePointerD(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Frame*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.Frame*  NullFramePointerE(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.Frame*)null;
+  return null;
  }
 
  internal static unsafe global::std.HyState*  NullStdStringVectorPointerA(sbyte*  A_0)
  {
-  return (global::std.HyState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HyState*  NullStdStringVectorPointerB(sbyte*  A_0)
  {
-  return (global::std.HyState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HyState*  NullStdStringVectorPointerC(sbyte*  A_0)
  {
-  return (global::std.HyState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HyState*  NullStdStringVectorPointerD(sbyte*  A_0)
  {
-  return (global::std.HyState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HyState*  NullStdStringVectorPointerE(sbyte*  A_0)
  {
-  return (global::std.HyState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HzState*  NullStdDoubleVectorPointerA(sbyte*  A_0)
  {
-  return (global::std.HzState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HzState*  NullStdDoubleVectorPointerB(sbyte*  A_0)
  {
-  return (global::std.HzState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HzState*  NullStdDoubleVectorPointerC(sbyte*  A_0)
  {
-  return (global::std.HzState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HzState*  NullStdDoubleVectorPointerD(sbyte*  A_0)
  {
-  return (global::std.HzState*)null;
+  return null;
  }
 
  internal static unsafe global::std.HzState*  NullStdDoubleVectorPointerE(sbyte*  A_0)
  {
-  return (global::std.HzState*)null;
+  return null;
  }
 
  internal static unsafe global::std.ChannelVector*  NullStdByteVectorPointerA(sbyte*  A_0)
  {
-  return (global::std.ChannelVector*)null;
+  return null;
  }
 
  internal static unsafe global::std.ChannelVector*  NullStdByteVectorPointerB(sbyte*  A_0)
  {
-  return (global::std.ChannelVector*)null;
+  return null;
  }
 
  internal static unsafe global::std.ChannelVector*  NullStdByteVectorPointerC(sbyte*  A_0)
  {
-  return (global::std.ChannelVector*)null;
+  return null;
  }
 
  internal static unsafe global::std.ChannelVector*  NullStdByteVectorPointerD(sbyte*  A_0)
  {
-  return (global::std.ChannelVector*)null;
+  return null;
  }
 
  internal static unsafe global::std.ChannelVector*  NullStdByteVectorPointerE(sbyte*  A_0)
  {
-  return (global::std.ChannelVector*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraConfiguration*  NullCameraConfigPointerA(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraConfiguration*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraConfiguration*  NullCameraConfigPointerB(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraConfiguration*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraConfiguration*  NullCameraConfigPointerC(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraConfiguration*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraConfiguration*  NullCameraConfigPointerD(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraConfiguration*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraConfiguration*  NullCameraConfigPointerE(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraConfiguration*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraProperties*  NullCameraPropertiesPointerA(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraProperties*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraProperties*  NullCameraPropertiesPointerB(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraProperties*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraProperties*  NullCameraPropertiesPointerC(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraProperties*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraProperties*  NullCameraPropertiesPointerD(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraProperties*)null;
+  return null;
  }
 
  internal static unsafe global::Velvilia.WavefrontBackend.CameraProperties*  NullCameraPropertiesPointerE(sbyte*  A_0)
  {
-  return (global::Velvilia.WavefrontBackend.CameraProperties*)null;
+  return null;
  }
 
  internal static unsafe global::std.CjState*  NullStreamPointerA(sbyte*  A_0)
  {
-  return (global::std.CjState*)null;
+  return null;
  }
 
  internal static unsafe global::std.CjState*  NullStreamPointerB(sbyte*  A_0)
  {
-  return (global::std.CjState*)null;
+  return null;
  }
 
  internal static unsafe global::std.CjState*  NullStreamPointerC(sbyte*  A_0)
  {
-  return (global::std.CjState*)null;
+  return null;
  }
 
  internal static unsafe global::std.CjState*  NullStreamPointerD(sbyte*  A_0)
  {
-  return (global::std.CjState*)null;
+  return null;
  }
 
  internal static unsafe global::std.CjState*  NullStreamPointerE(sbyte*  A_0)
  {
-  return (global::std.CjState*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextJ()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextK()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextL()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextM()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextN()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextO()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextP()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextQ()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextR()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextS()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextT()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe void*  ReleaseStdString(global::std.HxState*  a, uint A_0)
@@ -1120,9 +1120,9 @@ internal partial class Module1
   mtl(a);
   if((A_0 & 1u) != 0u)
   {
-   delete((void*)a);
+   delete(a);
   }
-  return (void*)a;
+  return a;
  }
 
  internal static unsafe void*  ReleaseWavefrontData(global::Velvilia.WavefrontBackend.WavefrontData*  a, uint A_0)
@@ -1130,9 +1130,9 @@ internal partial class Module1
   mmy(a);
   if((A_0 & 1u) != 0u)
   {
-   delete((void*)a);
+   delete(a);
   }
-  return (void*)a;
+  return a;
  }
 
  internal static unsafe void*  ReleaseReference(global::Velvilia.WavefrontBackend.Reference*  a, uint A_0)
@@ -1140,9 +1140,9 @@ internal partial class Module1
   mnc(a);
   if((A_0 & 1u) != 0u)
   {
-   delete((void*)a);
+   delete(a);
   }
-  return (void*)a;
+  return a;
  }
 
  internal static unsafe void*  ReleaseStdStringVector(global::std.HyState*  a, uint A_0)
@@ -1150,9 +1150,9 @@ internal partial class Module1
   mts(a);
   if((A_0 & 1u) != 0u)
   {
-   delete((void*)a);
+   delete(a);
   }
-  return (void*)a;
+  return a;
  }
 
  internal static unsafe void*  ReleaseStdDoubleVector(global::std.HzState*  a, uint A_0)
@@ -1160,9 +1160,9 @@ internal partial class Module1
   mtz(a);
   if((A_0 & 1u) != 0u)
   {
-   delete((void*)a);
+   delete(a);
   }
-  return (void*)a;
+  return a;
  }
 
  internal static unsafe void*  ReleaseStdByteVector(global::std.ChannelVector*  a, uint A_0)
@@ -1170,9 +1170,9 @@ internal partial class Module1
   mug(a);
   if((A_0 & 1u) != 0u)
   {
-   delete((void*)a);
+   delete(a);
   }
-  return (void*)a;
+  return a;
  }
 
  internal static unsafe void*  ReleaseStdStream(global::std.CjState*  a, uint A_0)
@@ -1180,69 +1180,69 @@ internal partial class Module1
   mtc(a);
   if((A_0 & 1u) != 0u)
   {
-   delete((void*)a);
+   delete(a);
   }
-  return (void*)a;
+  return a;
  }
 
  internal static unsafe void WriteBool(global::boost.archive.ArchiveByteSink*  a, bool*  t)
  {
-  opt(a, (void*)t, 1ul);
+  opt(a, t, 1ul);
  }
 
  internal static unsafe sbyte*  NullTextU()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextV()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextW()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextX()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextY()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextZ()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextAA()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextAB()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextAC()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextAD()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe sbyte*  NullTextAE()
  {
-  return (sbyte*)null;
+  return null;
  }
 
  internal static unsafe global::boost.archive.binary_iarchive*  CastToBinaryInputArchive(global::boost.archive.detail.basic_iarchive*  u)
@@ -1277,7 +1277,7 @@ internal partial class Module1
 
  internal static unsafe void WriteInt32(global::boost.archive.ArchiveByteSink*  a, int*  t)
  {
-  opt(a, (void*)t, 4ul);
+  opt(a, t, 4ul);
  }
 
  internal static unsafe global::boost.archive.binary_oarchive*  CastToBinaryOutputArchive(global::boost.archive.detail.basic_oarchive*  u)
@@ -1312,12 +1312,12 @@ internal partial class Module1
 
  internal static unsafe void WriteDoubleValue(global::boost.archive.ArchiveByteSink*  a, double*  t)
  {
-  opt(a, (void*)t, 8ul);
+  opt(a, t, 8ul);
  }
 
  internal static unsafe void WriteUInt32Value(global::boost.archive.ArchiveByteSink*  a, uint*  t)
  {
-  opt(a, (void*)t, 4ul);
+  opt(a, t, 4ul);
  }
 
  internal static unsafe void LoadModalCircleValue(global::boost.archive.binary_iarchive*  ar, global::Velvilia.WavefrontBackend.ModalCircle*  t, uint file_version)
@@ -1337,22 +1337,22 @@ internal partial class Module1
 
  internal static unsafe void WriteSByte(global::boost.archive.ArchiveByteSink*  a, sbyte*  t)
  {
-  opt(a, (void*)t, 1ul);
+  opt(a, t, 1ul);
  }
 
  internal static unsafe void WriteInt16(global::boost.archive.ArchiveByteSink*  a, short*  t)
  {
-  opt(a, (void*)t, 2ul);
+  opt(a, t, 2ul);
  }
 
  internal static unsafe void WriteByte(global::boost.archive.ArchiveByteSink*  a, byte*  t)
  {
-  opt(a, (void*)t, 1ul);
+  opt(a, t, 1ul);
  }
 
  internal static unsafe void WriteUInt16(global::boost.archive.ArchiveByteSink*  a, ushort*  t)
  {
-  opt(a, (void*)t, 2ul);
+  opt(a, t, 2ul);
  }
 
  internal static unsafe global::boost.archive.binary_iarchive*  ViewAsBinaryInputArchive(global::boost.archive.detail.basic_iarchive*  u)

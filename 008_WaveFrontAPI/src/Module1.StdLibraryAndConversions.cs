@@ -13,7 +13,7 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe exception_ptr* CopyExceptionPointer(exception_ptr* self, exception_ptr* _Rhs)
     {
-        __ExceptionPtrCopy((void*)self, (void*)_Rhs);
+        __ExceptionPtrCopy(self, _Rhs);
         return self;
     }
 
@@ -29,13 +29,13 @@ internal partial class Module1
     internal static unsafe sbyte* MoveBytes(sbyte* _First1, sbyte* _First2, ulong _Count)
     {
         sbyte* _Mid_result;
-        if (_Count == (ulong)0L)
+        if (_Count == 0)
         {
             _Mid_result = _First1;
         }
         else
         {
-            _Mid_result = (sbyte*)memmove((void*)_First1, (void*)_First2, _Count);
+            _Mid_result = (sbyte*)memmove(_First1, _First2, _Count);
         }
 
         return _Mid_result;
@@ -179,7 +179,7 @@ internal partial class Module1
 
     internal static unsafe void ClearBuffer(BufferBase* self)
     {
-        mbg(self, true, (ulong)0L);
+        mbg(self, true, 0ul);
     }
 
     internal static unsafe void ReleaseSequence(ObjectHeader* self)
@@ -362,7 +362,7 @@ internal partial class Module1
 
     internal static unsafe ElementIterator* FillRange(FillContainer* self, ElementIterator* target, RangeBase _Where, bool* _Val)
     {
-        mdc(self, target, _Where, (ulong)1L, _Val);
+        mdc(self, target, _Where, 1ul, _Val);
         return target;
     }
 
@@ -444,7 +444,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseByteBlock(ByteContainer* self, sbyte* _Ptr, ulong _Count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe ByteAllocator* ReturnByteAllocator(ByteAllocator* self, ByteAllocator* _Al)
@@ -493,7 +493,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseShortArray(ShortContainer* self, ushort* _Ptr, ulong _Count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe ShortAllocator* ReturnShortAllocatorWith(ShortAllocator* self, ShortAllocator* _Al)
@@ -555,7 +555,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseByteAllocation(ByteAllocator* self, sbyte* _Ptr, ulong count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     [SpecialName]
@@ -577,7 +577,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseShortAllocation(ShortAllocator* self, ushort* _Ptr, ulong count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe ushort* AllocateShortAllocation(ShortAllocator* self, ulong _Count)
@@ -638,7 +638,7 @@ internal partial class Module1
 
     internal static ulong ComputeBitWordCount(ulong _Count)
     {
-        return (ulong)((_Count + ((ulong)31L)) >> 5);
+        return (_Count + 31ul) >> 5;
     }
 
     internal static unsafe sbyte* AllocateByteAllocation(ByteAllocator* self, ulong _Count)
@@ -692,7 +692,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseUintArray(UintAllocator* self, uint* _Ptr, ulong _Count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe ulong GetUintAllocatorMaxSize(UintAllocator* self)
@@ -727,7 +727,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseUintAllocatorArray(UintAllocatorAlt* self, uint* _Ptr, ulong count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe ulong GetUintAllocatorAltMaxSize(UintAllocatorAlt* _Al)
@@ -901,7 +901,7 @@ internal partial class Module1
         {
             if (!_Ptr_cons)
             {
-                delete((void*)_Ptr_res, (void*)_Ptr);
+                delete(_Ptr_res, _Ptr);
             }
         }
     }
@@ -1017,7 +1017,7 @@ internal partial class Module1
         {
             if (!_Ptr_cons)
             {
-                delete((void*)_Ptr_res, (void*)_Ptr);
+                delete(_Ptr_res, _Ptr);
             }
         }
     }
@@ -1092,7 +1092,7 @@ internal partial class Module1
         {
             if (!_Ptr_cons)
             {
-                delete((void*)_Ptr_res, (void*)_Ptr);
+                delete(_Ptr_res, _Ptr);
             }
         }
     }
