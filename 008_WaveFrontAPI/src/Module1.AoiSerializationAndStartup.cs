@@ -454,7 +454,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void SaveImageSpace(binary_iarchive* ar, ImageSpace* t)
+	internal unsafe static void LoadImageSpace(binary_iarchive* ar, ImageSpace* t)
 	{
 		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)thn());
 	}
@@ -484,7 +484,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void SaveImageSpaceAlt(binary_iarchive* ar, ImageSpace* t)
+	internal unsafe static void LoadImageSpaceAlt(binary_iarchive* ar, ImageSpace* t)
 	{
 		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)thn());
 	}
@@ -518,7 +518,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void SaveImageSpaceSecond(binary_iarchive* ar, ImageSpace* t)
+	internal unsafe static void LoadImageSpaceSecond(binary_iarchive* ar, ImageSpace* t)
 	{
 		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)thn());
 	}

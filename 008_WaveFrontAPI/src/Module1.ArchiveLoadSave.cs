@@ -8,25 +8,25 @@ internal partial class Module1
  [SuppressUnmanagedCodeSecurity]
  internal static extern unsafe void InitializeArchiveHandle(global::boost.archive.ArchiveByteSink*  @this, global::std.BufferBase*  t);
 
- internal static unsafe void FreeTuBuffer(global::boost.archive.detail.CameraConfigurationLoader*  a, void*  address)
+ internal static unsafe void FreeModalCircleBuffer(global::boost.archive.detail.ModalCircleLoader*  a, void*  address)
  {
   delete(address);
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
- internal static unsafe bool IsTuOwning(global::boost.archive.detail.CameraConfigurationLoader*  a)
+ internal static unsafe bool IsModalCircleOwning(global::boost.archive.detail.ModalCircleLoader*  a)
  {
   return true;
  }
 
- internal static unsafe global::boost.archive.version_type*  ResetTuVersion(global::boost.archive.detail.CameraConfigurationLoader*  a, global::boost.archive.version_type*  b)
+ internal static unsafe global::boost.archive.version_type*  ResetModalCircleVersion(global::boost.archive.detail.ModalCircleLoader*  a, global::boost.archive.version_type*  b)
  {
   *(int*)b = 0;
   return b;
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
- internal static unsafe bool IsTuTemporary(global::boost.archive.detail.CameraConfigurationLoader*  a)
+ internal static unsafe bool IsModalCircleTemporary(global::boost.archive.detail.ModalCircleLoader*  a)
  {
   return false;
  }
@@ -59,30 +59,30 @@ internal partial class Module1
   return false;
  }
 
- internal static unsafe global::boost.archive.detail.TrackingArchiveHandle*  CreateTyHandle()
+ internal static unsafe global::boost.archive.detail.WavefrontSensorArchiveHandle*  CreateWavefrontSensorArchiveHandle()
  {
   return oyb();
  }
 
- internal static unsafe void FreeTyBuffer(global::boost.archive.detail.TrackingArchiveHandle*  a, void*  address)
+ internal static unsafe void FreeWavefrontSensorBuffer(global::boost.archive.detail.WavefrontSensorArchiveHandle*  a, void*  address)
  {
   delete(address);
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
- internal static unsafe bool IsTyOwning(global::boost.archive.detail.TrackingArchiveHandle*  a)
+ internal static unsafe bool IsWavefrontSensorOwning(global::boost.archive.detail.WavefrontSensorArchiveHandle*  a)
  {
   return true;
  }
 
- internal static unsafe global::boost.archive.version_type*  ResetTyVersion(global::boost.archive.detail.TrackingArchiveHandle*  a, global::boost.archive.version_type*  b)
+ internal static unsafe global::boost.archive.version_type*  ResetWavefrontSensorVersion(global::boost.archive.detail.WavefrontSensorArchiveHandle*  a, global::boost.archive.version_type*  b)
  {
   *(int*)b = 0;
   return b;
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
- internal static unsafe bool IsTyTemporary(global::boost.archive.detail.TrackingArchiveHandle*  a)
+ internal static unsafe bool IsWavefrontSensorTemporary(global::boost.archive.detail.WavefrontSensorArchiveHandle*  a)
  {
   return false;
  }
@@ -172,7 +172,7 @@ internal partial class Module1
  {
  }
 
- internal static unsafe void ReleasePointerArchive(global::boost.archive.detail.CameraConfigurationLoader*  A_0)
+ internal static unsafe void ReleaseModalCircleArchive(global::boost.archive.detail.ModalCircleLoader*  A_0)
  {
  }
 
@@ -180,7 +180,7 @@ internal partial class Module1
  {
  }
 
- internal static unsafe void ReleaseTrackingArchive(global::boost.archive.detail.TrackingArchiveHandle*  A_0)
+ internal static unsafe void ReleaseWavefrontSensorArchive(global::boost.archive.detail.WavefrontSensorArchiveHandle*  A_0)
  {
  }
 
@@ -660,7 +660,7 @@ internal partial class Module1
   bty = oxz();
  }
 
- internal static unsafe void LoadPointerArchive(global::boost.archive.detail.CameraConfigurationLoader*  a, global::boost.archive.detail.basic_iarchive*  ar, void*  x, uint file_version)
+ internal static unsafe void LoadModalCircleArchive(global::boost.archive.detail.ModalCircleLoader*  a, global::boost.archive.detail.basic_iarchive*  ar, void*  x, uint file_version)
  {
   pmp((global::boost.archive.binary_iarchive*)ar, (global::Velvilia.WavefrontBackend.ModalCircle*)x, file_version);
  }
@@ -680,7 +680,7 @@ internal partial class Module1
   der = oyb();
  }
 
- internal static unsafe void LoadTrackingArchive(global::boost.archive.detail.TrackingArchiveHandle*  a, global::boost.archive.detail.basic_iarchive*  ar, void*  x, uint file_version)
+ internal static unsafe void LoadWavefrontSensorArchive(global::boost.archive.detail.WavefrontSensorArchiveHandle*  a, global::boost.archive.detail.basic_iarchive*  ar, void*  x, uint file_version)
  {
   pmp((global::boost.archive.binary_iarchive*)ar, (global::Velvilia.WavefrontBackend.WavefrontSensor*)x, file_version);
  }

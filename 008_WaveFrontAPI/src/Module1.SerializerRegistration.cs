@@ -766,7 +766,7 @@ internal unsafe partial class Module1
 
     internal static void LoadModalCircle2(boost.archive.binary_iarchive* ar, Velvilia.WavefrontBackend.ModalCircle* t)
     {
-        LoadObjectWithSerializer((boost.archive.detail.basic_iarchive*)ar, t, (boost.archive.detail.basic_iserializer*)GetCameraConfigurationLoaderInstance());
+        LoadObjectWithSerializer((boost.archive.detail.basic_iarchive*)ar, t, (boost.archive.detail.basic_iserializer*)GetModalCircleLoaderInstance());
         return;
     }
 
@@ -1538,8 +1538,8 @@ internal unsafe partial class Module1
         return false;
     }
 
-    internal static boost.archive.detail.CameraConfigurationLoader* CreateCameraConfigurationLoader()
+    internal static boost.archive.detail.ModalCircleLoader* CreateModalCircleLoader()
     {
-        return GetCameraConfigurationLoaderInstance();
+        return GetModalCircleLoaderInstance();
     }
 }
