@@ -31,30 +31,30 @@ internal partial class Module1
   return false;
  }
 
- internal static unsafe global::boost.archive.detail.ProxyArchiveHandle*  CreateTwHandle()
+ internal static unsafe global::boost.archive.detail.PowerMapVectorArchiveHandle*  CreatePowerMapVectorArchiveHandle()
  {
   return oya();
  }
 
- internal static unsafe void FreeTwBuffer(global::boost.archive.detail.ProxyArchiveHandle*  a, void*  address)
+ internal static unsafe void FreePowerMapVectorBuffer(global::boost.archive.detail.PowerMapVectorArchiveHandle*  a, void*  address)
  {
-  FreeStdStream((global::std.CjState*)address);
+  FreePowerMapVector((global::std.PowerMapVector*)address);
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
- internal static unsafe bool IsTwOwning(global::boost.archive.detail.ProxyArchiveHandle*  a)
+ internal static unsafe bool IsPowerMapVectorOwning(global::boost.archive.detail.PowerMapVectorArchiveHandle*  a)
  {
   return true;
  }
 
- internal static unsafe global::boost.archive.version_type*  ResetTwVersion(global::boost.archive.detail.ProxyArchiveHandle*  a, global::boost.archive.version_type*  b)
+ internal static unsafe global::boost.archive.version_type*  ResetPowerMapVectorVersion(global::boost.archive.detail.PowerMapVectorArchiveHandle*  a, global::boost.archive.version_type*  b)
  {
   *(int*)b = 0;
   return b;
  }
 
  [return: MarshalAs(UnmanagedType.U1)]
- internal static unsafe bool IsTwTemporary(global::boost.archive.detail.ProxyArchiveHandle*  a)
+ internal static unsafe bool IsPowerMapVectorTemporary(global::boost.archive.detail.PowerMapVectorArchiveHandle*  a)
  {
   return false;
  }
@@ -176,7 +176,7 @@ internal partial class Module1
  {
  }
 
- internal static unsafe void ReleaseProxyArchive(global::boost.archive.detail.ProxyArchiveHandle*  A_0)
+ internal static unsafe void ReleasePowerMapVectorArchive(global::boost.archive.detail.PowerMapVectorArchiveHandle*  A_0)
  {
  }
 
@@ -287,14 +287,14 @@ internal partial class Module1
   }
  }
 
- internal static unsafe global::boost.serialization.StreamHandle*  CreateStreamHandle()
+ internal static unsafe global::boost.serialization.PowerMapVectorHandle*  CreatePowerMapVectorHandle()
  {
   return pci();
  }
 
- internal static unsafe void FreeStreamHandle(global::boost.serialization.StreamHandle*  a, void*  p)
+ internal static unsafe void FreePowerMapVectorHandle(global::boost.serialization.PowerMapVectorHandle*  a, void*  p)
  {
-  FreeStdStream((global::std.CjState*)p);
+  FreePowerMapVector((global::std.PowerMapVector*)p);
  }
 
  internal static unsafe void ReleaseStringHandle(global::boost.serialization.StringHandle*  A_0)
@@ -337,7 +337,7 @@ internal partial class Module1
  {
  }
 
- internal static unsafe void ReleaseStreamHandle(global::boost.serialization.StreamHandle*  A_0)
+ internal static unsafe void ReleasePowerMapVectorHandle(global::boost.serialization.PowerMapVectorHandle*  A_0)
  {
  }
 
@@ -490,7 +490,7 @@ internal partial class Module1
   return null;
  }
 
- internal static unsafe sbyte*  NullTextStreamHandle(global::boost.serialization.StreamHandle*  a)
+ internal static unsafe sbyte*  NullTextPowerMapVectorHandle(global::boost.serialization.PowerMapVectorHandle*  a)
  {
   return null;
  }
@@ -670,9 +670,9 @@ internal partial class Module1
   deb = oya();
  }
 
- internal static unsafe void LoadProxyArchive(global::boost.archive.detail.ProxyArchiveHandle*  a, global::boost.archive.detail.basic_iarchive*  ar, void*  x, uint file_version)
+ internal static unsafe void LoadPowerMapVectorArchive(global::boost.archive.detail.PowerMapVectorArchiveHandle*  a, global::boost.archive.detail.basic_iarchive*  ar, void*  x, uint file_version)
  {
-  puy((global::boost.archive.binary_iarchive*)ar, (global::std.CjState*)x);
+  puy((global::boost.archive.binary_iarchive*)ar, (global::std.PowerMapVector*)x);
  }
 
  internal static unsafe void InitializeDer()
@@ -776,7 +776,7 @@ internal partial class Module1
   }
  }
 
- internal static unsafe void FreeStdStream(global::std.CjState*  t)
+ internal static unsafe void FreePowerMapVector(global::std.PowerMapVector*  t)
  {
   if(t != null)
   {
@@ -1035,27 +1035,27 @@ internal partial class Module1
   return null;
  }
 
- internal static unsafe global::std.CjState*  NullStreamPointerA(sbyte*  A_0)
+ internal static unsafe global::std.PowerMapVector*  NullPowerMapVectorPointerA(sbyte*  A_0)
  {
   return null;
  }
 
- internal static unsafe global::std.CjState*  NullStreamPointerB(sbyte*  A_0)
+ internal static unsafe global::std.PowerMapVector*  NullPowerMapVectorPointerB(sbyte*  A_0)
  {
   return null;
  }
 
- internal static unsafe global::std.CjState*  NullStreamPointerC(sbyte*  A_0)
+ internal static unsafe global::std.PowerMapVector*  NullPowerMapVectorPointerC(sbyte*  A_0)
  {
   return null;
  }
 
- internal static unsafe global::std.CjState*  NullStreamPointerD(sbyte*  A_0)
+ internal static unsafe global::std.PowerMapVector*  NullPowerMapVectorPointerD(sbyte*  A_0)
  {
   return null;
  }
 
- internal static unsafe global::std.CjState*  NullStreamPointerE(sbyte*  A_0)
+ internal static unsafe global::std.PowerMapVector*  NullPowerMapVectorPointerE(sbyte*  A_0)
  {
   return null;
  }
@@ -1175,7 +1175,7 @@ internal partial class Module1
   return a;
  }
 
- internal static unsafe void*  ReleaseStdStream(global::std.CjState*  a, uint A_0)
+ internal static unsafe void*  ReleasePowerMapVector(global::std.PowerMapVector*  a, uint A_0)
  {
   mtc(a);
   if((A_0 & 1u) != 0u)
@@ -1325,7 +1325,7 @@ internal partial class Module1
   pmp(ar, t, file_version);
  }
 
- internal static unsafe void LoadStdStreamValue(global::boost.archive.binary_iarchive*  ar, global::std.CjState*  t, uint file_version)
+ internal static unsafe void LoadPowerMapVectorValue(global::boost.archive.binary_iarchive*  ar, global::std.PowerMapVector*  t, uint file_version)
  {
   puy(ar, t);
  }

@@ -780,9 +780,9 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void LoadStdCj(boost.archive.binary_iarchive* ar, std.CjState* t)
+    internal static void LoadPowerMapVector(boost.archive.binary_iarchive* ar, std.PowerMapVector* t)
     {
-        LoadObjectWithSerializer((boost.archive.detail.basic_iarchive*)ar, t, (boost.archive.detail.basic_iserializer*)GetCjLoaderInstance());
+        LoadObjectWithSerializer((boost.archive.detail.basic_iarchive*)ar, t, (boost.archive.detail.basic_iserializer*)GetPowerMapVectorLoaderInstance());
         return;
     }
 

@@ -165,7 +165,7 @@ internal partial class Module1
         return _Mid_result;
     }
 
-    internal static unsafe List<Velvilia.WaveFrontAPI.PowerMap> ToManagedPowerMapList(CjState* src)
+    internal static unsafe List<Velvilia.WaveFrontAPI.PowerMap> ToManagedPowerMapList(PowerMapVector* src)
     {
         List<Velvilia.WaveFrontAPI.PowerMap> _Mid_result = new List<Velvilia.WaveFrontAPI.PowerMap>();
         lzo(_Mid_result, src);
@@ -216,7 +216,7 @@ internal partial class Module1
         return target;
     }
 
-    internal static unsafe PowerMapIterator* CopyPowerMapList(CjState* self, PowerMapIterator* target)
+    internal static unsafe PowerMapIterator* CopyPowerMapList(PowerMapVector* self, PowerMapIterator* target)
     {
         *(long*)target = *(long*)self;
         return target;
@@ -821,7 +821,7 @@ internal partial class Module1
         return _Mid_result;
     }
 
-    internal static unsafe List<Velvilia.WaveFrontAPI.PowerMap> ConvertPowerMapList(CjState* data)
+    internal static unsafe List<Velvilia.WaveFrontAPI.PowerMap> ConvertPowerMapList(PowerMapVector* data)
     {
         List<Velvilia.WaveFrontAPI.PowerMap> _Mid_result = new List<Velvilia.WaveFrontAPI.PowerMap>();
         lzo(_Mid_result, data);
