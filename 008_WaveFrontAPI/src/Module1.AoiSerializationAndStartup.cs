@@ -456,7 +456,7 @@ internal partial class Module1
 
 	internal unsafe static void LoadImageSpace(binary_iarchive* ar, ImageSpace* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)thn());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetImageSpaceLoaderInstance());
 	}
 
 	internal unsafe static void AssignUintWithRollback(ElementAllocator* allocator, uint* _Ptr, uint* value)
@@ -486,7 +486,7 @@ internal partial class Module1
 
 	internal unsafe static void LoadImageSpaceAlt(binary_iarchive* ar, ImageSpace* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)thn());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetImageSpaceLoaderInstance());
 	}
 
 	internal unsafe static void AssignUintWithRollbackAlt(PairAllocatorOwner* _Al, uint* _Ptr, uint* value)
@@ -520,7 +520,7 @@ internal partial class Module1
 
 	internal unsafe static void LoadImageSpaceSecond(binary_iarchive* ar, ImageSpace* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)thn());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetImageSpaceLoaderInstance());
 	}
 
 	internal unsafe static void AssignUintWithRollbackSecond(PairAllocatorOwner* allocator, uint* _Ptr, uint* value)
@@ -544,35 +544,35 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static ahz* CreateAhzHandle()
+	internal unsafe static ImageSpaceLoader* CreateImageSpaceLoaderHandle()
 	{
-		return thn();
+		return GetImageSpaceLoaderInstance();
 	}
 
-	internal static unsafe void DestroyAhzHandle(ahz* serializer, void* address)
+	internal static unsafe void DestroyImageSpaceLoaderHandle(ImageSpaceLoader* serializer, void* address)
 	{
 		delete(address);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AhzIsValid(ahz* serializer)
+	internal unsafe static bool ImageSpaceLoaderIsValid(ImageSpaceLoader* serializer)
 	{
 		return true;
 	}
 
-	internal unsafe static version_type* GetAhzVersion(ahz* serializer, version_type* version)
+	internal unsafe static version_type* GetImageSpaceLoaderVersion(ImageSpaceLoader* serializer, version_type* version)
 	{
 		*(int*)version = 0;
 		return version;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AhzIsEmpty(ahz* serializer)
+	internal unsafe static bool ImageSpaceLoaderIsEmpty(ImageSpaceLoader* serializer)
 	{
 		return false;
 	}
 
-	internal unsafe static void ResetAhz(ahz* serializer)
+	internal unsafe static void ResetImageSpaceLoader(ImageSpaceLoader* serializer)
 	{
 	}
 
@@ -604,12 +604,12 @@ internal partial class Module1
 		return null;
 	}
 
-	internal unsafe static void InitAhzCache()
+	internal unsafe static void InitImageSpaceCache()
 	{
-		dij = thn();
+		imageSpaceLoaderInstance = GetImageSpaceLoaderInstance();
 	}
 
-	internal unsafe static void LoadAhzData(ahz* serializer, basic_iarchive* ar, void* x, uint file_version)
+	internal unsafe static void LoadImageSpaceData(ImageSpaceLoader* serializer, basic_iarchive* ar, void* x, uint file_version)
 	{
 		pmp((binary_iarchive*)ar, (ImageSpace*)x, file_version);
 	}
@@ -661,17 +661,17 @@ internal partial class Module1
 
 	internal unsafe static void LoadCentroid(binary_iarchive* ar, Centroid* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlt());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetCentroidLoaderInstance());
 	}
 
 	internal unsafe static void LoadSecondMoment(binary_iarchive* ar, SecondMoment* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlu());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetSecondMomentLoaderInstance());
 	}
 
 	internal unsafe static void LoadDeviationAngle(binary_iarchive* ar, DeviationAngle* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlv());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetDeviationAngleLoaderInstance());
 	}
 
 	internal static void ResetSlotP()
@@ -680,7 +680,7 @@ internal partial class Module1
 
 	internal unsafe static void LoadCentroidAlt(binary_iarchive* ar, Centroid* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlt());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetCentroidLoaderInstance());
 	}
 
 	internal static void ResetSlotQ()
@@ -689,7 +689,7 @@ internal partial class Module1
 
 	internal unsafe static void LoadSecondMomentAlt(binary_iarchive* ar, SecondMoment* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlu());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetSecondMomentLoaderInstance());
 	}
 
 	internal static void ResetSlotR()
@@ -698,7 +698,7 @@ internal partial class Module1
 
 	internal unsafe static void LoadDeviationAngleAlt(binary_iarchive* ar, DeviationAngle* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlv());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetDeviationAngleLoaderInstance());
 	}
 
 	internal static void ResetSlotS()
@@ -711,7 +711,7 @@ internal partial class Module1
 
 	internal unsafe static void LoadCentroidSecond(binary_iarchive* ar, Centroid* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlt());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetCentroidLoaderInstance());
 	}
 
 	internal static void ResetSlotU()
@@ -724,7 +724,7 @@ internal partial class Module1
 
 	internal unsafe static void LoadSecondMomentSecond(binary_iarchive* ar, SecondMoment* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlu());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetSecondMomentLoaderInstance());
 	}
 
 	internal static void ResetSlotW()
@@ -737,102 +737,102 @@ internal partial class Module1
 
 	internal unsafe static void LoadDeviationAngleSecond(binary_iarchive* ar, DeviationAngle* t)
 	{
-		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)tlv());
+		LoadObjectWithSerializer((basic_iarchive*)ar, t, (basic_iserializer*)GetDeviationAngleLoaderInstance());
 	}
 
-	internal unsafe static aik* CreateAikHandle()
+	internal unsafe static CentroidLoader* CreateCentroidLoaderHandle()
 	{
-		return tlt();
+		return GetCentroidLoaderInstance();
 	}
 
-	internal static unsafe void DestroyAikHandle(aik* serializer, void* address)
+	internal static unsafe void DestroyCentroidLoaderHandle(CentroidLoader* serializer, void* address)
 	{
 		delete(address);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AikIsValid(aik* serializer)
+	internal unsafe static bool CentroidLoaderIsValid(CentroidLoader* serializer)
 	{
 		return true;
 	}
 
-	internal unsafe static version_type* GetAikVersion(aik* serializer, version_type* version)
+	internal unsafe static version_type* GetCentroidLoaderVersion(CentroidLoader* serializer, version_type* version)
 	{
 		*(int*)version = 0;
 		return version;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AikIsEmpty(aik* serializer)
+	internal unsafe static bool CentroidLoaderIsEmpty(CentroidLoader* serializer)
 	{
 		return false;
 	}
 
-	internal unsafe static aim* CreateAimHandle()
+	internal unsafe static SecondMomentLoader* CreateSecondMomentLoaderHandle()
 	{
-		return tlu();
+		return GetSecondMomentLoaderInstance();
 	}
 
-	internal static unsafe void DestroyAimHandle(aim* serializer, void* address)
+	internal static unsafe void DestroySecondMomentLoaderHandle(SecondMomentLoader* serializer, void* address)
 	{
 		delete(address);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AimIsValid(aim* serializer)
+	internal unsafe static bool SecondMomentLoaderIsValid(SecondMomentLoader* serializer)
 	{
 		return true;
 	}
 
-	internal unsafe static version_type* GetAimVersion(aim* serializer, version_type* version)
+	internal unsafe static version_type* GetSecondMomentLoaderVersion(SecondMomentLoader* serializer, version_type* version)
 	{
 		*(int*)version = 1;
 		return version;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AimIsEmpty(aim* serializer)
+	internal unsafe static bool SecondMomentLoaderIsEmpty(SecondMomentLoader* serializer)
 	{
 		return false;
 	}
 
-	internal unsafe static aio* CreateAioHandle()
+	internal unsafe static DeviationAngleLoader* CreateDeviationAngleLoaderHandle()
 	{
-		return tlv();
+		return GetDeviationAngleLoaderInstance();
 	}
 
-	internal static unsafe void DestroyAioHandle(aio* serializer, void* address)
+	internal static unsafe void DestroyDeviationAngleLoaderHandle(DeviationAngleLoader* serializer, void* address)
 	{
 		delete(address);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AioIsValid(aio* serializer)
+	internal unsafe static bool DeviationAngleLoaderIsValid(DeviationAngleLoader* serializer)
 	{
 		return true;
 	}
 
-	internal unsafe static version_type* GetAioVersion(aio* serializer, version_type* version)
+	internal unsafe static version_type* GetDeviationAngleLoaderVersion(DeviationAngleLoader* serializer, version_type* version)
 	{
 		*(int*)version = 0;
 		return version;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AioIsEmpty(aio* serializer)
+	internal unsafe static bool DeviationAngleLoaderIsEmpty(DeviationAngleLoader* serializer)
 	{
 		return false;
 	}
 
-	internal unsafe static void ResetAik(aik* serializer)
+	internal unsafe static void ResetCentroidLoader(CentroidLoader* serializer)
 	{
 	}
 
-	internal unsafe static void ResetAim(aim* serializer)
+	internal unsafe static void ResetSecondMomentLoader(SecondMomentLoader* serializer)
 	{
 	}
 
-	internal unsafe static void ResetAio(aio* serializer)
+	internal unsafe static void ResetDeviationAngleLoader(DeviationAngleLoader* serializer)
 	{
 	}
 
@@ -922,30 +922,30 @@ internal partial class Module1
 
 	internal unsafe static void InitCentroidCache()
 	{
-		ddw = tlt();
+		centroidLoaderInstance = GetCentroidLoaderInstance();
 	}
 
-	internal unsafe static void LoadCentroidData(aik* serializer, basic_iarchive* ar, void* x, uint file_version)
+	internal unsafe static void LoadCentroidData(CentroidLoader* serializer, basic_iarchive* ar, void* x, uint file_version)
 	{
 		pmp((binary_iarchive*)ar, (Centroid*)x, file_version);
 	}
 
 	internal unsafe static void InitSecondMomentCache()
 	{
-		deu = tlu();
+		secondMomentLoaderInstance = GetSecondMomentLoaderInstance();
 	}
 
-	internal unsafe static void LoadSecondMomentData(aim* serializer, basic_iarchive* ar, void* x, uint file_version)
+	internal unsafe static void LoadSecondMomentData(SecondMomentLoader* serializer, basic_iarchive* ar, void* x, uint file_version)
 	{
 		pmp((binary_iarchive*)ar, (SecondMoment*)x, file_version);
 	}
 
 	internal unsafe static void InitDeviationCache()
 	{
-		cwc = tlv();
+		deviationAngleLoaderInstance = GetDeviationAngleLoaderInstance();
 	}
 
-	internal unsafe static void LoadDeviationData(aio* serializer, basic_iarchive* ar, void* x, uint file_version)
+	internal unsafe static void LoadDeviationData(DeviationAngleLoader* serializer, basic_iarchive* ar, void* x, uint file_version)
 	{
 		pmp((binary_iarchive*)ar, (DeviationAngle*)x, file_version);
 	}
