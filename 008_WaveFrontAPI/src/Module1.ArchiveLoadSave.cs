@@ -201,7 +201,7 @@ internal partial class Module1
 
  internal static unsafe void FreeReferenceStepResultHandle(global::boost.serialization.ReferenceStepResultHandle*  a, void*  p)
  {
-  pih((global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*)p);
+  FreeReferenceCreationStepResult((global::Velvilia.WavefrontBackend.ReferenceCreationStepResult*)p);
  }
 
  internal static unsafe global::boost.serialization.WavefrontDataHandle*  CreateWavefrontDataHandle()
@@ -283,7 +283,7 @@ internal partial class Module1
  {
   if(p != null)
   {
-   plz((global::Velvilia.WavefrontBackend.CameraProperties*)p, 1u);
+   DeleteCameraProperties((global::Velvilia.WavefrontBackend.CameraProperties*)p, 1u);
   }
  }
 
@@ -602,7 +602,7 @@ internal partial class Module1
 
  internal static unsafe void WriteUInt32(global::boost.archive.ArchiveSlot*  a, uint*  t)
  {
-  phd(a, t, 4ul);
+  TransferSlotBytes(a, t, 4ul);
  }
 
  internal static unsafe void InitializeCot()
@@ -627,7 +627,7 @@ internal partial class Module1
 
  internal static unsafe void WriteDouble(global::boost.archive.ArchiveSlot*  a, double*  t)
  {
-  phd(a, t, 8ul);
+  TransferSlotBytes(a, t, 8ul);
  }
 
  internal static unsafe void SaveReferenceSettings(global::boost.archive.binary_oarchive*  ar, global::Velvilia.WavefrontBackend.ReferenceSettings*  t, uint file_version)
@@ -772,7 +772,7 @@ internal partial class Module1
  {
   if(t != null)
   {
-   plz(t, 1u);
+   DeleteCameraProperties(t, 1u);
   }
  }
 
@@ -1187,7 +1187,7 @@ internal partial class Module1
 
  internal static unsafe void WriteBool(global::boost.archive.ArchiveByteSink*  a, bool*  t)
  {
-  opt(a, t, 1ul);
+  TransferByteSinkBytes(a, t, 1ul);
  }
 
  internal static unsafe sbyte*  NullTextU()
@@ -1277,7 +1277,7 @@ internal partial class Module1
 
  internal static unsafe void WriteInt32(global::boost.archive.ArchiveByteSink*  a, int*  t)
  {
-  opt(a, t, 4ul);
+  TransferByteSinkBytes(a, t, 4ul);
  }
 
  internal static unsafe global::boost.archive.binary_oarchive*  CastToBinaryOutputArchive(global::boost.archive.detail.basic_oarchive*  u)
@@ -1312,12 +1312,12 @@ internal partial class Module1
 
  internal static unsafe void WriteDoubleValue(global::boost.archive.ArchiveByteSink*  a, double*  t)
  {
-  opt(a, t, 8ul);
+  TransferByteSinkBytes(a, t, 8ul);
  }
 
  internal static unsafe void WriteUInt32Value(global::boost.archive.ArchiveByteSink*  a, uint*  t)
  {
-  opt(a, t, 4ul);
+  TransferByteSinkBytes(a, t, 4ul);
  }
 
  internal static unsafe void LoadModalCircleValue(global::boost.archive.binary_iarchive*  ar, global::Velvilia.WavefrontBackend.ModalCircle*  t, uint file_version)
@@ -1337,22 +1337,22 @@ internal partial class Module1
 
  internal static unsafe void WriteSByte(global::boost.archive.ArchiveByteSink*  a, sbyte*  t)
  {
-  opt(a, t, 1ul);
+  TransferByteSinkBytes(a, t, 1ul);
  }
 
  internal static unsafe void WriteInt16(global::boost.archive.ArchiveByteSink*  a, short*  t)
  {
-  opt(a, t, 2ul);
+  TransferByteSinkBytes(a, t, 2ul);
  }
 
  internal static unsafe void WriteByte(global::boost.archive.ArchiveByteSink*  a, byte*  t)
  {
-  opt(a, t, 1ul);
+  TransferByteSinkBytes(a, t, 1ul);
  }
 
  internal static unsafe void WriteUInt16(global::boost.archive.ArchiveByteSink*  a, ushort*  t)
  {
-  opt(a, t, 2ul);
+  TransferByteSinkBytes(a, t, 2ul);
  }
 
  internal static unsafe global::boost.archive.binary_iarchive*  ViewAsBinaryInputArchive(global::boost.archive.detail.basic_iarchive*  u)

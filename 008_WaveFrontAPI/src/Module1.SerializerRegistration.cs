@@ -839,7 +839,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SaveObjectIdTypeThroughQh(boost.archive.ArchiveByteSink* sink, boost.archive.object_id_type* t)
+    internal static void SaveObjectIdTypeToByteSink(boost.archive.ArchiveByteSink* sink, boost.archive.object_id_type* t)
     {
         TransferByteSinkBytes(sink, t, 4ul);
         return;
