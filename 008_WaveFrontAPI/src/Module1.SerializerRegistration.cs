@@ -766,7 +766,7 @@ internal unsafe partial class Module1
 
     internal static void LoadModalCircle2(boost.archive.binary_iarchive* ar, Velvilia.WavefrontBackend.ModalCircle* t)
     {
-        LoadObjectWithSerializer((boost.archive.detail.basic_iarchive*)ar, t, (boost.archive.detail.basic_iserializer*)GetCameraConfigurationLoaderInstance());
+        LoadObjectWithSerializer((boost.archive.detail.basic_iarchive*)ar, t, (boost.archive.detail.basic_iserializer*)GetModalCircleLoaderInstance());
         return;
     }
 
@@ -780,9 +780,9 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void LoadStdCj(boost.archive.binary_iarchive* ar, std.CjState* t)
+    internal static void LoadPowerMapVector(boost.archive.binary_iarchive* ar, std.PowerMapVector* t)
     {
-        LoadObjectWithSerializer((boost.archive.detail.basic_iarchive*)ar, t, (boost.archive.detail.basic_iserializer*)GetCjLoaderInstance());
+        LoadObjectWithSerializer((boost.archive.detail.basic_iarchive*)ar, t, (boost.archive.detail.basic_iserializer*)GetPowerMapVectorLoaderInstance());
         return;
     }
 
@@ -839,7 +839,7 @@ internal unsafe partial class Module1
         return;
     }
 
-    internal static void SaveObjectIdTypeThroughQh(boost.archive.ArchiveByteSink* sink, boost.archive.object_id_type* t)
+    internal static void SaveObjectIdTypeToByteSink(boost.archive.ArchiveByteSink* sink, boost.archive.object_id_type* t)
     {
         TransferByteSinkBytes(sink, t, 4ul);
         return;
@@ -1538,8 +1538,8 @@ internal unsafe partial class Module1
         return false;
     }
 
-    internal static boost.archive.detail.CameraConfigurationLoader* CreateCameraConfigurationLoader()
+    internal static boost.archive.detail.ModalCircleLoader* CreateModalCircleLoader()
     {
-        return GetCameraConfigurationLoaderInstance();
+        return GetModalCircleLoaderInstance();
     }
 }
