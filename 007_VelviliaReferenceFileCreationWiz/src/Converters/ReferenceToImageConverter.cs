@@ -29,9 +29,9 @@ namespace Velvilia.ReferenceFileCreationWizard.Converters
             int height = (int)reference.CamConfig.WindowHeight;
 
             // Act as a rastering buffer that we draw into.
-            byte[] brandNewBaby;
+            byte[] pixels;
             // A new byte array starts zeroed, so every pixel not drawn below stays black.
-            brandNewBaby = new byte[width * height]; // 1 bytes per pixel (1 8bit byte * 1 channels)
+            pixels = new byte[width * height]; // 1 bytes per pixel (1 8bit byte * 1 channels)
             int lastImageArrayIndex = width * height - 1;
             foreach (AOI currentAOI in reference.Reference.AOICollection)
             {
@@ -54,15 +54,15 @@ namespace Velvilia.ReferenceFileCreationWizard.Converters
                 // The first two loops fill the horizontal edges: 716 to 724 and 1316 to 1324 in
                 // the example.
                 for (int col = left; col <= right; col++)
-                    brandNewBaby[col] = 255;
+                    pixels[col] = 255;
                 for (int col = topRight; col <= bottomRight; col++)
-                    brandNewBaby[col] = 255;
+                    pixels[col] = 255;
                 // The last two loops step by width to draw the vertical edges: 716, 816, up to
                 // 1316 on the left, and 724 to 1324 on the right.
                 for (int row = left; row <= topRight; row += width)
-                    brandNewBaby[row] = 255;
+                    pixels[row] = 255;
                 for (int row = right; row <= bottomRight; row += width)
-                    brandNewBaby[row] = 255;
+                    pixels[row] = 255;
 
                 // If a centroid was found, draw it
                 if (currentAOI.Centroid.CenterX != 0.0 && currentAOI.Centroid.CenterY != 0.0)
@@ -71,7 +71,7 @@ namespace Velvilia.ReferenceFileCreationWizard.Converters
                     // width 100 lands on index 1020. A zero in either coordinate is treated as not
                     // found, so no pixel is drawn.
                     int centroid = Math.Min(lastImageArrayIndex, (int)currentAOI.Centroid.CenterY * width + (int)currentAOI.Centroid.CenterX);
-                    brandNewBaby[centroid] = 255;
+                    pixels[centroid] = 255;
                 }
 
 
@@ -80,7 +80,7 @@ namespace Velvilia.ReferenceFileCreationWizard.Converters
             // PixelWidth, and the 96 dpi setting makes one image pixel one device-independent
             // unit.
             var image = new WriteableBitmap(width, height, 96, 96, PixelFormats.Gray8, BitmapPalettes.Gray256);
-            image.WritePixels(new System.Windows.Int32Rect(0, 0, width, height), brandNewBaby, image.PixelWidth, 0);
+            image.WritePixels(new System.Windows.Int32Rect(0, 0, width, height), pixels, image.PixelWidth, 0);
             // Freezing makes the bitmap immutable, so WPF can share it and use it from threads
             // other than the one that created it.
             image.Freeze();

@@ -22,24 +22,24 @@ namespace Velvilia.ReferenceFileCreationWizard.Converters
                 throw new ArgumentException("SelectedIndexToReferenceTypeConverter can only convert to ints.");
 
             //Convert the ReferenceType value into an int;
-            var ret = 0;
+            var selectedIndex = 0;
             // Convert turns a ReferenceType into the int, so bindings use the enum as the source
             // and the index as the target; for example, Centroid yields 1.
             switch ((ReferenceType) value)
             {
                 case ReferenceType.Energy:
-                    ret = 0;
+                    selectedIndex = 0;
                     break;
                 case ReferenceType.Centroid:
-                    ret = 1;
+                    selectedIndex = 1;
                     break;
                 // An enum value other than Energy or Centroid yields 0, so a round trip through
                 // ConvertBack gives back Energy.
                 default:
-                    ret = 0;
+                    selectedIndex = 0;
                     break;
             }
-            return ret;
+            return selectedIndex;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
