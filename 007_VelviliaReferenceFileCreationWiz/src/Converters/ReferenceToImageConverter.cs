@@ -39,27 +39,27 @@ namespace Velvilia.ReferenceFileCreationWizard.Converters
                 if (!currentAOI.Active) continue;
 
                 // top and bottom are the flat indices of the first pixel of the AOI's top and
-                // bottom rows. left, right, topRight and bottomRight then add the X extent to
-                // those row starts. In this code, topRight holds the start of the bottom edge.
+                // bottom rows. left, right, bottomLeft and bottomRight then add the X extent to
+                // those row starts. In this code, bottomLeft holds the start of the bottom edge.
                 // Example with width 100, CenterY 10, HalfWidthY 3, CenterX 20, HalfWidthX 4:
-                // top=700, bottom=1300, left=716, right=724, topRight=1316, bottomRight=1324.
+                // top=700, bottom=1300, left=716, right=724, bottomLeft=1316, bottomRight=1324.
                 int top = Math.Max((int)((currentAOI.CenterY - currentAOI.HalfWidthY) * width), 0);
                 int bottom = Math.Min((int)((currentAOI.CenterY + currentAOI.HalfWidthY) * width), lastImageArrayIndex);
 
                 int left = (int)Math.Max(0, top + currentAOI.CenterX - currentAOI.HalfWidthX);
                 int right = (int)Math.Min(lastImageArrayIndex, top + currentAOI.CenterX + currentAOI.HalfWidthX);
-                int topRight = (int)Math.Max(0, bottom + currentAOI.CenterX - currentAOI.HalfWidthX);
+                int bottomLeft = (int)Math.Max(0, bottom + currentAOI.CenterX - currentAOI.HalfWidthX);
                 int bottomRight = (int)Math.Min(lastImageArrayIndex, bottom + currentAOI.CenterX + currentAOI.HalfWidthX);
 
                 // The first two loops fill the horizontal edges: 716 to 724 and 1316 to 1324 in
                 // the example.
                 for (int col = left; col <= right; col++)
                     pixels[col] = 255;
-                for (int col = topRight; col <= bottomRight; col++)
+                for (int col = bottomLeft; col <= bottomRight; col++)
                     pixels[col] = 255;
                 // The last two loops step by width to draw the vertical edges: 716, 816, up to
                 // 1316 on the left, and 724 to 1324 on the right.
-                for (int row = left; row <= topRight; row += width)
+                for (int row = left; row <= bottomLeft; row += width)
                     pixels[row] = 255;
                 for (int row = right; row <= bottomRight; row += width)
                     pixels[row] = 255;
