@@ -19,16 +19,15 @@ namespace Velvilia.ReferenceFileCreationWizard.Controls
 
         /// <summary>
         /// The registered name "TheReference" matches the CLR wrapper below. Bindings resolve the
-        /// property by this name, so the two must stay the same even though the field is named
-        /// differently.
+        /// property by this name, so the two must stay the same.
         /// </summary>
-        public static readonly DependencyProperty DrawableReferenceProperty =
+        public static readonly DependencyProperty TheReferenceProperty =
             DependencyProperty.Register("TheReference", typeof(DrawableReference), typeof(ReferenceDisplayControl));
 
         public DrawableReference TheReference
         {
-            get { return (DrawableReference)GetValue(DrawableReferenceProperty); }
-            set { SetValue(DrawableReferenceProperty, value); }
+            get { return (DrawableReference)GetValue(TheReferenceProperty); }
+            set { SetValue(TheReferenceProperty, value); }
         }
 
         public static readonly DependencyProperty PeakToValleyProperty =
