@@ -746,7 +746,7 @@ namespace Velvilia.AlignmentWizard
         {
             var props = _WFAPI.GetCamProperties();
             _WData = wfData;
-            _Props = (CameraProperties)props.Item2;
+            _Props = props.Item2;
             _AOIs = _WData.AOICollection;
         }
 
@@ -824,7 +824,7 @@ namespace Velvilia.AlignmentWizard
             { 
                 for (int darr= 0; darr < _AOIs.Count; darr++) 
                 {
-                    if (_AOIs[darr].Active && (bool)nboolarr[darr]) 
+                    if (_AOIs[darr].Active && nboolarr[darr]) 
                     {
                         diffX = _Reference.ImageSpace[darr].CenterX - CurrAnalysisCircle.CenterX;
                         diffY = _Reference.ImageSpace[darr].CenterY - CurrAnalysisCircle.CenterY;

@@ -35,14 +35,14 @@ namespace Velvilia.AlignmentWizard.Converters
             int width = ((int)aoi.HalfWidthX * 2) + 1;
             int height = ((int)aoi.HalfWidthY * 2) + 1;
 
-            int xStart = (int)Math.Max((int)aoi.CenterX - (int)aoi.HalfWidthX, 0);
-            int yStart = (int)Math.Max((int)aoi.CenterY - (int)aoi.HalfWidthY, 0);
+            int xStart = Math.Max((int)aoi.CenterX - (int)aoi.HalfWidthX, 0);
+            int yStart = Math.Max((int)aoi.CenterY - (int)aoi.HalfWidthY, 0);
             int xEnd = (int)Math.Min(aoi.CenterX + aoi.HalfWidthX, frame.PixelsPerScanline - 1);
             int yEnd = (int)Math.Min(aoi.CenterY + aoi.HalfWidthY, frame.ScanLines - 1);
 
             byte[] subFrame = new byte[width * height];
 
-            double maxWavefrontValue = (Math.Pow(2, (double)frame.BitDepth));
+            double maxWavefrontValue = (Math.Pow(2, frame.BitDepth));
             int i = 0;
             for (int y = yStart; y <= yEnd; y++)
             {

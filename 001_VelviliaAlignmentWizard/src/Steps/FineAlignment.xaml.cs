@@ -178,7 +178,7 @@ namespace Velvilia.AlignmentWizard.Steps
         /// </summary>
         public double RangeXMax
         {
-            get { return (double)Math.Round((double)GetValue(RangeXMaxProperty)); }
+            get { return Math.Round((double)GetValue(RangeXMaxProperty)); }
             set { SetValue(RangeXMaxProperty, value); }
         }
 
@@ -187,19 +187,19 @@ namespace Velvilia.AlignmentWizard.Steps
         /// </summary>
         public double RangeXMin
         {
-            get { return (double)Math.Round((double)GetValue(RangeXMinProperty), 3); }
+            get { return Math.Round((double)GetValue(RangeXMinProperty), 3); }
             set { SetValue(RangeXMinProperty, value); }
         }
 
         public double RangeYMax
         {
-            get { return (double)Math.Round((double)GetValue(RangeYMaxProperty)); }
+            get { return Math.Round((double)GetValue(RangeYMaxProperty)); }
             set { SetValue(RangeYMaxProperty, value); }
         }
 
         public double RangeYMin
         {
-            get { return (double)Math.Round((double)GetValue(RangeYMinProperty)); }
+            get { return Math.Round((double)GetValue(RangeYMinProperty)); }
             set { SetValue(RangeYMinProperty, value); }
         }
 
