@@ -814,30 +814,30 @@ namespace Velvilia.AlignmentWizard
             double secondMoment_y = 0;
             double secondMoment_xy = 0;
             double diffX, diffY;
-            double SecondMoments= SumIntensities();
+            double totalIntensity= SumIntensities();
 
             ModalCircle CurrAnalysisCircle = wData.ModalWavefront.AnalysisCircle;
 
-            List<bool> nboolarr = ComputeBooleanWeighting(wData, _Reference);
+            List<bool> weighting = ComputeBooleanWeighting(wData, _Reference);
               
-            if (SecondMoments > 0)
+            if (totalIntensity > 0)
             { 
-                for (int darr= 0; darr < _AOIs.Count; darr++) 
+                for (int i= 0; i < _AOIs.Count; i++) 
                 {
-                    if (_AOIs[darr].Active && nboolarr[darr]) 
+                    if (_AOIs[i].Active && weighting[i]) 
                     {
-                        diffX = _Reference.ImageSpace[darr].CenterX - CurrAnalysisCircle.CenterX;
-                        diffY = _Reference.ImageSpace[darr].CenterY - CurrAnalysisCircle.CenterY;
-                        secondMoment_x += _AOIs[darr].Intensity * diffX * diffX;
-                        secondMoment_y += _AOIs[darr].Intensity * diffY * diffY;
-                        secondMoment_xy += _AOIs[darr].Intensity * diffX * diffY;
+                        diffX = _Reference.ImageSpace[i].CenterX - CurrAnalysisCircle.CenterX;
+                        diffY = _Reference.ImageSpace[i].CenterY - CurrAnalysisCircle.CenterY;
+                        secondMoment_x += _AOIs[i].Intensity * diffX * diffX;
+                        secondMoment_y += _AOIs[i].Intensity * diffY * diffY;
+                        secondMoment_xy += _AOIs[i].Intensity * diffX * diffY;
                     }
                 } 
-                double d1 = secondMoment_x / SecondMoments;
+                double d1 = secondMoment_x / totalIntensity;
                 secondMoment_x = Math.Sqrt(d1);
-                double d2 = secondMoment_y / SecondMoments;
+                double d2 = secondMoment_y / totalIntensity;
                 secondMoment_y = Math.Sqrt(d2);
-                double d3 = secondMoment_xy / SecondMoments;
+                double d3 = secondMoment_xy / totalIntensity;
                 secondMoment_xy = Sign(d3) * Math.Sqrt(Math.Abs(d3));
 
 
@@ -1203,17 +1203,17 @@ namespace Velvilia.AlignmentWizard
         {
             if (e.Result.RawFrames.Count > 0)
             {
-                Frame rawFrames = e.Result.RawFrames[0];
+                Frame rawFrame = e.Result.RawFrames[0];
 
-                ElMo.MinIntensity = rawFrames.Pixels.Min();
-                ElMo.MaxIntensity = rawFrames.Pixels.Max();
+                ElMo.MinIntensity = rawFrame.Pixels.Min();
+                ElMo.MaxIntensity = rawFrame.Pixels.Max();
 
-                long Average_intensity = 0;
-                for (int a = 0; a < rawFrames.Pixels.Count(); a++)
+                long totalIntensity = 0;
+                for (int i = 0; i < rawFrame.Pixels.Count(); i++)
                 {
-                    Average_intensity += rawFrames.Pixels[a];
+                    totalIntensity += rawFrame.Pixels[i];
                 }
-                ElMo.AverageIntensity = (int) (Average_intensity / rawFrames.Pixels.Count());
+                ElMo.AverageIntensity = (int) (totalIntensity / rawFrame.Pixels.Count());
             }
             _Waiting = false;
         }
@@ -1222,7 +1222,7 @@ namespace Velvilia.AlignmentWizard
         {
             int min = int.MaxValue;
             int max = int.MinValue;
-            long average = 0;
+            long total = 0;
 
             for (int i = 0; i < frame.Pixels.Count(); i++)
             {
@@ -1234,11 +1234,11 @@ namespace Velvilia.AlignmentWizard
                 {
                     max = frame.Pixels[i];
                 }
-                average += frame.Pixels[i];
+                total += frame.Pixels[i];
             }
             ElMo.MinIntensity = min;
             ElMo.MaxIntensity = max;
-            ElMo.AverageIntensity = (int) (average / frame.Pixels.Count());
+            ElMo.AverageIntensity = (int) (total / frame.Pixels.Count());
         }
 
         private void FindCentroid(Frame frame)

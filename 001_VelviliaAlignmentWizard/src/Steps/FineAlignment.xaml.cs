@@ -135,8 +135,8 @@ namespace Velvilia.AlignmentWizard.Steps
         /// </summary>
         public static void OnPointingYChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            FineAlignment wbcb = d as FineAlignment;
-            wbcb.DrawOverlay();
+            FineAlignment alignment = d as FineAlignment;
+            alignment.DrawOverlay();
         }
 
         public double SpotRadMax
