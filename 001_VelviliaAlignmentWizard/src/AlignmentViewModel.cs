@@ -732,7 +732,7 @@ namespace Velvilia.AlignmentWizard
                     CommandStatus loadImage =  _WFAPI.FileApply(ApplyOperation.ImageSpace);
                     if (loadImage.Status == StatusCode.Success)
                     {
-                        Tuple<CommandStatus, WavefrontSensor> sensorType = _WFAPI.GetWavefrontSensor();
+                        _WFAPI.GetWavefrontSensor();
                     }
                 }
             }
@@ -1311,9 +1311,7 @@ namespace Velvilia.AlignmentWizard
                     _dvaFailed = false;
                 }
 
-                var t = _WFAPI.GetCurrentCalculation();
-                WavefrontData data = t.Item2;
-                WFAPI_GetMeasurementFinished(data);
+                WFAPI_GetMeasurementFinished(_WFAPI.GetCurrentCalculation().Item2);
             }
         }
     }
