@@ -971,7 +971,7 @@ namespace Velvilia.AlignmentWizard
             double Threshold;
             if (dataPacket.ModalWavefront.AnalysisCircle.IsPercentThreshold)
             {
-                double maxIntensity = -2147483648;
+                double maxIntensity = int.MinValue;
                 for (int i = 0; i < _AOIs.Count; i++)
                 {
                     if (maxIntensity < _AOIs[i].Intensity)
