@@ -54,12 +54,12 @@ namespace Velvilia.AlignmentWizard.Steps
         public static readonly DependencyProperty RangeYMaxProperty = DependencyProperty.Register("RangeYMax", typeof(double), typeof(FineAlignment));
         public static readonly DependencyProperty RangeYMinProperty = DependencyProperty.Register("RangeYMin", typeof(double), typeof(FineAlignment));
         public static readonly DependencyProperty Powerx2Property = DependencyProperty.Register("Powerx2", typeof(double), typeof(FineAlignment));
-        public static readonly DependencyProperty LgEllispeOffsetXProperty = DependencyProperty.Register("LgEllispeOffsetX", typeof(double), typeof(FineAlignment));
-        public static readonly DependencyProperty LgEllispeOffsetYProperty = DependencyProperty.Register("LgEllispeOffsetY", typeof(double), typeof(FineAlignment));
-        public static readonly DependencyProperty SmEllispeOffsetXProperty = DependencyProperty.Register("SmEllispeOffsetX", typeof(double), typeof(FineAlignment));
-        public static readonly DependencyProperty SmEllispeOffsetYProperty = DependencyProperty.Register("SmEllispeOffsetY", typeof(double), typeof(FineAlignment));
-        public static readonly DependencyProperty PtEllispeOffsetXProperty = DependencyProperty.Register("PtEllispeOffsetX", typeof(double), typeof(FineAlignment));
-        public static readonly DependencyProperty PtEllispeOffsetYProperty = DependencyProperty.Register("PtEllispeOffsetY", typeof(double), typeof(FineAlignment));
+        public static readonly DependencyProperty LgEllipseOffsetXProperty = DependencyProperty.Register("LgEllipseOffsetX", typeof(double), typeof(FineAlignment));
+        public static readonly DependencyProperty LgEllipseOffsetYProperty = DependencyProperty.Register("LgEllipseOffsetY", typeof(double), typeof(FineAlignment));
+        public static readonly DependencyProperty SmEllipseOffsetXProperty = DependencyProperty.Register("SmEllipseOffsetX", typeof(double), typeof(FineAlignment));
+        public static readonly DependencyProperty SmEllipseOffsetYProperty = DependencyProperty.Register("SmEllipseOffsetY", typeof(double), typeof(FineAlignment));
+        public static readonly DependencyProperty PtEllipseOffsetXProperty = DependencyProperty.Register("PtEllipseOffsetX", typeof(double), typeof(FineAlignment));
+        public static readonly DependencyProperty PtEllipseOffsetYProperty = DependencyProperty.Register("PtEllipseOffsetY", typeof(double), typeof(FineAlignment));
         public static readonly DependencyProperty MeasureCommandProperty = DependencyProperty.Register("MeasureCommand", typeof(System.Windows.Input.ICommand), typeof(FineAlignment));
         public static readonly DependencyProperty CrossVXProperty = DependencyProperty.Register("CrossVX", typeof(double), typeof(FineAlignment));
         public static readonly DependencyProperty CrossNY1Property = DependencyProperty.Register("CrossNY1", typeof(double), typeof(FineAlignment));
@@ -209,40 +209,40 @@ namespace Velvilia.AlignmentWizard.Steps
             set { SetValue(Powerx2Property, value); }
         }
 
-        public double LgEllispeOffsetX
+        public double LgEllipseOffsetX
         {
-            get { return (double)GetValue(LgEllispeOffsetXProperty); }
-            set { SetValue(LgEllispeOffsetXProperty, value); }
+            get { return (double)GetValue(LgEllipseOffsetXProperty); }
+            set { SetValue(LgEllipseOffsetXProperty, value); }
         }
 
-        public double LgEllispeOffsetY
+        public double LgEllipseOffsetY
         {
-            get { return (double)GetValue(LgEllispeOffsetYProperty); }
-            set { SetValue(LgEllispeOffsetYProperty, value); }
+            get { return (double)GetValue(LgEllipseOffsetYProperty); }
+            set { SetValue(LgEllipseOffsetYProperty, value); }
         }
 
-        public double SmEllispeOffsetX
+        public double SmEllipseOffsetX
         {
-            get { return (double)GetValue(SmEllispeOffsetXProperty); }
-            set { SetValue(SmEllispeOffsetXProperty, value); }
+            get { return (double)GetValue(SmEllipseOffsetXProperty); }
+            set { SetValue(SmEllipseOffsetXProperty, value); }
         }
 
-        public double SmEllispeOffsetY
+        public double SmEllipseOffsetY
         {
-            get { return (double)GetValue(SmEllispeOffsetYProperty); }
-            set { SetValue(SmEllispeOffsetYProperty, value); }
+            get { return (double)GetValue(SmEllipseOffsetYProperty); }
+            set { SetValue(SmEllipseOffsetYProperty, value); }
         }
 
-        public double PtEllispeOffsetX
+        public double PtEllipseOffsetX
         {
-            get { return (double)GetValue(PtEllispeOffsetXProperty); }
-            set { SetValue(PtEllispeOffsetXProperty, value); }
+            get { return (double)GetValue(PtEllipseOffsetXProperty); }
+            set { SetValue(PtEllipseOffsetXProperty, value); }
         }
 
-        public double PtEllispeOffsetY
+        public double PtEllipseOffsetY
         {
-            get { return (double)GetValue(PtEllispeOffsetYProperty); }
-            set { SetValue(PtEllispeOffsetYProperty, value); }
+            get { return (double)GetValue(PtEllipseOffsetYProperty); }
+            set { SetValue(PtEllipseOffsetYProperty, value); }
         }
 
         public System.Windows.Input.ICommand MeasureCommand
