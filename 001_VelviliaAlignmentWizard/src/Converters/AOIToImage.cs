@@ -42,7 +42,7 @@ namespace Velvilia.AlignmentWizard.Converters
 
             byte[] subFrame = new byte[width * height];
 
-            double maxWavefrontValue = (Math.Pow(2, frame.BitDepth));
+            double maxPixelValue = (Math.Pow(2, frame.BitDepth));
             int i = 0;
             for (int y = yStart; y <= yEnd; y++)
             {
@@ -51,7 +51,7 @@ namespace Velvilia.AlignmentWizard.Converters
                 i = (y - ((int)aoi.CenterY - (int)aoi.HalfWidthY)) * width + xStart - ((int)aoi.CenterX - (int)aoi.HalfWidthX);
                 for (int x = xStart; x <= xEnd; x++)
                 {
-                    subFrame[i] = (byte)(frame.Pixels[y_pos + x] / maxWavefrontValue * 255);
+                    subFrame[i] = (byte)(frame.Pixels[y_pos + x] / maxPixelValue * 255);
                     i++;
                 }
             }
