@@ -11,7 +11,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
     /// </summary>
     public class WavefrontMap : ColorMapControlBase
     {
-        private readonly Brush FORGROUND_COLOR = new SolidColorBrush(Color.FromRgb(50, 128, 50));
+        private readonly Brush FOREGROUND_COLOR = new SolidColorBrush(Color.FromRgb(50, 128, 50));
         private readonly Brush BACKGROUND_COLOR = Brushes.Black;
 
         /// <summary>
@@ -283,13 +283,13 @@ namespace Velvilia.WavefrontToolkit.Graphing
 
             //Add the LUT
             _LutControl.InterpolationMode = LutControl.InterpolationModeOptions.Step;
-            _LutControl.Foreground = FORGROUND_COLOR;
+            _LutControl.Foreground = FOREGROUND_COLOR;
             Children.Add(_LutControl);
             
             //Initialize Lines for axes
             _Axes = new Rectangle();
             _Axes.StrokeThickness = 1.0;
-            _Axes.Stroke = FORGROUND_COLOR;
+            _Axes.Stroke = FOREGROUND_COLOR;
             Children.Add(_Axes);
 
             //Initialize Lines for X-Axis Major Ticks
@@ -299,10 +299,10 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 _XTickMajor[i] = new Line();
                 _XTickMajor[i].StrokeThickness = 1.0;
-                _XTickMajor[i].Stroke = FORGROUND_COLOR;
+                _XTickMajor[i].Stroke = FOREGROUND_COLOR;
                 _XLabels[i] = new TextBlock();
                 _XLabels[i].Text = string.Format(SCALE_NUMBER_FORMAT, X_MAJOR_TICKS[i]);
-                _XLabels[i].Foreground = FORGROUND_COLOR;
+                _XLabels[i].Foreground = FOREGROUND_COLOR;
 
                 Children.Add(_XTickMajor[i]);
                 Children.Add(_XLabels[i]);
@@ -314,7 +314,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 _XTickMinor[i] = new Line();
                 _XTickMinor[i].StrokeThickness = 1.0;
-                _XTickMinor[i].Stroke = FORGROUND_COLOR;
+                _XTickMinor[i].Stroke = FOREGROUND_COLOR;
                 Children.Add(_XTickMinor[i]);
             }
 
@@ -325,10 +325,10 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 _YTickMajor[i] = new Line();
                 _YTickMajor[i].StrokeThickness = 1.0;
-                _YTickMajor[i].Stroke = FORGROUND_COLOR;
+                _YTickMajor[i].Stroke = FOREGROUND_COLOR;
                 _YLabels[i] = new TextBlock();
                 _YLabels[i].Text = string.Format(SCALE_NUMBER_FORMAT, Y_MAJOR_TICKS[i]);
-                _YLabels[i].Foreground = FORGROUND_COLOR;
+                _YLabels[i].Foreground = FOREGROUND_COLOR;
 
                 Children.Add(_YTickMajor[i]);
                 Children.Add(_YLabels[i]);
@@ -340,19 +340,19 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 _YTickMinor[i] = new Line();
                 _YTickMinor[i].StrokeThickness = 1.0;
-                _YTickMinor[i].Stroke = FORGROUND_COLOR;
+                _YTickMinor[i].Stroke = FOREGROUND_COLOR;
                 Children.Add(_YTickMinor[i]);
             }
 
             //Initialize Text for x-axis label
             _XTitle = new TextBlock();
-            _XTitle.Foreground = FORGROUND_COLOR;
+            _XTitle.Foreground = FOREGROUND_COLOR;
             _XTitle.Text = AxisLabelX; //Add the AxisLabel to the TextBlock from the setter value
             Children.Add(_XTitle);
 
             //Initialize Text for y-axis label
             _YTitle = new TextBlock();
-            _YTitle.Foreground = FORGROUND_COLOR;
+            _YTitle.Foreground = FOREGROUND_COLOR;
             _YTitle.Text = AxisLabelY; //Add the AxisLabel to the TextBlock from the setter value
             _YTitle.LayoutTransform = new RotateTransform(-90);
             Children.Add(_YTitle);

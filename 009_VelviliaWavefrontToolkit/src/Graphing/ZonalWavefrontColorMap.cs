@@ -18,7 +18,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
         /// <summary>
         /// Brush used for forground elements (rectangles etc.).
         /// </summary>
-        private readonly Brush FORGROUND_COLOR = new SolidColorBrush(Color.FromRgb(50, 128, 50));
+        private readonly Brush FOREGROUND_COLOR = new SolidColorBrush(Color.FromRgb(50, 128, 50));
 
         /// <summary>
         /// Brush used for the background.
@@ -677,12 +677,12 @@ namespace Velvilia.WavefrontToolkit.Graphing
             Children.Add(_ImageControl);
 
             _LutControl.InterpolationMode = LutControl.InterpolationModeOptions.Step;
-            _LutControl.Foreground = FORGROUND_COLOR;
+            _LutControl.Foreground = FOREGROUND_COLOR;
             Children.Add(_LutControl);
 
             _Axes = new Rectangle();
             _Axes.StrokeThickness = 1;
-            _Axes.Stroke = FORGROUND_COLOR;
+            _Axes.Stroke = FOREGROUND_COLOR;
             Children.Add(_Axes);
 
             // large X numbers
@@ -692,11 +692,11 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 _XTickMajor[i] = new Line();
                 _XTickMajor[i].StrokeThickness = 1;
-                _XTickMajor[i].Stroke = FORGROUND_COLOR;
+                _XTickMajor[i].Stroke = FOREGROUND_COLOR;
 
                 _XLabels[i] = new TextBlock();
                 _XLabels[i].Text = string.Format(SCALE_NUMBER_FORMAT, X_MAJOR_TICKS[i]);
-                _XLabels[i].Foreground = FORGROUND_COLOR;
+                _XLabels[i].Foreground = FOREGROUND_COLOR;
 
                 Children.Add(_XTickMajor[i]);
                 Children.Add(_XLabels[i]);
@@ -707,7 +707,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 _XTickMinor[i] = new Line();
                 _XTickMinor[i].StrokeThickness = 1;
-                _XTickMinor[i].Stroke = FORGROUND_COLOR;
+                _XTickMinor[i].Stroke = FOREGROUND_COLOR;
 
                 Children.Add(_XTickMinor[i]);
             }
@@ -718,11 +718,11 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 _YTickMajor[i] = new Line();
                 _YTickMajor[i].StrokeThickness = 1;
-                _YTickMajor[i].Stroke = FORGROUND_COLOR;
+                _YTickMajor[i].Stroke = FOREGROUND_COLOR;
 
                 _YLabels[i] = new TextBlock();
                 _YLabels[i].Text = string.Format(SCALE_NUMBER_FORMAT, Y_MAJOR_TICKS[i]);
-                _YLabels[i].Foreground = FORGROUND_COLOR;
+                _YLabels[i].Foreground = FOREGROUND_COLOR;
 
                 Children.Add(_YTickMajor[i]);
                 Children.Add(_YLabels[i]);
@@ -733,18 +733,18 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 _YTickMinor[i] = new Line();
                 _YTickMinor[i].StrokeThickness = 1;
-                _YTickMinor[i].Stroke = FORGROUND_COLOR;
+                _YTickMinor[i].Stroke = FOREGROUND_COLOR;
 
                 Children.Add(_YTickMinor[i]);
             }
             
             _XTitle = new TextBlock();
-            _XTitle.Foreground = FORGROUND_COLOR;
+            _XTitle.Foreground = FOREGROUND_COLOR;
             _XTitle.Text = AxisLabelX;
             Children.Add(_XTitle);
 
             _YTitle = new TextBlock();
-            _YTitle.Foreground = FORGROUND_COLOR;
+            _YTitle.Foreground = FOREGROUND_COLOR;
             _YTitle.Text = AxisLabelY;
             _YTitle.LayoutTransform = new RotateTransform(-90);
             Children.Add(_YTitle);
