@@ -116,8 +116,8 @@ namespace Velvilia.Tests
             // Seidel astigmatism W222 rho^2 cos^2(theta - phi), 1 micron at 30 degrees, over a 2 mm radius.
             double radius = 2e-3, w222 = 1e-6, phi = Math.PI / 6;
             var coefs = new List<double> { 0, 0, 0, 0, 0, 0 };
-            coefs[Formulas.GetZernikeIndexOpthalmic(2, 2)] = w222 / 2 * Math.Cos(2 * phi) / (Math.Sqrt(6) * radius);
-            coefs[Formulas.GetZernikeIndexOpthalmic(2, -2)] = w222 / 2 * Math.Sin(2 * phi) / (Math.Sqrt(6) * radius);
+            coefs[Formulas.GetZernikeIndexOphthalmic(2, 2)] = w222 / 2 * Math.Cos(2 * phi) / (Math.Sqrt(6) * radius);
+            coefs[Formulas.GetZernikeIndexOphthalmic(2, -2)] = w222 / 2 * Math.Sin(2 * phi) / (Math.Sqrt(6) * radius);
             Assert.Equal(1.0, Formulas.SeidelAstigmatismMicrons(radius, coefs), 9);
             Assert.Equal(30.0, Formulas.SeidelAstigmaticAxisDegrees(coefs), 9);
         }

@@ -166,8 +166,8 @@ namespace Velvilia.ClasNXLite.Models
             {
                 zernikeFit.Add(0.0);
             }
-            zernikeFit[Formulas.GetZernikeIndexOpthalmic(1, -1)] = -2.0;
-            zernikeFit[Formulas.GetZernikeIndexOpthalmic(1, 1)] = 2.0;
+            zernikeFit[Formulas.GetZernikeIndexOphthalmic(1, -1)] = -2.0;
+            zernikeFit[Formulas.GetZernikeIndexOphthalmic(1, 1)] = 2.0;
 
             // Calculate height
             var height = new double[numberOfLenseletsX, numberOfLenseletsY];

@@ -39,7 +39,7 @@ namespace Velvilia.WavefrontToolkit.Utility {
             int idx = (i * (i + 1) / 2) + ((i + j) / 2);
             return zernikeTerms[idx];
         }
-        public static int GetZernikeIndexOpthalmic(int i, int j) {
+        public static int GetZernikeIndexOphthalmic(int i, int j) {
             return (i * (i + 1) / 2) + ((i + j) / 2);
         }
 
@@ -60,7 +60,7 @@ namespace Velvilia.WavefrontToolkit.Utility {
         }
 
         public static double CalculateZernikePolynomial(int m, int n, double X, double Y) {
-            return (CalculateZernikePolynomial(GetZernikeIndexOpthalmic(n, m), X, Y));
+            return (CalculateZernikePolynomial(GetZernikeIndexOphthalmic(n, m), X, Y));
         }
     }
 }

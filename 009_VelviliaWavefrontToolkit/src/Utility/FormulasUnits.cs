@@ -55,7 +55,7 @@ namespace Velvilia.WavefrontToolkit.Utility
         /// </summary>
         private static double Coefficient(IList<double> coefficients, int n, int m)
         {
-            int idx = GetZernikeIndexOpthalmic(n, m);
+            int idx = GetZernikeIndexOphthalmic(n, m);
             return idx < coefficients.Count ? coefficients[idx] : 0;
         }
 
