@@ -35,12 +35,12 @@ namespace Velvilia.WavefrontToolkit.Utility {
             return Math.Sqrt(2 * (n + 1));
         }
 
-        public static double GetZernikeTerm(double[] zernikeTerms, int i, int j) {
-            int idx = (i * (i + 1) / 2) + ((i + j) / 2);
+        public static double GetZernikeTerm(double[] zernikeTerms, int n, int m) {
+            int idx = (n * (n + 1) / 2) + ((n + m) / 2);
             return zernikeTerms[idx];
         }
-        public static int GetZernikeIndexOphthalmic(int i, int j) {
-            return (i * (i + 1) / 2) + ((i + j) / 2);
+        public static int GetZernikeIndexOphthalmic(int n, int m) {
+            return (n * (n + 1) / 2) + ((n + m) / 2);
         }
 
         public static Tuple<int, int> GetZernikeSubscript(int idx) {
