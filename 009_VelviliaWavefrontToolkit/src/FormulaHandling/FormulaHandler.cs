@@ -328,7 +328,7 @@ namespace Velvilia.WavefrontToolkit.FormulaHandling
                             break;
                         }
                     }
-                    stack.Push((Token)operatorToken);
+                    stack.Push(operatorToken);
                     notValidAtThisIndex = true;
                 }
                 else if (token is FunctionToken)

@@ -183,7 +183,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
                 // ranges 10 and 5 give 2.0; a 302 by 202 target leaves 300 by 200 inside the
                 // border, ratio 1.5, so width controls: the image becomes 300 by 150 and the
                 // bordered control 302 by 152.
-                double graphAspectRatio = (double)Data.RangeX / (double)Data.RangeY;
+                double graphAspectRatio = Data.RangeX / Data.RangeY;
                 double availableAspectRatio = (targetImageWidth - _ImageBorderControl.BorderThickness.Left - _ImageBorderControl.BorderThickness.Right) / (targetImageHeight - _ImageBorderControl.BorderThickness.Top - _ImageBorderControl.BorderThickness.Bottom);
 
                 //Controlling dimension is width

@@ -468,7 +468,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
 			}
 			else
 			{
-				double imageRatio = (double)Data.RangeX / (double)Data.RangeY;
+				double imageRatio = Data.RangeX / Data.RangeY;
 				double sizeAvailableRatio = XSizeAvailable / YSizeAvailable;
 				if (imageRatio > sizeAvailableRatio)
 				{

@@ -103,7 +103,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             brush.EndPoint = new Point(0.5, 1);
 
             for (int i = 0; i < _NumColors; i++)
-                brush.GradientStops.Add(new GradientStop(Get(i), (double)i / (double)_NumColors));
+                brush.GradientStops.Add(new GradientStop(Get(i), (double)i / _NumColors));
 
             // Frozen so the cached brush, shared by every reader, cannot be changed and can be
             // used across threads.
@@ -126,7 +126,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
         private void CreateStepBrush()
         {
             //This is slightly bigger than one step so none of them don't overlap due to rounding errors when actually rendering
-            double step = 1.0 / (double)_NumColors + 0.1;
+            double step = 1.0 / _NumColors + 0.1;
 
             DrawingGroup group = new DrawingGroup();
 
@@ -136,7 +136,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             // Viewport height.
             for (int i = 0; i < _NumColors; i++)
             {
-                double top = (double)i / (double)_NumColors;
+                double top = (double)i / _NumColors;
                 rect = new Rect(0, top, 1, step);
                 GeometryDrawing drawing = new GeometryDrawing(new SolidColorBrush(Get(i)), null, new RectangleGeometry(rect));
                 group.Children.Add(drawing);

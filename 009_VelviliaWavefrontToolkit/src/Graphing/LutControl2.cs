@@ -141,7 +141,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 // Position of i within the table applied to the scaled range; i = NumColors gives
                 // Max * WavefrontScale for the top label.
-                double number = (double)i / (double)Lut.NumColors * (Max * WavefrontScale - Min * WavefrontScale) + Min * WavefrontScale;
+                double number = (double)i / Lut.NumColors * (Max * WavefrontScale - Min * WavefrontScale) + Min * WavefrontScale;
                 string formattedNumber = String.Format(NumberFormat, number);
                 TextBlock textBlock = new TextBlock();
                 textBlock.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;

@@ -247,24 +247,24 @@ namespace Velvilia.WavefrontToolkit.Graphing
             X_MAJOR_TICKS = new double[MajorTickCountXAxis];
             for (int i = 0; i < MajorTickCountXAxis; ++i)
             {
-                X_MAJOR_TICKS[i] = Data.MinX + ((double)i) * (spacingBetweenTicksX);
+                X_MAJOR_TICKS[i] = Data.MinX + i * (spacingBetweenTicksX);
             }
             Y_MAJOR_TICKS = new double[MajorTickCountYAxis];
             for (int i = 0; i < MajorTickCountYAxis; ++i)
             {
-                Y_MAJOR_TICKS[i] = Data.MinY + ((double)i) * (spacingBetweenTicksY);
+                Y_MAJOR_TICKS[i] = Data.MinY + i * (spacingBetweenTicksY);
             }
 
             //Calculate minor tick positions (between the major ticks)
             X_MINOR_TICKS = new double[MINOR_TICKS_X];
             for (int i = 0; i < MINOR_TICKS_X; ++i)
             {
-                X_MINOR_TICKS[i] = Data.MinX + ((double)i) * (spacingBetweenTicksX) + (spacingBetweenTicksX / 2.0);
+                X_MINOR_TICKS[i] = Data.MinX + i * (spacingBetweenTicksX) + (spacingBetweenTicksX / 2.0);
             }
             Y_MINOR_TICKS = new double[MINOR_TICKS_Y];
             for (int i = 0; i < MINOR_TICKS_Y; ++i)
             {
-                Y_MINOR_TICKS[i] = Data.MinY + ((double)i) * (spacingBetweenTicksY) + (spacingBetweenTicksY / 2.0);
+                Y_MINOR_TICKS[i] = Data.MinY + i * (spacingBetweenTicksY) + (spacingBetweenTicksY / 2.0);
             }
         }
 
@@ -454,7 +454,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             }
             else
             {
-                double texture_ratio = (double)Data.RangeX / (double)Data.RangeY;
+                double texture_ratio = Data.RangeX / Data.RangeY;
                 double control_ratio = widthAvailableForGraph / heightAvailableForGraph;
                 if (texture_ratio > control_ratio) //Then the width of the texture will fill up all of the width of the control and only part of the height
                 {

@@ -452,7 +452,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             }
             else
             {
-                double AR_Required = (double)Data.RangeX / (double)Data.RangeY;
+                double AR_Required = Data.RangeX / Data.RangeY;
                 double AR_AvailableSpace = (ImageWidth / ImageHeight);
                 if (AR_Required > AR_AvailableSpace)
                 {
