@@ -246,31 +246,31 @@ namespace Velvilia.WavefrontToolkit.FormulaHandling
         {
             Queue<Token> outputQueue = new Queue<Token>();
             Stack<Token> stack = new Stack<Token>();
-            bool notValidAtThisIndex = true;
+            bool expectingOperand = true;
 
             foreach (Token token in input)
             {
                 if (token is ConstantToken)
                 {
-                    if (!notValidAtThisIndex)
+                    if (!expectingOperand)
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.ExtraOperandsError + " [" + token.TextRepresentation + "]");
                     }
                     outputQueue.Enqueue(token);
-                    notValidAtThisIndex = false;
+                    expectingOperand = false;
                 }
                 else if (token is VariableToken)
                 {
-                    if (!notValidAtThisIndex)
+                    if (!expectingOperand)
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.ExtraOperandsError + " [" + token.TextRepresentation + "]");
                     }
                     outputQueue.Enqueue(token);
-                    notValidAtThisIndex = false;
+                    expectingOperand = false;
                 }
                 else if (token is ArgumentSeparatorToken)
                 {
-                    if (notValidAtThisIndex)
+                    if (expectingOperand)
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.MissingOperandError + " [" + token.TextRepresentation + "]");
                     }
@@ -288,20 +288,20 @@ namespace Velvilia.WavefrontToolkit.FormulaHandling
                         // pop the O off
                         outputQueue.Enqueue(stack.Pop());
                     }
-                    notValidAtThisIndex = true;
+                    expectingOperand = true;
                 }
                 else if (token is UnaryOperator)
                 {
-                    if (!notValidAtThisIndex)
+                    if (!expectingOperand)
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.ExtraOperandsError + " [" + token.TextRepresentation + "]");
                     }
                     stack.Push(token);
-                    notValidAtThisIndex = true;
+                    expectingOperand = true;
                 }
                 else if (token is OperatorToken operatorToken)
                 {
-                    if (notValidAtThisIndex)
+                    if (expectingOperand)
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.MissingOperandError + " [" + token.TextRepresentation + "]");
                     }
@@ -329,29 +329,29 @@ namespace Velvilia.WavefrontToolkit.FormulaHandling
                         }
                     }
                     stack.Push(operatorToken);
-                    notValidAtThisIndex = true;
+                    expectingOperand = true;
                 }
                 else if (token is FunctionToken)
                 {
-                    if (!notValidAtThisIndex)
+                    if (!expectingOperand)
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.ExtraOperandsError + " [" + token.TextRepresentation + "]");
                     }
                     stack.Push(token);
-                    notValidAtThisIndex = true;
+                    expectingOperand = true;
                 }
                 else if (token is OpenParenToken)
                 {
-                    if (!notValidAtThisIndex)
+                    if (!expectingOperand)
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.ExtraOperandsError + " [" + token.TextRepresentation + "]");
                     }
                     stack.Push(token);
-                    notValidAtThisIndex = true;
+                    expectingOperand = true;
                 }
                 else if (token is CloseParenToken)
                 {
-                    if (notValidAtThisIndex)
+                    if (expectingOperand)
                     {
                         throw new FormulaParsingException(FormulaHandlingResources.MissingOperandError + " [" + token.TextRepresentation + "]");
                     }
@@ -378,7 +378,7 @@ namespace Velvilia.WavefrontToolkit.FormulaHandling
                         outputQueue.Enqueue(stack.Pop());
                     }
 
-                    notValidAtThisIndex = false;
+                    expectingOperand = false;
                 }
                 else
                 {
