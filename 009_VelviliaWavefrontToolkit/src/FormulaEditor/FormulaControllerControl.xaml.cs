@@ -105,9 +105,9 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor
             // The dialog edits a copy, so cancelling leaves the original and the grid unchanged.
             var formula = new Formula(originalFormula);
             var editor = new FormulaEditor(formula);
-            bool? formulaAdded = editor.ShowDialog();
+            bool? formulaSaved = editor.ShowDialog();
 
-            if (formulaAdded == true && formulaAdded.HasValue)
+            if (formulaSaved == true && formulaSaved.HasValue)
             {
                 if (originalFormula.FormulaType == formula.FormulaType)
                 {

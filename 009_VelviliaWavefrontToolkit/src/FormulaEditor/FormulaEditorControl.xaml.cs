@@ -96,8 +96,8 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor
         /// <param name="e"></param>
         private static void OnFormulaPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            FormulaEditorControl originalFormulaView = (FormulaEditorControl)d;
-            originalFormulaView.FormulaInstanceChanged((Formula)e.OldValue, (Formula)e.NewValue);
+            FormulaEditorControl formulaEditorControl = (FormulaEditorControl)d;
+            formulaEditorControl.FormulaInstanceChanged((Formula)e.OldValue, (Formula)e.NewValue);
         }
 
         /// <summary>

@@ -49,22 +49,22 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
 
         private static void OnSuperscriptViewTokenPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            SuperscriptView SuperscriptView = (SuperscriptView)d;
+            SuperscriptView superscriptView = (SuperscriptView)d;
 
             Binding binding = new Binding("BaseComponent");
-            binding.Source = SuperscriptView.SuperscriptViewToken;
-            SuperscriptView._BaseView.SetBinding(ContentPresenter.ContentProperty, binding);
+            binding.Source = superscriptView.SuperscriptViewToken;
+            superscriptView._BaseView.SetBinding(ContentPresenter.ContentProperty, binding);
 
             binding = new Binding("ExponentComponent");
-            binding.Source = SuperscriptView.SuperscriptViewToken;
-            SuperscriptView._SuperscriptView.SetBinding(ContentPresenter.ContentProperty, binding);
+            binding.Source = superscriptView.SuperscriptViewToken;
+            superscriptView._SuperscriptView.SetBinding(ContentPresenter.ContentProperty, binding);
 
             // The font size is read only here: a panel font size of 16 gives an exponent of 8.
             // Because it is set as a local value, a later change to the panel's font size does not
             // reach the exponent until a new token is assigned.
-            SuperscriptView._SuperscriptView.SetValue(TextBlock.FontSizeProperty, 0.5 * (double)SuperscriptView.GetValue(TextBlock.FontSizeProperty));
+            superscriptView._SuperscriptView.SetValue(TextBlock.FontSizeProperty, 0.5 * (double)superscriptView.GetValue(TextBlock.FontSizeProperty));
 
-            SuperscriptView.InvalidateVisual();
+            superscriptView.InvalidateVisual();
 
         }
 
@@ -90,11 +90,11 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
             // The base drops by the half of the exponent's height that measure reserved; in the 20
             // and 10 example, the base spans y 5 to 25 and the exponent spans y 0 to 10, to the
             // right of the base.
-            Rect ebaseRect = new Rect(new Point(0, _SizeSuperscript.Height * 0.5), _SizeBase);
-            Rect superscriptrect = new Rect(new Point(_SizeBase.Width, 0), _SizeSuperscript);
+            Rect baseRect = new Rect(new Point(0, _SizeSuperscript.Height * 0.5), _SizeBase);
+            Rect superscriptRect = new Rect(new Point(_SizeBase.Width, 0), _SizeSuperscript);
 
-            _BaseView.Arrange(ebaseRect);
-            _SuperscriptView.Arrange(superscriptrect);
+            _BaseView.Arrange(baseRect);
+            _SuperscriptView.Arrange(superscriptRect);
 
             return _SizeTotal;
         }
