@@ -30,11 +30,11 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
             if (input == null || input.Count == 0)
                 return null;
 
-            Token t = input[0];
+            Token token = input[0];
 
-            if (t is OpenParenToken)
+            if (token is OpenParenToken)
                 return ReadParenRegion(ref input);
-            else if (t is CloseParenToken)
+            else if (token is CloseParenToken)
             {
                 input.RemoveAt(0);
                 MakeConnections(ref output);
@@ -42,69 +42,69 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
                     return new ParenViewToken(null, false, true);
                 else if (output.Count == 1)
                 {
-                    var pvt = new ParenViewToken(output[0], false, true);
+                    var paren = new ParenViewToken(output[0], false, true);
                     output.Clear();
-                    return pvt;
+                    return paren;
                 }
                 else
                 {
-                    var pvt = new ParenViewToken(new ListViewToken(new List<ViewToken>(output)), false, true);
+                    var paren = new ParenViewToken(new ListViewToken(new List<ViewToken>(output)), false, true);
                     output.Clear();
-                    return pvt;
+                    return paren;
                 }
             }
-            else if (t is ConstantToken)
+            else if (token is ConstantToken)
             {
                 input.RemoveAt(0);
-                return new ConstantViewToken(t.TextRepresentation);
+                return new ConstantViewToken(token.TextRepresentation);
             }
-            else if (t is VariableToken)
+            else if (token is VariableToken)
             {
                 input.RemoveAt(0);
-                return new VariableViewToken(t.TextRepresentation);
+                return new VariableViewToken(token.TextRepresentation);
             }
-            else if (t is UnknownTextToken)
+            else if (token is UnknownTextToken)
             {
                 input.RemoveAt(0);
-                return new UnknownConstantViewToken(t.TextRepresentation);
+                return new UnknownConstantViewToken(token.TextRepresentation);
             }
-            else if (t is FunctionToken)
+            else if (token is FunctionToken)
             {
                 input.RemoveAt(0);
-                return new FunctionViewToken(ReadNext(ref input, ref output), t.TextRepresentation);
+                return new FunctionViewToken(ReadNext(ref input, ref output), token.TextRepresentation);
             }
-            else if (t is UnaryOperator)
+            else if (token is UnaryOperator)
             {
                 input.RemoveAt(0);
-                return new RightConnectorViewToken(ReadNext(ref input, ref output), t.TextRepresentation);
+                return new RightConnectorViewToken(ReadNext(ref input, ref output), token.TextRepresentation);
             }
-            else if (t == Token.ExponentOperator)
+            else if (token == Token.ExponentOperator)
             {
                 input.RemoveAt(0);
                 return new SuperscriptViewToken(null, null);
             }
-            else if (t == Token.Division)
+            else if (token == Token.Division)
             {
                 input.RemoveAt(0);
                 return new FractionViewToken(null, null);
             }
-            else if (t == Token.Multiplication)
+            else if (token == Token.Multiplication)
             {
                 input.RemoveAt(0);
                 return new ConnectorViewToken(null, null, FormulaEditorControlResources.MultiplicationDotOperator);
             }
-            else if (t is OperatorToken)
+            else if (token is OperatorToken)
             {
                 input.RemoveAt(0);
-                return new ConnectorViewToken(null, null, t.TextRepresentation);
+                return new ConnectorViewToken(null, null, token.TextRepresentation);
             }
-            else if (t is ArgumentSeparatorToken)
+            else if (token is ArgumentSeparatorToken)
             {
                 input.RemoveAt(0);
-                return new ConnectorViewToken(null, null, t.TextRepresentation);
+                return new ConnectorViewToken(null, null, token.TextRepresentation);
             }
             else
-                throw new ArgumentException("Input contained unsupported tokens.  Type=[" + t.GetType().ToString() + "]", "input");
+                throw new ArgumentException("Input contained unsupported tokens.  Type=[" + token.GetType().ToString() + "]", "input");
         }
 
         private static ParenViewToken ReadParenRegion(ref List<Token> input)
@@ -157,15 +157,15 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
             {
                 if (output[i] is SuperscriptViewToken)
                 {
-                    SuperscriptViewToken svt = (SuperscriptViewToken)output[i];
+                    SuperscriptViewToken superscript = (SuperscriptViewToken)output[i];
                     if (i < output.Count - 1)
                     {
-                        svt.ExponentComponent = output[i + 1];
+                        superscript.ExponentComponent = output[i + 1];
                         output.RemoveAt(i + 1);
                     }
                     if (i > 0)
                     {
-                        svt.BaseComponent = output[i - 1];
+                        superscript.BaseComponent = output[i - 1];
                         output.RemoveAt(i - 1);
                         i--;
                     }
@@ -177,15 +177,15 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
             {
                 if (output[i] is FractionViewToken)
                 {
-                    FractionViewToken fvt = (FractionViewToken)output[i];
+                    FractionViewToken fraction = (FractionViewToken)output[i];
                     if (i < output.Count - 1)
                     {
-                        fvt.Denominator = output[i + 1];
+                        fraction.Denominator = output[i + 1];
                         output.RemoveAt(i + 1);
                     }
                     if (i > 0)
                     {
-                        fvt.Numerator = output[i - 1];
+                        fraction.Numerator = output[i - 1];
                         output.RemoveAt(i - 1);
                         i--;
                     }
@@ -196,15 +196,15 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor.FormulaView
             {
                 if (output[i] is ConnectorViewToken)
                 {
-                    ConnectorViewToken cvt = (ConnectorViewToken)output[i];
+                    ConnectorViewToken connector = (ConnectorViewToken)output[i];
                     if (i < output.Count - 1)
                     {
-                        cvt.Right = output[i + 1];
+                        connector.Right = output[i + 1];
                         output.RemoveAt(i + 1);
                     }
                     if (i > 0)
                     {
-                        cvt.Left = output[i - 1];
+                        connector.Left = output[i - 1];
                         output.RemoveAt(i - 1);
                         i--;
                     }
