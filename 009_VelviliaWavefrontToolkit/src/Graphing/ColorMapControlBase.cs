@@ -500,48 +500,48 @@ namespace Velvilia.WavefrontToolkit.Graphing
 			_SizeXTickMajor = new Size[_XTickMajor.Length];
 			for (int i = 0; i < _XTickMajor.Length; i++)
 			{
-				Point v1 = new Point(X_MAJOR_TICKS[i], Data.MinY);
-				Point p1 = WtoD.Transform(v1);
-				_XTickMajor[i].X1 = p1.X;
-				_XTickMajor[i].Y1 = p1.Y + GRAPH_EDGE_PAD;
-				_XTickMajor[i].X2 = p1.X;
-				_XTickMajor[i].Y2 = p1.Y + MAJOR_TICK_LENGTH + GRAPH_EDGE_PAD;
+				Point dataPoint = new Point(X_MAJOR_TICKS[i], Data.MinY);
+				Point devicePoint = WtoD.Transform(dataPoint);
+				_XTickMajor[i].X1 = devicePoint.X;
+				_XTickMajor[i].Y1 = devicePoint.Y + GRAPH_EDGE_PAD;
+				_XTickMajor[i].X2 = devicePoint.X;
+				_XTickMajor[i].Y2 = devicePoint.Y + MAJOR_TICK_LENGTH + GRAPH_EDGE_PAD;
 				_XTickMajor[i].Measure(availableSize);
 				_SizeXTickMajor[i] = _XTickMajor[i].DesiredSize;
 			}
 			_SizeXTickMinor = new Size[_XTickMinor.Length];
 			for (int i = 0; i < _XTickMinor.Length; i++)
 			{
-				Point v1 = new Point(X_MINOR_TICKS[i], Data.MinY);
-				Point p1 = WtoD.Transform(v1);
-				_XTickMinor[i].X1 = p1.X;
-				_XTickMinor[i].Y1 = p1.Y + GRAPH_EDGE_PAD;
-				_XTickMinor[i].X2 = p1.X;
-				_XTickMinor[i].Y2 = p1.Y + MINOR_TICK_LENGTH + GRAPH_EDGE_PAD;
+				Point dataPoint = new Point(X_MINOR_TICKS[i], Data.MinY);
+				Point devicePoint = WtoD.Transform(dataPoint);
+				_XTickMinor[i].X1 = devicePoint.X;
+				_XTickMinor[i].Y1 = devicePoint.Y + GRAPH_EDGE_PAD;
+				_XTickMinor[i].X2 = devicePoint.X;
+				_XTickMinor[i].Y2 = devicePoint.Y + MINOR_TICK_LENGTH + GRAPH_EDGE_PAD;
 				_XTickMinor[i].Measure(availableSize);
 				_SizeXTickMinor[i] = _XTickMinor[i].DesiredSize;
 			}
 			_SizeYTickMajor = new Size[_YTickMajor.Length];
 			for (int i = 0; i < _YTickMajor.Length; i++)
 			{
-				Point v1 = new Point(Data.MinX, Y_MAJOR_TICKS[i]);
-				Point p1 = WtoD.Transform(v1);
-				_YTickMajor[i].X1 = p1.X - GRAPH_EDGE_PAD;
-				_YTickMajor[i].Y1 = p1.Y;
-				_YTickMajor[i].X2 = p1.X - MAJOR_TICK_LENGTH - GRAPH_EDGE_PAD;
-				_YTickMajor[i].Y2 = p1.Y;
+				Point dataPoint = new Point(Data.MinX, Y_MAJOR_TICKS[i]);
+				Point devicePoint = WtoD.Transform(dataPoint);
+				_YTickMajor[i].X1 = devicePoint.X - GRAPH_EDGE_PAD;
+				_YTickMajor[i].Y1 = devicePoint.Y;
+				_YTickMajor[i].X2 = devicePoint.X - MAJOR_TICK_LENGTH - GRAPH_EDGE_PAD;
+				_YTickMajor[i].Y2 = devicePoint.Y;
 				_YTickMajor[i].Measure(availableSize);
 				_SizeYTickMajor[i] = _YTickMajor[i].DesiredSize;
 			}
 			_SizeYTickMinor = new Size[_YTickMinor.Length];
 			for (int i = 0; i < _YTickMinor.Length; i++)
 			{
-				Point v1 = new Point(Data.MinX, Y_MINOR_TICKS[i]);
-				Point p1 = WtoD.Transform(v1);
-				_YTickMinor[i].X1 = p1.X - GRAPH_EDGE_PAD;
-				_YTickMinor[i].Y1 = p1.Y;
-				_YTickMinor[i].X2 = p1.X - MINOR_TICK_LENGTH - GRAPH_EDGE_PAD;
-				_YTickMinor[i].Y2 = p1.Y;
+				Point dataPoint = new Point(Data.MinX, Y_MINOR_TICKS[i]);
+				Point devicePoint = WtoD.Transform(dataPoint);
+				_YTickMinor[i].X1 = devicePoint.X - GRAPH_EDGE_PAD;
+				_YTickMinor[i].Y1 = devicePoint.Y;
+				_YTickMinor[i].X2 = devicePoint.X - MINOR_TICK_LENGTH - GRAPH_EDGE_PAD;
+				_YTickMinor[i].Y2 = devicePoint.Y;
 				_YTickMinor[i].Measure(availableSize);
 				_SizeYTickMinor[i] = _YTickMinor[i].DesiredSize;
 			}
@@ -574,51 +574,51 @@ namespace Velvilia.WavefrontToolkit.Graphing
 
 			if (Data != null)
 			{
-				Point v1 = new Point(Data.MinX, Data.MaxY);
-				Point p1 = WtoD.Transform(v1);
-				Point p2 = new Point(p1.X - GRAPH_EDGE_PAD, p1.Y - GRAPH_EDGE_PAD);
-				Rect r2 = new Rect(p2, _SizeAxes);
-				_Axes.Arrange(r2);
+				Point dataPoint = new Point(Data.MinX, Data.MaxY);
+				Point devicePoint = WtoD.Transform(dataPoint);
+				Point location = new Point(devicePoint.X - GRAPH_EDGE_PAD, devicePoint.Y - GRAPH_EDGE_PAD);
+				Rect bounds = new Rect(location, _SizeAxes);
+				_Axes.Arrange(bounds);
 			}
 			for (int i = 0; i < _XLabels.Length; i++)
 			{
-				Point v1 = new Point(X_MAJOR_TICKS[i], Data.MinY);
-				Point p1 = WtoD.Transform(v1);
-				Point p2 = new Point(p1.X - _SizeXLabels[i].Width / 2, p1.Y + GRAPH_EDGE_PAD + MAJOR_TICK_LENGTH);
-				Rect r2 = new Rect(p2, _SizeXLabels[i]);
-				_XLabels[i].Arrange(r2);
+				Point dataPoint = new Point(X_MAJOR_TICKS[i], Data.MinY);
+				Point devicePoint = WtoD.Transform(dataPoint);
+				Point location = new Point(devicePoint.X - _SizeXLabels[i].Width / 2, devicePoint.Y + GRAPH_EDGE_PAD + MAJOR_TICK_LENGTH);
+				Rect bounds = new Rect(location, _SizeXLabels[i]);
+				_XLabels[i].Arrange(bounds);
 			}
 			for (int i = 0; i < _YLabels.Length; i++)
 			{
-				Point v1 = new Point(Data.MinX, Y_MAJOR_TICKS[i]);
-				Point p1 = WtoD.Transform(v1);
-				Point p2 = new Point(p1.X - _SizeYLabels[i].Width - HORIZONTAL_NUMBER_TICK_PAD - MAJOR_TICK_LENGTH - GRAPH_EDGE_PAD, p1.Y - _SizeYLabels[i].Height / 2);
-				Rect r2 = new Rect(p2, _SizeYLabels[i]);
-				_YLabels[i].Arrange(r2);
+				Point dataPoint = new Point(Data.MinX, Y_MAJOR_TICKS[i]);
+				Point devicePoint = WtoD.Transform(dataPoint);
+				Point location = new Point(devicePoint.X - _SizeYLabels[i].Width - HORIZONTAL_NUMBER_TICK_PAD - MAJOR_TICK_LENGTH - GRAPH_EDGE_PAD, devicePoint.Y - _SizeYLabels[i].Height / 2);
+				Rect bounds = new Rect(location, _SizeYLabels[i]);
+				_YLabels[i].Arrange(bounds);
 			}
 			for (int i = 0; i < _XTickMajor.Length; i++)
 			{
-				Point p2 = new Point(0, 0);
-				Rect r2 = new Rect(p2, _SizeXTickMajor[i]);
-				_XTickMajor[i].Arrange(r2);
+				Point location = new Point(0, 0);
+				Rect bounds = new Rect(location, _SizeXTickMajor[i]);
+				_XTickMajor[i].Arrange(bounds);
 			}
 			for (int i = 0; i < _XTickMinor.Length; i++)
 			{
-				Point p2 = new Point(0, 0);
-				Rect r2 = new Rect(p2, _SizeXTickMinor[i]);
-				_XTickMinor[i].Arrange(r2);
+				Point location = new Point(0, 0);
+				Rect bounds = new Rect(location, _SizeXTickMinor[i]);
+				_XTickMinor[i].Arrange(bounds);
 			}
 			for (int i = 0; i < _YTickMajor.Length; i++)
 			{
-				Point p2 = new Point(0, 0);
-				Rect r2 = new Rect(p2, _SizeYTickMajor[i]);
-				_YTickMajor[i].Arrange(r2);
+				Point location = new Point(0, 0);
+				Rect bounds = new Rect(location, _SizeYTickMajor[i]);
+				_YTickMajor[i].Arrange(bounds);
 			}
 			for (int i = 0; i < _YTickMinor.Length; i++)
 			{
-				Point p2 = new Point(0, 0);
-				Rect r2 = new Rect(p2, _SizeYTickMinor[i]);
-				_YTickMinor[i].Arrange(r2);
+				Point location = new Point(0, 0);
+				Rect bounds = new Rect(location, _SizeYTickMinor[i]);
+				_YTickMinor[i].Arrange(bounds);
 			}
 			return _SizeTotal;
 		}

@@ -225,8 +225,8 @@ namespace Velvilia.WavefrontToolkit.Graphing
                     // Label i goes in slice i from the top at its measured size, so it sits at the
                     // top-left of its slot.
                     Point location = new Point(_SizeColorBar.Width, i * heightPerTextBlock);
-                    Rect location2 = new Rect(location, _SizeScaleTextBlocks[i]);
-                    _ScaleTextBlocks[i].Arrange(location2);
+                    Rect labelRect = new Rect(location, _SizeScaleTextBlocks[i]);
+                    _ScaleTextBlocks[i].Arrange(labelRect);
                 }
             }
 
