@@ -84,8 +84,7 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor
             // Rendering takes two stages: FormulaHandler.Parse yields a list of tokens, and
             // ViewParser.ReadRegion turns that list into the ViewToken that FormulaView displays.
             List<Token> tokens = FormulaHandler.Parse(Formula.Text);
-            ViewToken viewToken = ViewParser.ReadRegion(tokens);
-            _Rendering.Formula = viewToken;
+            _Rendering.Formula = ViewParser.ReadRegion(tokens);
         }
 
         /// <summary>
