@@ -107,7 +107,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
         {
             InterpolationMode = LutControl.InterpolationModeOptions.Linear;
             NumberFormat = "{0:#,0.000}";
-            WavefrontScale = 1.0f;
+            WavefrontScale = 1.0;
             _ColorBar = new Rectangle();
             _ColorBar.Stroke = Brushes.Transparent;
             // Flipped vertically about its centre, so the brush's top, the table's first colour,
