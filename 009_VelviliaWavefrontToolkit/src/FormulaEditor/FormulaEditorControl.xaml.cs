@@ -84,8 +84,7 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor
             // Rendering takes two stages: FormulaHandler.Parse yields a list of tokens, and
             // ViewParser.ReadRegion turns that list into the ViewToken that FormulaView displays.
             List<Token> tokens = FormulaHandler.Parse(Formula.Text);
-            ViewToken viewToken = ViewParser.ReadRegion(tokens);
-            _Rendering.Formula = viewToken;
+            _Rendering.Formula = ViewParser.ReadRegion(tokens);
         }
 
         /// <summary>
@@ -96,8 +95,8 @@ namespace Velvilia.WavefrontToolkit.FormulaEditor
         /// <param name="e"></param>
         private static void OnFormulaPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            FormulaEditorControl originalFormulaView = (FormulaEditorControl)d;
-            originalFormulaView.FormulaInstanceChanged((Formula)e.OldValue, (Formula)e.NewValue);
+            FormulaEditorControl formulaEditorControl = (FormulaEditorControl)d;
+            formulaEditorControl.FormulaInstanceChanged((Formula)e.OldValue, (Formula)e.NewValue);
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
         {
             InterpolationMode = LutControl.InterpolationModeOptions.Linear;
             NumberFormat = "{0:#,0.000}";
-            WavefrontScale = 1.0f;
+            WavefrontScale = 1.0;
             _ColorBar = new Rectangle();
             _ColorBar.Stroke = Brushes.Transparent;
             // Flipped vertically about its centre, so the brush's top, the table's first colour,
@@ -141,7 +141,7 @@ namespace Velvilia.WavefrontToolkit.Graphing
             {
                 // Position of i within the table applied to the scaled range; i = NumColors gives
                 // Max * WavefrontScale for the top label.
-                double number = (double)i / (double)Lut.NumColors * (Max * WavefrontScale - Min * WavefrontScale) + Min * WavefrontScale;
+                double number = (double)i / Lut.NumColors * (Max * WavefrontScale - Min * WavefrontScale) + Min * WavefrontScale;
                 string formattedNumber = String.Format(NumberFormat, number);
                 TextBlock textBlock = new TextBlock();
                 textBlock.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
@@ -225,8 +225,8 @@ namespace Velvilia.WavefrontToolkit.Graphing
                     // Label i goes in slice i from the top at its measured size, so it sits at the
                     // top-left of its slot.
                     Point location = new Point(_SizeColorBar.Width, i * heightPerTextBlock);
-                    Rect location2 = new Rect(location, _SizeScaleTextBlocks[i]);
-                    _ScaleTextBlocks[i].Arrange(location2);
+                    Rect labelRect = new Rect(location, _SizeScaleTextBlocks[i]);
+                    _ScaleTextBlocks[i].Arrange(labelRect);
                 }
             }
 
