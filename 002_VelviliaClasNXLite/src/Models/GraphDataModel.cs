@@ -117,29 +117,29 @@ namespace Velvilia.ClasNXLite.Models
         #region FakeData
         public void CreateFakeData()
         {
-            const int numberOfLenseletsX = 110;
-            const int numberOfLenseletsY = 69;
+            const int numberOfLensletsX = 110;
+            const int numberOfLensletsY = 69;
             const double physicalSizeX = 11.251;
             const double physicalSizeY = 7.032;
             const double halfPhysicalSizeX = physicalSizeX / 2.0;
             const double halfPhysicalSizeY = physicalSizeY / 2.0;
-            const double lenseletSizeX = physicalSizeX / numberOfLenseletsX;
-            const double lenseletSizeY = physicalSizeY / numberOfLenseletsY;
+            const double lensletSizeX = physicalSizeX / numberOfLensletsX;
+            const double lensletSizeY = physicalSizeY / numberOfLensletsY;
 
-            const double physcalMag = 3.5;
+            const double physicalMag = 3.5;
 
             // Calculate Physical Center and Width for each lenslet
             List<ImageSpace> imageSpaceList = new List<ImageSpace>();
 
-            for (int j = 0; j < numberOfLenseletsY; ++j)
+            for (int j = 0; j < numberOfLensletsY; ++j)
             {
-                for (int i = 0; i < numberOfLenseletsX; ++i)
+                for (int i = 0; i < numberOfLensletsX; ++i)
                 {
                     ImageSpace newImageSpace = new ImageSpace();
-                    newImageSpace.CenterX = i * lenseletSizeX - halfPhysicalSizeX + (lenseletSizeX / 2.0);
-                    newImageSpace.CenterY = halfPhysicalSizeY - j * lenseletSizeY - (lenseletSizeY / 2.0);
-                    newImageSpace.HalfWidthX = lenseletSizeX / 2.0;
-                    newImageSpace.HalfWidthY = lenseletSizeY / 2.0;
+                    newImageSpace.CenterX = i * lensletSizeX - halfPhysicalSizeX + (lensletSizeX / 2.0);
+                    newImageSpace.CenterY = halfPhysicalSizeY - j * lensletSizeY - (lensletSizeY / 2.0);
+                    newImageSpace.HalfWidthX = lensletSizeX / 2.0;
+                    newImageSpace.HalfWidthY = lensletSizeY / 2.0;
 
                     imageSpaceList.Add(newImageSpace);
                 }
@@ -151,10 +151,10 @@ namespace Velvilia.ClasNXLite.Models
             foreach (ImageSpace imageSpace in imageSpaceList)
             {
                 ImageSpace newLensSpace = new ImageSpace();
-                newLensSpace.CenterX = imageSpace.CenterX / physcalMag;
-                newLensSpace.CenterY = imageSpace.CenterY / physcalMag;
-                newLensSpace.HalfWidthX = imageSpace.HalfWidthX / physcalMag;
-                newLensSpace.HalfWidthY = imageSpace.HalfWidthY / physcalMag;
+                newLensSpace.CenterX = imageSpace.CenterX / physicalMag;
+                newLensSpace.CenterY = imageSpace.CenterY / physicalMag;
+                newLensSpace.HalfWidthX = imageSpace.HalfWidthX / physicalMag;
+                newLensSpace.HalfWidthY = imageSpace.HalfWidthY / physicalMag;
                 lensSpaceList.Add(newLensSpace);
             }
 
@@ -170,7 +170,7 @@ namespace Velvilia.ClasNXLite.Models
             zernikeFit[Formulas.GetZernikeIndexOpthalmic(1, 1)] = 2.0;
 
             // Calculate height
-            var height = new double[numberOfLenseletsX, numberOfLenseletsY];
+            var height = new double[numberOfLensletsX, numberOfLensletsY];
             int countI = 0;
             int countJ = 0;
             foreach (ImageSpace imageSpace in lensSpaceList)
@@ -184,7 +184,7 @@ namespace Velvilia.ClasNXLite.Models
                 height[countI, countJ] = newHeight;
 
                 countI++;
-                if (countI == numberOfLenseletsX)
+                if (countI == numberOfLensletsX)
                 {
                     countI = 0;
                     countJ++;

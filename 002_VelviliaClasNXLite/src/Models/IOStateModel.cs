@@ -182,8 +182,8 @@ namespace Velvilia.ClasNXLite.Models
         {
             if (EnableAutoSaveData)
             {
-                string savefileName = FileName + DateTime.Now.ToString(FileIOResources.AutoSaveTimeStampFormat);
-                SaveData(savefileName);
+                string saveFileName = FileName + DateTime.Now.ToString(FileIOResources.AutoSaveTimeStampFormat);
+                SaveData(saveFileName);
             }
         }
 
