@@ -83,7 +83,7 @@ namespace Velvilia.ClasNXLite.Models
 
         // FilePath for batch saving optimizations
         private string _FilePath;
-        private string _FileExtention;
+        private string _FileExtension;
         private string _FileRefPath;
 
         // Expanders
@@ -624,12 +624,12 @@ namespace Velvilia.ClasNXLite.Models
         {
             get
             {
-                return _FileExtention;
+                return _FileExtension;
             }
 
             set
             {
-                NotifyIfModified(ref _FileExtention, value);
+                NotifyIfModified(ref _FileExtension, value);
             }
         }
 
