@@ -115,12 +115,12 @@ namespace Velvilia.ClasNXLite.Models
             get { return _RadiusOrLength; }
             set 
             {
-                double value2 = value;
-                if (value2 < 0.0)
+                double newValue = value;
+                if (newValue < 0.0)
                 {
-                    value2 = this._RadiusOrLength;
+                    newValue = this._RadiusOrLength;
                 }
-                NotifyIfModified(ref _RadiusOrLength, value2); 
+                NotifyIfModified(ref _RadiusOrLength, newValue); 
             }
         }
         public double Thickness
@@ -128,12 +128,12 @@ namespace Velvilia.ClasNXLite.Models
             get { return _Thickness; }
             set 
             {
-                double value2 = value;
-                if (value2 < 0.0)
+                double newValue = value;
+                if (newValue < 0.0)
                 {
-                    value2 = this._Thickness;
+                    newValue = this._Thickness;
                 }
-                NotifyIfModified(ref _Thickness, value2); 
+                NotifyIfModified(ref _Thickness, newValue); 
             }
         }
         public bool IsHotspot
@@ -176,13 +176,13 @@ namespace Velvilia.ClasNXLite.Models
             get { return _HotspotRadOrLen1; }
             set
             {
-                double value2 = value;
-                if (value2 < 0.0)
+                double newValue = value;
+                if (newValue < 0.0)
                 {
-                    value2 = this._HotspotRadOrLen1;
+                    newValue = this._HotspotRadOrLen1;
                 }
-                NotifyIfModified(ref _HotspotRadOrLen1, value2);
-                this.HotspotRadOrLens[0] = value2;
+                NotifyIfModified(ref _HotspotRadOrLen1, newValue);
+                this.HotspotRadOrLens[0] = newValue;
             }
         }
         public double HotspotRadOrLen2
@@ -190,13 +190,13 @@ namespace Velvilia.ClasNXLite.Models
             get { return _HotspotRadOrLen2; }
             set
             {
-                double value2 = value;
-                if (value2 < 0.0)
+                double newValue = value;
+                if (newValue < 0.0)
                 {
-                    value2 = this._HotspotRadOrLen2;
+                    newValue = this._HotspotRadOrLen2;
                 }
-                NotifyIfModified(ref _HotspotRadOrLen2, value2);
-                this.HotspotRadOrLens[1] = value2;
+                NotifyIfModified(ref _HotspotRadOrLen2, newValue);
+                this.HotspotRadOrLens[1] = newValue;
             }
         }
         public double HotspotRadOrLen3
@@ -204,13 +204,13 @@ namespace Velvilia.ClasNXLite.Models
             get { return _HotspotRadOrLen3; }
             set
             {
-                double value2 = value;
-                if (value2 < 0.0)
+                double newValue = value;
+                if (newValue < 0.0)
                 {
-                    value2 = this._HotspotRadOrLen3;
+                    newValue = this._HotspotRadOrLen3;
                 }
-                NotifyIfModified(ref _HotspotRadOrLen3, value2);
-                this.HotspotRadOrLens[2] = value2;
+                NotifyIfModified(ref _HotspotRadOrLen3, newValue);
+                this.HotspotRadOrLens[2] = newValue;
             }
         }
         public double HotspotRadOrLen4
@@ -218,13 +218,13 @@ namespace Velvilia.ClasNXLite.Models
             get { return _HotspotRadOrLen4; }
             set
             {
-                double value2 = value;
-                if (value2 < 0.0)
+                double newValue = value;
+                if (newValue < 0.0)
                 {
-                    value2 = this._HotspotRadOrLen4;
+                    newValue = this._HotspotRadOrLen4;
                 }
-                NotifyIfModified(ref _HotspotRadOrLen4, value2);
-                this.HotspotRadOrLens[3] = value2;
+                NotifyIfModified(ref _HotspotRadOrLen4, newValue);
+                this.HotspotRadOrLens[3] = newValue;
             }
         }
         public double HotspotRadOrLen5
@@ -232,13 +232,13 @@ namespace Velvilia.ClasNXLite.Models
             get { return _HotspotRadOrLen5; }
             set
             {
-                double value2 = value;
-                if (value2 < 0.0)
+                double newValue = value;
+                if (newValue < 0.0)
                 {
-                    value2 = this._HotspotRadOrLen5;
+                    newValue = this._HotspotRadOrLen5;
                 }
-                NotifyIfModified(ref _HotspotRadOrLen5, value2);
-                this.HotspotRadOrLens[4] = value2;
+                NotifyIfModified(ref _HotspotRadOrLen5, newValue);
+                this.HotspotRadOrLens[4] = newValue;
             }
         }
 
