@@ -237,7 +237,6 @@ namespace Velvilia.ClasNXLite.Models
                     return data;
             }
 
-            data = new WavefrontDataModel();
             //acquire data
             WavefrontData result = WavefrontClient.Instance.GetCurrentMeasurement(true);
             uiState.StatusText = ApplicationResources.MeasurementIdleText;
