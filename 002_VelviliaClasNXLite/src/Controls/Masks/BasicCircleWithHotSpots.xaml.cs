@@ -321,7 +321,7 @@ namespace Velvilia.ClasNXLite.Controls.Masks
 
             // Key.Return and Key.Enter are the same enum value, so this matches only the Enter
             // key. Any other key leaves the text uncommitted until the field loses focus.
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 UpdateText(sender);
             }

@@ -95,7 +95,7 @@ namespace Velvilia.ClasNXLite.Controls.Masks
         {
 
             // Key.Enter shares this enum value, so only Enter commits here.
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 UpdateText(sender);
             }
