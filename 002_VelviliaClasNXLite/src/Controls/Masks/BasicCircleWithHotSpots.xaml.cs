@@ -6,11 +6,9 @@
  * both events go through one shared routine. Text that parses as a double is pushed through its
  * binding to the source. Any other text is discarded and replaced by the source's current value.
  */
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Markup;
 
 namespace Velvilia.ClasNXLite.Controls.Masks
 {

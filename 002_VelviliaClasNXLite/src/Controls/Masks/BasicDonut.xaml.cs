@@ -4,11 +4,9 @@
  * focus or Enter is released. Text that parses as a double is pushed to the source, and any other
  * text is replaced by the source's current value.
  */
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Markup;
 
 namespace Velvilia.ClasNXLite.Controls.Masks
 {
