@@ -33,11 +33,11 @@ namespace Velvilia.ClasNXLite.ViewModel
             this._CreationCancelToken = new CancellationTokenSource();
         }
 
-        private ExpertReferenceCreatorModel _ExpertReferenceCreatorModel;
+        private ExpertReferenceCreatorModel _ExpertRefCreationModel;
         public ExpertReferenceCreatorModel ExpertRefCreationModel
         {
-            get { return this._ExpertReferenceCreatorModel; }
-            set { this.NotifyIfModified(ref this._ExpertReferenceCreatorModel, value); }
+            get { return this._ExpertRefCreationModel; }
+            set { this.NotifyIfModified(ref this._ExpertRefCreationModel, value); }
         }
 
         private System.Windows.Input.ICommand _LoadFactoryReferenceCommand;

@@ -156,7 +156,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                                         SquareDonutSetup();
                                         break;
                                     case BasicMaskType.SquareWithHotspots:
-                                        SquareeWithHotspotsSetup();
+                                        SquareWithHotspotsSetup();
                                         break;
                                 }
 
@@ -225,7 +225,7 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         #region DeleteAllCommand
 
-        private ICommand _DeleteAllcommand;
+        private ICommand _DeleteAllCommand;
 
 
         /// <summary>
@@ -235,9 +235,9 @@ namespace Velvilia.ClasNXLite.ViewModel
         {
             get
             {
-                if (_DeleteAllcommand == null)
+                if (_DeleteAllCommand == null)
                 {
-                    _DeleteAllcommand = new DelegateCommand
+                    _DeleteAllCommand = new DelegateCommand
                     {
                         CommandAction = x =>
                         {
@@ -253,7 +253,7 @@ namespace Velvilia.ClasNXLite.ViewModel
                         }
                     };
                 }
-                return _DeleteAllcommand;
+                return _DeleteAllCommand;
             }
         }
 
@@ -770,7 +770,7 @@ namespace Velvilia.ClasNXLite.ViewModel
             }
         }
         
-        private void SquareeWithHotspotsSetup()
+        private void SquareWithHotspotsSetup()
         {
             Int32 maskType = FindMaskType(_RECTANGLE);
             List<double> additionalParameters = new List<Double>();
