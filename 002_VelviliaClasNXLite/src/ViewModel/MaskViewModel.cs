@@ -713,11 +713,11 @@ namespace Velvilia.ClasNXLite.ViewModel
             additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.RadiusOrLength));
             additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.RadiusOrLength));
 
-            MaskData circleMask = new MaskData(-1, maskType, String.Empty,
+            MaskData squareMask = new MaskData(-1, maskType, String.Empty,
                 Formulas.MillimetersToMeters(MaskModel.CenterX),
                 Formulas.MillimetersToMeters(MaskModel.CenterY),
                 additionalParameters);
-            WavefrontClient.Instance.AddMask(circleMask);
+            WavefrontClient.Instance.AddMask(squareMask);
 
             MaskModel.MaskCollection = new ObservableCollection<MaskData>(WavefrontClient.Instance.GetMasks());
             MaskModel.RegionCollection = new ObservableCollection<Region>(WavefrontClient.Instance.GetRegions());
@@ -743,22 +743,22 @@ namespace Velvilia.ClasNXLite.ViewModel
             additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.RadiusOrLength));
             additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.RadiusOrLength));
 
-            MaskData circleMask = new MaskData(-1, maskType, String.Empty,
+            MaskData squareMask = new MaskData(-1, maskType, String.Empty,
                 Formulas.MillimetersToMeters(MaskModel.CenterX),
                 Formulas.MillimetersToMeters(MaskModel.CenterY),
                 additionalParameters);
-            WavefrontClient.Instance.AddMask(circleMask);
+            WavefrontClient.Instance.AddMask(squareMask);
 
 
             additionalParameters.Clear();
             additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.RadiusOrLength + (MaskModel.Thickness * 2.0d)));
             additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.RadiusOrLength + (MaskModel.Thickness * 2.0d)));
 
-            circleMask = new MaskData(-1, maskType, String.Empty,
+            squareMask = new MaskData(-1, maskType, String.Empty,
                 Formulas.MillimetersToMeters(MaskModel.CenterX),
                 Formulas.MillimetersToMeters(MaskModel.CenterY),
                 additionalParameters);
-            WavefrontClient.Instance.AddMask(circleMask);
+            WavefrontClient.Instance.AddMask(squareMask);
 
             MaskModel.MaskCollection = new ObservableCollection<MaskData>(WavefrontClient.Instance.GetMasks());
             MaskModel.RegionCollection = new ObservableCollection<Region>(WavefrontClient.Instance.GetRegions());
@@ -777,11 +777,11 @@ namespace Velvilia.ClasNXLite.ViewModel
             additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.RadiusOrLength));
             additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.RadiusOrLength));
 
-            MaskData circleMask = new MaskData(-1, maskType, String.Empty,
+            MaskData squareMask = new MaskData(-1, maskType, String.Empty,
                 Formulas.MillimetersToMeters(MaskModel.CenterX),
                 Formulas.MillimetersToMeters(MaskModel.CenterY),
                 additionalParameters);
-            WavefrontClient.Instance.AddMask(circleMask);
+            WavefrontClient.Instance.AddMask(squareMask);
 
 
             for (int i = 0; i < MaskModel.NumberHotspots; i++)
@@ -790,11 +790,11 @@ namespace Velvilia.ClasNXLite.ViewModel
                 additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.HotspotRadOrLens[i]));
                 additionalParameters.Add(Formulas.MillimetersToMeters(MaskModel.HotspotRadOrLens[i]));
 
-                circleMask = new MaskData(-1, maskType, String.Empty,
+                squareMask = new MaskData(-1, maskType, String.Empty,
                     Formulas.MillimetersToMeters(MaskModel.HotspotXs[i]),
                     Formulas.MillimetersToMeters(MaskModel.HotspotYs[i]),
                     additionalParameters);
-                WavefrontClient.Instance.AddMask(circleMask);
+                WavefrontClient.Instance.AddMask(squareMask);
             }
 
             MaskModel.MaskCollection = new ObservableCollection<MaskData>(WavefrontClient.Instance.GetMasks());
@@ -833,9 +833,9 @@ namespace Velvilia.ClasNXLite.ViewModel
             DrawUnselectedImage(lensletsX, lensletsY);
         }
 
-        private void DrawApplied(int _lensletsX, int _lensletsY)
+        private void DrawApplied(int lensletsX, int lensletsY)
         {
-            Bitmap bitmap = new Bitmap(_lensletsX, _lensletsY);
+            Bitmap bitmap = new Bitmap(lensletsX, lensletsY);
             var graphics = System.Drawing.Graphics.FromImage(bitmap);
             graphics.Clear(System.Drawing.Color.FromArgb(0, System.Drawing.Color.Black));
 
@@ -845,10 +845,10 @@ namespace Velvilia.ClasNXLite.ViewModel
                 {
                     foreach (int lenslet in region.Contained)
                     {
-                        int i = lenslet % _lensletsX;
-                        int j = lenslet / _lensletsX;
-                        int testInt = (i + j) % 5;
-                        if (testInt == 0 || testInt == 1)
+                        int i = lenslet % lensletsX;
+                        int j = lenslet / lensletsX;
+                        int stripe = (i + j) % 5;
+                        if (stripe == 0 || stripe == 1)
                             bitmap.SetPixel(i, j, System.Drawing.Color.FromArgb((int)(255 * (MaskModel.Opacity / 100)), 0, 0, 0));
                         else
                             bitmap.SetPixel(i, j, System.Drawing.Color.FromArgb((int)(255 * (MaskModel.Opacity / 100)), 255, 255, 255));
@@ -860,15 +860,15 @@ namespace Velvilia.ClasNXLite.ViewModel
             bitmap.Dispose();
         }
 
-        private void DrawAppliedOverlay(int _lensletsX, int _lensletsY, double halfWidth, double halfHeight)
+        private void DrawAppliedOverlay(int lensletsX, int lensletsY, double halfWidth, double halfHeight)
         {
             //Increaase image Detail
             int detailIncrease = 8;
-            Bitmap bitmap = new Bitmap(_lensletsX * detailIncrease, _lensletsY * detailIncrease);
+            Bitmap bitmap = new Bitmap(lensletsX * detailIncrease, lensletsY * detailIncrease);
             var graphics = System.Drawing.Graphics.FromImage(bitmap);
 
-            float horizontalRatio = (float)((_lensletsX * detailIncrease) / (halfWidth * 2.0d));
-            float verticalRatio = (float)((_lensletsY * detailIncrease) / (halfHeight * 2.0d));
+            float horizontalRatio = (float)((lensletsX * detailIncrease) / (halfWidth * 2.0d));
+            float verticalRatio = (float)((lensletsY * detailIncrease) / (halfHeight * 2.0d));
 
             foreach (MaskData mask in MaskModel.MaskCollection)
             {
@@ -910,18 +910,18 @@ namespace Velvilia.ClasNXLite.ViewModel
             bitmap.Dispose();
         }
 
-        private void DrawOverlay(int _lensletsX, int _lensletsY, double halfWidth, double halfHeight)
+        private void DrawOverlay(int lensletsX, int lensletsY, double halfWidth, double halfHeight)
         {
             //Increaase image Detail
             int detailIncrease = 8;
-            Bitmap bitmap = new Bitmap(_lensletsX * detailIncrease, _lensletsY * detailIncrease);
+            Bitmap bitmap = new Bitmap(lensletsX * detailIncrease, lensletsY * detailIncrease);
             var graphics = System.Drawing.Graphics.FromImage(bitmap);
 
             System.Drawing.Pen unSelectedPen = System.Drawing.Pens.Black;
             System.Drawing.Pen selectedPen = new System.Drawing.Pen(System.Drawing.Color.Black, 3);
 
-            float horizontalRatio = (float)((_lensletsX * detailIncrease) / (halfWidth * 2.0d));
-            float verticalRatio = (float)((_lensletsY * detailIncrease) / (halfHeight * 2.0d));
+            float horizontalRatio = (float)((lensletsX * detailIncrease) / (halfWidth * 2.0d));
+            float verticalRatio = (float)((lensletsY * detailIncrease) / (halfHeight * 2.0d));
 
             foreach (MaskData mask in MaskModel.MaskCollection)
             {
@@ -969,9 +969,9 @@ namespace Velvilia.ClasNXLite.ViewModel
             bitmap.Dispose();
         }
 
-        private void DrawUnselectedImage(int _lensletsX, int _lensletsY)
+        private void DrawUnselectedImage(int lensletsX, int lensletsY)
         {
-            Bitmap bitmap = new Bitmap(_lensletsX, _lensletsY);
+            Bitmap bitmap = new Bitmap(lensletsX, lensletsY);
             foreach (Region region in MaskModel.RegionCollection)
             {
                 System.Drawing.Color unSelectedColor = System.Drawing.Color.FromArgb(128, 128, 128);
@@ -979,8 +979,8 @@ namespace Velvilia.ClasNXLite.ViewModel
                     unSelectedColor = System.Drawing.Color.FromArgb(38, 127, 0);
                 foreach (int lenslet in region.Contained)
                 {
-                    int i = lenslet % _lensletsX;
-                    int j = lenslet / _lensletsX;
+                    int i = lenslet % lensletsX;
+                    int j = lenslet / lensletsX;
                     bitmap.SetPixel(i, j, unSelectedColor);
                 }
             }
@@ -988,9 +988,9 @@ namespace Velvilia.ClasNXLite.ViewModel
             bitmap.Dispose();
         }
 
-        private void DrawSelectedImage(int _lensletsX, int _lensletsY)
+        private void DrawSelectedImage(int lensletsX, int lensletsY)
         {
-            Bitmap bitmap = new Bitmap(_lensletsX, _lensletsY);
+            Bitmap bitmap = new Bitmap(lensletsX, lensletsY);
             foreach (Region region in MaskModel.RegionCollection)
             {
                 System.Drawing.Color selectedColor = System.Drawing.Color.FromArgb(128, 128, 128);
@@ -1006,8 +1006,8 @@ namespace Velvilia.ClasNXLite.ViewModel
 
                 foreach (int lenslet in region.Contained)
                 {
-                    int i = lenslet % _lensletsX;
-                    int j = lenslet / _lensletsX;
+                    int i = lenslet % lensletsX;
+                    int j = lenslet / lensletsX;
                     bitmap.SetPixel(i, j, selectedColor);
                 }
             }
@@ -1015,16 +1015,16 @@ namespace Velvilia.ClasNXLite.ViewModel
             bitmap.Dispose();
         }
 
-        private BitmapSource BitmapToBitMapSource(Bitmap b)
+        private BitmapSource BitmapToBitMapSource(Bitmap bitmap)
         {
-            IntPtr myIntPtr = b.GetHbitmap();
+            IntPtr hBitmap = bitmap.GetHbitmap();
             BitmapSource source = Imaging.CreateBitmapSourceFromHBitmap(
-                myIntPtr,
+                hBitmap,
                 IntPtr.Zero,
                 Int32Rect.Empty,
-                BitmapSizeOptions.FromWidthAndHeight(b.Width, b.Height));
+                BitmapSizeOptions.FromWidthAndHeight(bitmap.Width, bitmap.Height));
             source.Freeze();
-            DeleteObject(myIntPtr);
+            DeleteObject(hBitmap);
             return source;
         }
         #endregion 

@@ -109,10 +109,10 @@ namespace Velvilia.ClasNXLite.Controls.FlipRotate
 
         private void TopEdge_Click(object sender, RoutedEventArgs e)
         {
-            ToggleButton _obj = e.Source as ToggleButton;
-            if (_obj != null)
+            ToggleButton edgeButton = e.Source as ToggleButton;
+            if (edgeButton != null)
             {
-                if (_obj.IsChecked == true)
+                if (edgeButton.IsChecked == true)
                 {
                     Selection = EdgeEnum.Top;
                 }
@@ -125,10 +125,10 @@ namespace Velvilia.ClasNXLite.Controls.FlipRotate
 
         private void BottomEdge_Click(object sender, RoutedEventArgs e)
         {
-            ToggleButton _obj = e.Source as ToggleButton;
-            if (_obj != null)
+            ToggleButton edgeButton = e.Source as ToggleButton;
+            if (edgeButton != null)
             {
-                if (_obj.IsChecked == true)
+                if (edgeButton.IsChecked == true)
                 {
                     Selection = EdgeEnum.Bottom;
                 }
@@ -141,10 +141,10 @@ namespace Velvilia.ClasNXLite.Controls.FlipRotate
 
         private void LeftEdge_Click(object sender, RoutedEventArgs e)
         {
-            ToggleButton _obj = e.Source as ToggleButton;
-            if (_obj != null)
+            ToggleButton edgeButton = e.Source as ToggleButton;
+            if (edgeButton != null)
             {
-                if (_obj.IsChecked == true)
+                if (edgeButton.IsChecked == true)
                 {
                     Selection = EdgeEnum.Left;
                 }
@@ -156,10 +156,10 @@ namespace Velvilia.ClasNXLite.Controls.FlipRotate
         }
         private void RightEdge_Click(object sender, RoutedEventArgs e)
         {
-            ToggleButton _obj = e.Source as ToggleButton;
-            if (_obj != null)
+            ToggleButton edgeButton = e.Source as ToggleButton;
+            if (edgeButton != null)
             {
-                if (_obj.IsChecked == true)
+                if (edgeButton.IsChecked == true)
                 {
                     Selection = EdgeEnum.Right;
                 }
