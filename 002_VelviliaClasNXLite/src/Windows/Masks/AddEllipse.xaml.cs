@@ -31,7 +31,7 @@ namespace Velvilia.ClasNXLite.Windows.Masks
         /// The OK button, also triggered by Enter through IsDefault. Setting DialogResult closes
         /// the window and makes ShowDialog return true.
         /// </summary>
-        private void Button_Click(object sender, System.Windows.RoutedEventArgs e)
+        private void OkButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             DialogResult = true;
         }
@@ -40,7 +40,7 @@ namespace Velvilia.ClasNXLite.Windows.Masks
         /// The Cancel button, also triggered by Escape through IsCancel. ShowDialog then returns
         /// false.
         /// </summary>
-        private void Button_Click_1(object sender, System.Windows.RoutedEventArgs e)
+        private void CancelButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             DialogResult = false;
         }

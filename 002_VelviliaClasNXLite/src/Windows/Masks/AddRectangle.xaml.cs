@@ -33,7 +33,7 @@ namespace Velvilia.ClasNXLite.Windows.Masks
         /// OK, which Enter also fires through IsDefault. Setting DialogResult to true closes the
         /// dialog, and ShowDialog returns true.
         /// </summary>
-        private void Button_Click(object sender, System.Windows.RoutedEventArgs e)
+        private void OkButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             DialogResult = true;
         }
@@ -42,7 +42,7 @@ namespace Velvilia.ClasNXLite.Windows.Masks
         /// Cancel, which Escape also fires through IsCancel. The dialog closes and ShowDialog
         /// returns false.
         /// </summary>
-        private void Button_Click_1(object sender, System.Windows.RoutedEventArgs e)
+        private void CancelButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             DialogResult = false;
         }
