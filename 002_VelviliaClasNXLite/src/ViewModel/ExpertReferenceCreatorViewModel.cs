@@ -524,7 +524,7 @@ namespace Velvilia.ClasNXLite.ViewModel
         private void _WFAPI_ReferenceCreationOperationFinished(object sender, WFAPI.ReferenceCreationEventArgs e)
         {
             this._RefCreationResult = e.Result;
-            this._APIStatus = ((WFAPI.APIStatusEventArgs)e).Status;
+            this._APIStatus = e.Status;
             this._Waiting = false;
         }
 
@@ -560,7 +560,7 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         private void _WFAPI_GetMeasurementFinished(object sender, WFAPI.MeasurementEventArgs e)
         {
-            this._APIStatus = ((WFAPI.APIStatusEventArgs)e).Status;
+            this._APIStatus = e.Status;
             this.ExpertRefCreationModel.PeakToValley = Math.Round(Formulas.MetersToMicrons(e.Result.ZonalWavefront.ZonalMap.Max() - e.Result.ZonalWavefront.ZonalMap.Min()), 3);
             this._Waiting = false;
         }
