@@ -413,7 +413,7 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         private WFAPI.ReferenceSettings GenerateReferenceSettings()
         {
-            var tempSettings = new WFAPI.ReferenceSettings
+            return new WFAPI.ReferenceSettings
                 {
                     BoxEnergy = this.ExpertRefCreationModel.BoxEnergy,
                     CentroidThreshold = this.ExpertRefCreationModel.CentroidThreshold,
@@ -424,8 +424,6 @@ namespace Velvilia.ClasNXLite.ViewModel
                     RecenterAOIs = this.ExpertRefCreationModel.RecenterAOIsOnCentroidLocations,
                     TrimEdgeAOIs = this.ExpertRefCreationModel.TrimEdges
                 };
-
-            return tempSettings;
         }
 
         private bool CheckAPISuccessful(WFAPI.CommandStatus apiStatus)
