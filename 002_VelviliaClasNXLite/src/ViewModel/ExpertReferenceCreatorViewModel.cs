@@ -33,11 +33,11 @@ namespace Velvilia.ClasNXLite.ViewModel
             this._CreationCancelToken = new CancellationTokenSource();
         }
 
-        private ExpertReferenceCreatorModel _ExpertReferenceCreatorModel;
+        private ExpertReferenceCreatorModel _ExpertRefCreationModel;
         public ExpertReferenceCreatorModel ExpertRefCreationModel
         {
-            get { return this._ExpertReferenceCreatorModel; }
-            set { this.NotifyIfModified(ref this._ExpertReferenceCreatorModel, value); }
+            get { return this._ExpertRefCreationModel; }
+            set { this.NotifyIfModified(ref this._ExpertRefCreationModel, value); }
         }
 
         private System.Windows.Input.ICommand _LoadFactoryReferenceCommand;
@@ -413,7 +413,7 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         private WFAPI.ReferenceSettings GenerateReferenceSettings()
         {
-            var tempSettings = new WFAPI.ReferenceSettings
+            return new WFAPI.ReferenceSettings
                 {
                     BoxEnergy = this.ExpertRefCreationModel.BoxEnergy,
                     CentroidThreshold = this.ExpertRefCreationModel.CentroidThreshold,
@@ -424,8 +424,6 @@ namespace Velvilia.ClasNXLite.ViewModel
                     RecenterAOIs = this.ExpertRefCreationModel.RecenterAOIsOnCentroidLocations,
                     TrimEdgeAOIs = this.ExpertRefCreationModel.TrimEdges
                 };
-
-            return tempSettings;
         }
 
         private bool CheckAPISuccessful(WFAPI.CommandStatus apiStatus)
@@ -524,7 +522,7 @@ namespace Velvilia.ClasNXLite.ViewModel
         private void _WFAPI_ReferenceCreationOperationFinished(object sender, WFAPI.ReferenceCreationEventArgs e)
         {
             this._RefCreationResult = e.Result;
-            this._APIStatus = ((WFAPI.APIStatusEventArgs)e).Status;
+            this._APIStatus = e.Status;
             this._Waiting = false;
         }
 
@@ -560,7 +558,7 @@ namespace Velvilia.ClasNXLite.ViewModel
 
         private void _WFAPI_GetMeasurementFinished(object sender, WFAPI.MeasurementEventArgs e)
         {
-            this._APIStatus = ((WFAPI.APIStatusEventArgs)e).Status;
+            this._APIStatus = e.Status;
             this.ExpertRefCreationModel.PeakToValley = Math.Round(Formulas.MetersToMicrons(e.Result.ZonalWavefront.ZonalMap.Max() - e.Result.ZonalWavefront.ZonalMap.Min()), 3);
             this._Waiting = false;
         }

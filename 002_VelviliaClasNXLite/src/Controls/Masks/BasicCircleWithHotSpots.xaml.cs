@@ -6,11 +6,9 @@
  * both events go through one shared routine. Text that parses as a double is pushed through its
  * binding to the source. Any other text is discarded and replaced by the source's current value.
  */
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Markup;
 
 namespace Velvilia.ClasNXLite.Controls.Masks
 {
@@ -321,7 +319,7 @@ namespace Velvilia.ClasNXLite.Controls.Masks
 
             // Key.Return and Key.Enter are the same enum value, so this matches only the Enter
             // key. Any other key leaves the text uncommitted until the field loses focus.
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 UpdateText(sender);
             }

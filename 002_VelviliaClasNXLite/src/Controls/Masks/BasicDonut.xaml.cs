@@ -4,11 +4,9 @@
  * focus or Enter is released. Text that parses as a double is pushed to the source, and any other
  * text is replaced by the source's current value.
  */
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Markup;
 
 namespace Velvilia.ClasNXLite.Controls.Masks
 {
@@ -95,7 +93,7 @@ namespace Velvilia.ClasNXLite.Controls.Masks
         {
 
             // Key.Enter shares this enum value, so only Enter commits here.
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 UpdateText(sender);
             }
